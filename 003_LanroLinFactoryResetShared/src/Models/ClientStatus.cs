@@ -1,0 +1,14 @@
+namespace LanroLin.FactoryReset.Shared.Models
+{
+    /// <summary>
+    /// Underlying values start at 0 with Unknown.
+    /// </summary>
+    public enum ClientStatus
+    {
+        Unknown,
+        Starting,
+        Running,
+        Stopping,
+        NotRunning
+    }
+}

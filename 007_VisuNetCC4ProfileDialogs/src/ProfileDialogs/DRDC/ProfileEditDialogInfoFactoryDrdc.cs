@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using VisuNetCC4.ProfileDialogs.Common;
+using VisuNetCC4.ProfileDialogs.DRDC.v10;
+using VisuNetCC4.ProfileDialogs.DRDC.v12;
+
+namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.DRDC
+{
+    /// <summary>
+    /// Picks the DRDC editor for each profile version. 1.0 and 1.1 use the 1.0 pair, and 1.2
+    /// through 5.0 all use the 1.2 pair.
+    /// </summary>
+    internal class ProfileEditDialogInfoFactoryDrdc : ProfileEditDialogInfoInfoFactoryBase
+    {
+        protected override IDictionary<Version, EditProfileDialogInfo> Map
+        {
+            get
+            {
+                // Rebuilt on every read. A new version needs its own entry even when it reuses the
+                // 1.2 editor.
+                return new Dictionary<Version, EditProfileDialogInfo>
+                {
+                    { new Version(1, 0), new EditProfileDialogInfo(typeof(EditDrdcProfileView10), typeof(EditDrdcProfileViewModel10)) },
+                    { new Version(1, 1), new EditProfileDialogInfo(typeof(EditDrdcProfileView10), typeof(EditDrdcProfileViewModel10)) },
+                    { new Version(1, 2), new EditProfileDialogInfo(typeof(EditDrdcProfileView12), typeof(EditDrdcProfileViewModel12)) },
+                    { new Version(1, 3), new EditProfileDialogInfo(typeof(EditDrdcProfileView12), typeof(EditDrdcProfileViewModel12)) },
+                    { new Version(2, 0), new EditProfileDialogInfo(typeof(EditDrdcProfileView12), typeof(EditDrdcProfileViewModel12)) },
+                    { new Version(5, 0), new EditProfileDialogInfo(typeof(EditDrdcProfileView12), typeof(EditDrdcProfileViewModel12)) }
+                };
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Resources;
+using VisuNetCC4.Resources.LanroLin5;
+
+namespace VisuNetCC4.ProfileDialogs.RDP.v10
+{
+    using VisuNetCC4.Shared.Localization;
+
+    /// <summary>
+    /// Shows ApplyWindowsKeyCombinationsEnum values with text from the RDPClient.Enums resources.
+    /// </summary>
+    internal class ApplyWindowsKeyCombinationsEnumConverter
+        : EnumLocalizerTypeConverterBase<ApplyWindowsKeyCombinationsEnum>
+    {
+        protected override ResourceManager ResourceManager => RDPClient.Enums.ResourceManager;
+    }
+}

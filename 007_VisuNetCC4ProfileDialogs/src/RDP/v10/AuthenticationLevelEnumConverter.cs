@@ -1,0 +1,15 @@
+using System.Resources;
+using VisuNetCC4.Resources.LanroLin5;
+
+namespace VisuNetCC4.ProfileDialogs.RDP.v10
+{
+    using VisuNetCC4.Shared.Localization;
+
+    /// <summary>
+    /// Shows AuthenticationLevelEnum values using text from the RDPClient.Enums resources.
+    /// </summary>
+    internal class AuthenticationLevelEnumConverter : EnumLocalizerTypeConverterBase<AuthenticationLevelEnum>
+    {
+        protected override ResourceManager ResourceManager => RDPClient.Enums.ResourceManager;
+    }
+}

@@ -1,0 +1,14 @@
+using System.Resources;
+using VisuNetCC4.Resources.LanroLin5;
+using VisuNetCC4.Shared.Localization;
+
+namespace VisuNetCC4.ProfileDialogs.RDP.v12.Enum
+{
+    /// <summary>
+    /// Shows RdpColorDepthEnum values using text from the RDPClient.Enums resources.
+    /// </summary>
+    internal class RdpColorDepthEnumConverter : EnumLocalizerTypeConverterBase<RdpColorDepthEnum>
+    {
+        protected override ResourceManager ResourceManager => RDPClient.Enums.ResourceManager;
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Security.Cryptography;
+using System.Runtime.Serialization;
+
+namespace VisuNetServiceContracts
+{
+    /// <summary>
+    /// A license is one byte of error code and one byte of feature bits. ErrorMask selects the low
+    /// byte; the high byte ORs the masks. Basic 2304 is 0x900, BasicMask plus DesktopSharingMask.
+    /// </summary>
+    [DataContract(Namespace = "http://schemas.datacontract.org/2004/07/VisuNetCC4.Shared.DataTypes")]
+    [Flags]
+            public enum LicenseInfoEnum : uint
+            {
+
+                /// <summary>
+                /// The error codes all have BasicMask set, e.g. Invalid 257 is 0x101, so test
+                /// ErrorMask, not BasicMask, to detect an error.
+                /// </summary>
+                [EnumMember]Invalid = 257,
+                [EnumMember]WrongGeneratorVersion = 258,
+                [EnumMember]WrongLicenseNumber = 259,
+                [EnumMember]WrongShellVersion = 260,
+                [EnumMember]Duplicated = 261,
+
+                [EnumMember]Basic = 2304,
+                [EnumMember]Professional = 2816,
+                /// <summary>
+                /// ProDemo 35584 is Professional 2816 plus DemoMask 32768.
+                /// </summary>
+                [EnumMember]ProDemo = 35584,
+                [EnumMember]CC = 3328,
+                [EnumMember]CCDemo = 36096,
+                [EnumMember]DRDC = 6400,
+                [EnumMember]DRDCDemo = 39168,
+                /// <summary>
+                /// Development 65280 is 0xFF00, so every feature bit and the demo bit are set.
+                /// </summary>
+                [EnumMember]Development = 65280,
+
+                [EnumMember]ErrorMask = 0b0000000011111111,
+                [EnumMember]BasicMask = 0b0000000100000000,
+                [EnumMember]ProMask = 0b0000001000000000,
+                [EnumMember]CCMask = 0b0000010000000000,
+                [EnumMember]DesktopSharingMask = 0b0000100000000000,
+                [EnumMember]DemoMask = 0b1000000000000000,
+                [EnumMember]DRDCMask = 0b0001000000000000
+            }
+}

@@ -1,0 +1,24 @@
+using System.Runtime.Serialization;
+
+namespace VisuNetServiceContracts
+{
+    /// <summary>
+    /// Values go by name; new members need both peers to know them.
+    /// </summary>
+    [DataContract]
+    public enum ProfileStateEnum
+    {
+        [EnumMember]
+        Idle,
+        [EnumMember]
+        Disconnected,
+        [EnumMember]
+        Connecting,
+        [EnumMember]
+        Connected,
+        [EnumMember]
+        ConnectionFailed,
+        [EnumMember]
+        ServerNotReachable
+    }
+}
