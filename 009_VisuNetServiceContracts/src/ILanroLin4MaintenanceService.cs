@@ -6,6 +6,7 @@ using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 
 using LanroLin.FactoryReset.Shared.Models.AutoRunScript;
+using VisuNetServiceContracts.DataContracts;
 
 namespace VisuNetServiceContracts
 {

@@ -106,4 +106,13 @@ namespace VisuNetServiceContracts
         [OperationContract()]
         Task<byte[]> GetImageThumbnailAsync(string fileName, int path, int resolutionX, int resolutionY);
     }
+
+    /// <summary>
+    /// Callback contract of the read service; it has no operations, so the client opens a plain
+    /// duplex channel with an empty callback instance.
+    /// </summary>
+    [ServiceContract]
+    public interface ILanroLin4ServiceCallback
+    {
+    }
 }

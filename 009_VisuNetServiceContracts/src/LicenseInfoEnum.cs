@@ -22,6 +22,14 @@ namespace VisuNetServiceContracts
                 [EnumMember]WrongLicenseNumber = 259,
                 [EnumMember]WrongShellVersion = 260,
                 [EnumMember]Duplicated = 261,
+                /// <summary>
+                /// The name the licence display uses when it got no result; the same as Invalid.
+                /// </summary>
+                InvalidInconsistent = Invalid,
+                /// <summary>
+                /// No licence key at all: no error code and no feature bit.
+                /// </summary>
+                NoLicense = 0,
 
                 [EnumMember]Basic = 2304,
                 [EnumMember]Professional = 2816,

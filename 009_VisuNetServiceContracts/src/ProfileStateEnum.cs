@@ -19,6 +19,11 @@ namespace VisuNetServiceContracts
         [EnumMember]
         ConnectionFailed,
         [EnumMember]
-        ServerNotReachable
+        ServerNotReachable,
+
+        /// <summary>
+        /// The name the start rule uses for Idle; not a contract member, so it goes on the wire as Idle.
+        /// </summary>
+        NotConnected = Idle
     }
 }

@@ -79,7 +79,7 @@ namespace LanroLin.FactoryReset.Shared.Services
                                                              "Compatible Version: " + FactoryResetSharedConstants.AUTO_RUN_SCRIPT_VERSION + " ");
             }
 
-            if (autoRunScriptToVerify.AutoRunType == AutoRunType.NOT_SET)
+            if (autoRunScriptToVerify.AutoRunType == AutoRunType.Unknown)
             {
                 throw new AutoRunScriptVerificationException("AutoRunType is unknown.");
             }
