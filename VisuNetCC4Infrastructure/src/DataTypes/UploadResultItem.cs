@@ -1,0 +1,9 @@
+namespace VisuNetCC4.Infrastructure.DataTypes
+{
+    public class UploadResultItem
+    {
+        public UploadResult Result { get; set; }
+
+        public string Message { get; set; }
+    }
+}

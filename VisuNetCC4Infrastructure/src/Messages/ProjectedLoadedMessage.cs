@@ -1,0 +1,7 @@
+namespace VisuNetCC4.Infrastructure.Messages
+{
+    public class ProjectedLoadedMessage
+    {
+        public string FullName { get; set; }
+    }
+}

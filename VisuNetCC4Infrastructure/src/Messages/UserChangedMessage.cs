@@ -1,0 +1,6 @@
+namespace VisuNetCC4.Infrastructure.Messages
+{
+    public class UserChangedMessage
+    {
+    }
+}
