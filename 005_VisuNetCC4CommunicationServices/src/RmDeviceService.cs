@@ -153,7 +153,7 @@ namespace VisuNetCC4.CommunicationServices
             // change status if in FactoryResetState
             if (result == ConnectionStatus.Offline && factoryResetStateService.IsInsideFactoryResetState(_rmDevice.HostName))
             {
-                result = ConnectionStatus.InFactoryReset;
+                result = ConnectionStatus.FactoryReset;
             }
 
             // return
@@ -364,7 +364,7 @@ namespace VisuNetCC4.CommunicationServices
                 if (IsInvalidPasswordFault(messages))
                 {
                     Log.Warn(this, "Incorrect password of device " + _rmDevice.HostName);
-                    return ConnectionStatus.InvalidPassword;
+                    return ConnectionStatus.IncorrectPassword;
                 }
 
                 if (IsProbablyDueToClockSkew(messages))
@@ -372,7 +372,7 @@ namespace VisuNetCC4.CommunicationServices
                     Log.Warn(this,
                         "Time difference between " + _rmDevice.HostName +
                         " and this pc is bigger than 12 h. Check Date, Time and Timezone of the RM.");
-                    return ConnectionStatus.AuthenticationFailure;
+                    return ConnectionStatus.ConnectionRefused;
                 }
 
                 Log.Warn(this, "Could not execute request", ex);

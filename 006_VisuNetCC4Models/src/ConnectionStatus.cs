@@ -12,17 +12,32 @@ namespace VisuNetCC4.Models
 		Connecting,
 
 		[Localize("ConnectionStatusConnected")]
-		Connected,
+		Online,
 
 		[Localize("ConnectionStatusReConnecting")]
 		ReConnecting,
 
 		[Localize("ConnectionStatusDisconnected")]
-		DisConnected,
+		Offline,
 
 		[Localize("ConnectionStatusError")]
-		Error,
-		Unknown
+		Faulty,
+		Unknown,
+
+		/// <summary>
+		/// The device refused the password; it waits for the right one.
+		/// </summary>
+		IncorrectPassword,
+
+		/// <summary>
+		/// The device does not answer because it is being factory reset.
+		/// </summary>
+		FactoryReset,
+
+		/// <summary>
+		/// The device refused the connection's security, e.g. because the clocks differ too much.
+		/// </summary>
+		ConnectionRefused
 	}
 
 	public class ConnectionStatusConverter : EnumLocalizerTypeConverterBase<ConnectionStatus>

@@ -23,5 +23,11 @@ namespace VisuNetCC4.Models
         CAN_MANAGE_DEVICES = 0x08,
 
         CAN_FIRMWARE_UPDATE = 0x09,
+
+        /// <summary>
+        /// Restart, shut down, apply or capture images, clean up, broadcast and open the task
+        /// switcher.
+        /// </summary>
+        CAN_CONTROL_DEVICES = 0x0A,
     }
 }

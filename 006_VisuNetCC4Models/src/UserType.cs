@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using VisuNetCC4.Shared.Localization;
 
 namespace VisuNetCC4.Models
@@ -5,16 +6,15 @@ namespace VisuNetCC4.Models
 	/// <summary>
 	/// These numbers are written to the project file as integers; keep them stable.
 	/// </summary>
+	[TypeConverter(typeof(UserTypeConverter))]
 	public enum UserType
 	{
-		[Localize("UserTypeUser")]
-		User = 0,
-
-		[Localize("UserTypeAdmin")]
-		Admin = 1,
-
-		[Localize("UserTypeSystem")]
-		System = 2
+		/// <summary>
+		/// ActiveDirectoryUser implicitly takes the value 1; inserting a member between them shifts
+		/// stored values.
+		/// </summary>
+		LocalUser = 0,
+		ActiveDirectoryUser,
 	}
 
 	class UserTypeConverter : EnumLocalizerTypeConverterBase<UserType>

@@ -53,6 +53,18 @@ namespace VisuNetServiceContracts {
         [DataMember()]
         public int MaxClockSkewMinutes { get; set; }
 
+        /// <summary>
+        /// Sets every setting to its default from VisunetCCDefaults.
+        /// </summary>
+        public void Reset()
+        {
+            OpenCloseTimeout = VisunetCCDefaults.OPEN_CLOSE_TIMEOUT_DEFAULT;
+            TcpSendTimeout = VisunetCCDefaults.TCP_SEND_TIMEOUT_DEFAULT;
+            TcpReceiveTimeout = VisunetCCDefaults.TCP_RECEIVE_TIMEOUT_DEFAULT;
+            MexSendReceiveTimeout = VisunetCCDefaults.MEX_SEND_RECEIVE_TIMEOUT_DEFAULT;
+            MaxClockSkewMinutes = VisunetCCDefaults.MAX_CLOCK_SKEW_DEFAULT;
+        }
+
 
         [System.Xml.Serialization.XmlIgnore]
         public System.Runtime.Serialization.ExtensionDataObject ExtensionData { get; set; }

@@ -276,7 +276,7 @@ namespace VisuNetCC4.Services
 
         private void CreateAdministratorUser()
         {
-            XmlUser user = new XmlUser(0) { UserName = "Administrator", UserGroupId = 0, UserType = UserType.VisuNetUser };
+            XmlUser user = new XmlUser(0) { UserName = "Administrator", UserGroupId = 0, UserType = UserType.LocalUser };
             Users.Add(user);
             // A new project has no file yet, so the administrator is not stored as the last user.
             ChangeCurrentUser(user, false);

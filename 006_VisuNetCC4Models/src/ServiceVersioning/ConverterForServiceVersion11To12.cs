@@ -32,6 +32,9 @@ namespace VisuNetCC4.Models.ServiceVersioning
             this.Patch_AvailableTouchTypes_to_SelectedTouchScreenView(rmInfo.ShellInformationData, IsGxp(rmInfo.LastServiceVersion));
             // Any auto connect entries already present are replaced by an empty list.
             rmInfo.ShellInformationData.AutoConnectionInformation = new List<AutoConnectInformation>();
+            // VisunetCCSettings is reset in both directions, so settings never carry across the
+            // 1.1/1.2 boundary unchanged; null settings are left as they are.
+            rmInfo.ShellInformationData.VisunetCCSettings?.Reset();
             rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes = MAX_CLOCK_SKEW_DEFAULT;
         }
 
@@ -39,9 +42,11 @@ namespace VisuNetCC4.Models.ServiceVersioning
         {
             base.UpgradeWithDefaults(ref savedOldRMInfo, currentRMInfo);
             // Without current settings, the default from Upgrade stays in place.
+            // Otherwise the connected device's settings object replaces them; the reference is
+            // shared, not copied.
             if (currentRMInfo?.ShellInformationData?.VisunetCCSettings != null)
             {
-                savedOldRMInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes = currentRMInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes;
+                savedOldRMInfo.ShellInformationData.VisunetCCSettings = currentRMInfo.ShellInformationData.VisunetCCSettings;
             }
         }
 
@@ -53,6 +58,7 @@ namespace VisuNetCC4.Models.ServiceVersioning
             }
 
             this.Patch_AvailableProfileTypes2_to_AvailableProfileTypes(rmInfo.ShellInformationData);
+            rmInfo.ShellInformationData.VisunetCCSettings?.Reset();
         }
 
         public override void GetUpgradeChangeLog(ref List<string> changeLog)
@@ -63,6 +69,7 @@ namespace VisuNetCC4.Models.ServiceVersioning
         public override void GetDowngradeChangeLog(ref List<string> changeLog)
         {
             changeLog.Add("Removed: VisuNetCC Settings MaxClockSkewMinutes");
+            changeLog.Add(Resources.ChangeLog.RemoveSingleSignon);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using VisuNetCC4.Models.BsonRMDXml;
 
 
 namespace VisuNetCC4.Models.ServiceVersioning

@@ -567,7 +567,7 @@ namespace VisuNetCC4.Views.Main
 
         public bool CanEditUsers()
         {
-            return _privilegeService.HasPrivilege(Privilege.EditUsers); 
+            return _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS); 
         }
 
         #endregion Methods

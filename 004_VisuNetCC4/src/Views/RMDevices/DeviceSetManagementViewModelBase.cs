@@ -65,7 +65,7 @@ namespace VisuNetCC4.Views.RMDevices
         /// </summary>
         public bool CanAssignRmsToGroups
         {
-            get { return _privilegeService.HasPrivilege(Privilege.DeviceManagement); }
+            get { return _privilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES); }
         }
 
         #region Bound properties
@@ -147,7 +147,7 @@ namespace VisuNetCC4.Views.RMDevices
         {
             // Reading SelectedDevices rebuilds the snapshot, so this check always uses the current
             // flags.
-            return SelectedDevices.Count > 0 && _privilegeService.HasPrivilege(Privilege.DeviceManagement);
+            return SelectedDevices.Count > 0 && _privilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES);
         }
 
 	    public ICommand<RMDeviceManagementItem> EnterPassword { get; }
@@ -315,7 +315,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         public bool CanFirmwareUpdateWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.FirmwareManagement);
+            return _privilegeService.HasPrivilege(Privilege.CAN_FIRMWARE_UPDATE);
         }
 
         [Command]
@@ -327,7 +327,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         public bool CanRestartWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.DeviceControl);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         [Command]
@@ -339,7 +339,7 @@ namespace VisuNetCC4.Views.RMDevices
 
 		public bool CanApplyImageWizard()
 		{
-			return _privilegeService.HasPrivilege(Privilege.DeviceControl);
+			return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
 		}
 
 		[Command]
@@ -351,7 +351,7 @@ namespace VisuNetCC4.Views.RMDevices
 
 		public bool CanCaptureImageWizard()
 		{
-			return _privilegeService.HasPrivilege(Privilege.DeviceControl);
+			return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
 		}
 
 		[Command]
@@ -363,7 +363,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         public bool CanShutdownWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.DeviceControl);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         [Command]
@@ -375,11 +375,11 @@ namespace VisuNetCC4.Views.RMDevices
 
         public bool CanBroadcastMessage()
         {
-            if (!_privilegeService.HasPrivilege(Privilege.DeviceControl))
+            if (!_privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES))
                 return false;
 
             // At least one selected device must be connected for a message to be sent.
-            var o = SelectedDevices.Any(rmmi => rmmi.ReferencedDevice.Status == ConnectionStatus.Connected);
+            var o = SelectedDevices.Any(rmmi => rmmi.ReferencedDevice.Status == ConnectionStatus.Online);
             return o;
         }
 
@@ -407,7 +407,7 @@ namespace VisuNetCC4.Views.RMDevices
 
 		public bool CanUploadWizard()
 		{
-			return _privilegeService.HasPrivilege(Privilege.ParameterManagement);
+			return _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS);
 		}
 
 		[Command]
@@ -419,7 +419,7 @@ namespace VisuNetCC4.Views.RMDevices
 
 		public bool CanCleanupWizard()
 		{
-			return _privilegeService.HasPrivilege(Privilege.DeviceControl);
+			return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
 		}
 
 		[Command]
@@ -431,7 +431,7 @@ namespace VisuNetCC4.Views.RMDevices
 
 		public bool CanThemeWizard()
 		{
-			return _privilegeService.HasPrivilege(Privilege.ParameterManagement);
+			return _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS);
 		}
 
 		#endregion commands

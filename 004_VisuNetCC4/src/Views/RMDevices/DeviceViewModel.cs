@@ -362,7 +362,7 @@ namespace VisuNetCC4.Views.RMDevices
             {
                 // RMDevice is dereferenced here before the null check below, so that check never
                 // protects against a null device.
-                if (RMDevice.Status == ConnectionStatus.Connected)
+                if (RMDevice.Status == ConnectionStatus.Online)
                 {
                     if (RMImageAvailable)
                     {
@@ -679,7 +679,7 @@ namespace VisuNetCC4.Views.RMDevices
         {
             // Upload is blocked whenever the service version differs from the last download, so
             // the settings must be downloaded or converted first.
-            return IsDeviceOnline() && !DownloadDataRunning && RMDevice.OnlineData.DeviceOnlineData != null && _privilegeService.HasPrivilege(Privilege.SideBarUploadData) && !IsServiceVersionTooNew && !IsServiceVersionNewerThanLastDownload;
+            return IsDeviceOnline() && !DownloadDataRunning && RMDevice.OnlineData.DeviceOnlineData != null && _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS) && !IsServiceVersionTooNew && !IsServiceVersionNewerThanLastDownload;
         }
 
         private void ImportSslCertificate()
@@ -725,7 +725,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanImportSslCertificate()
         {
-            return IsDeviceOnline() && !DownloadDataRunning && _privilegeService.HasPrivilege(Privilege.SideBarUploadData);
+            return IsDeviceOnline() && !DownloadDataRunning && _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS);
         }
 
         private void OnImportCertButtonPressed(ImportSslCertificateViewModel importSslCertificateViewModel)
@@ -764,7 +764,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanStartProfile(ProfileItem profile)
         {
-            return profile != null && profile.ProfileState.CanProfileBeStarted() && IsDeviceOnline() && _privilegeService.HasPrivilege(Privilege.ContextMenuCanOpenCloseProfile);
+            return profile != null && profile.ProfileState.CanProfileBeStarted() && IsDeviceOnline() && _privilegeService.HasPrivilege(Privilege.CAN_START_STOP_PROFILES);
         }
 
         private async Task StopProfile(ProfileItem profile)
@@ -787,7 +787,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanStopProfile(ProfileItem profile)
         {
-            return profile != null && profile.ProfileState.CanProfileBeStopped() && IsDeviceOnline() && _privilegeService.HasPrivilege(Privilege.ContextMenuCanOpenCloseProfile);
+            return profile != null && profile.ProfileState.CanProfileBeStopped() && IsDeviceOnline() && _privilegeService.HasPrivilege(Privilege.CAN_START_STOP_PROFILES);
         }
 
         private void DeleteProfile(ProfileItem profile)
@@ -815,7 +815,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanDeleteProfile(ProfileItem profile)
         {
-            return profile != null && _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+            return profile != null && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
         }
 
         private void EditProfile(ProfileItem profile)
@@ -838,12 +838,12 @@ namespace VisuNetCC4.Views.RMDevices
             // version. It uses the ContextMenuDelete privilege, as the other profile commands do.
             return profile != null &&
                     !string.IsNullOrWhiteSpace(RMDevice.OfflineData.ShellInformationData?.ShellVersion) &&
-                   _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+                   _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
         }
 
         private bool CanCopyProfile()
         {
-            return SelectedProfiles.Count >= 1 && _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+            return SelectedProfiles.Count >= 1 && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
         }
 
         private void CopyProfile()
@@ -893,7 +893,7 @@ namespace VisuNetCC4.Views.RMDevices
             try
             {
                 var hasDataInClipboard = Clipboard.ContainsData("VISUNET_CC_PROFILE_CLIPBOARD_FORMAT");
-                var hasPermission = _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+                var hasPermission = _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
                 return hasDataInClipboard && hasPermission;
             }
             catch
@@ -1058,7 +1058,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanRestartSingleDevice()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot) && IsDeviceOnline() && !DownloadDataRunning;
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES) && IsDeviceOnline() && !DownloadDataRunning;
         }
 
         private void ShutdownSingleDevice()
@@ -1087,7 +1087,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanShutdownSingleDevice()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot) && IsDeviceOnline() && !DownloadDataRunning;
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES) && IsDeviceOnline() && !DownloadDataRunning;
         }
 
         private void StartSessionShadowing()
@@ -1134,7 +1134,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanStartSessionShadowing()
         {
-            return IsDeviceOnline() && !DownloadDataRunning && _privilegeService.HasPrivilege(Privilege.MenuShowSessionShadowing) && RMDevice.OnlineData.DeviceOnlineData != null;
+            return IsDeviceOnline() && !DownloadDataRunning && _privilegeService.HasPrivilege(Privilege.CAN_VIEW_SESSION_SHADOWING) && RMDevice.OnlineData.DeviceOnlineData != null;
         }
 
         private void ShowCantStartSessionShadowingDialog()
@@ -1175,7 +1175,7 @@ namespace VisuNetCC4.Views.RMDevices
         {
             // Unlike most commands, the licence is checked in CanExecute, so the toggle is
             // disabled rather than showing the licence dialog.
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot) && RMHasCCLicense() && IsDeviceOnline() && !DownloadDataRunning;
+            return _privilegeService.HasPrivilege(Privilege.CAN_TOGGLE_LOCAL_INPUT) && RMHasCCLicense() && IsDeviceOnline() && !DownloadDataRunning;
         }
 
         private void AddProfile()
@@ -1188,7 +1188,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanAddProfile()
         {
-            return RMDevice?.OfflineData?.ShellInformationData?.AvailableProfileTypes2?.Count > 0 && _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+            return RMDevice?.OfflineData?.ShellInformationData?.AvailableProfileTypes2?.Count > 0 && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
         }
 
         private void EditAutoConnectInformation(ProfileItem profile)
@@ -1206,7 +1206,7 @@ namespace VisuNetCC4.Views.RMDevices
         private bool CanEditAutoConnectInformation(ProfileItem profile)
         {
             return RMDevice.OnlineData.Capabilities.SupportsEditingAutoConnectInformation()
-                   && _privilegeService.HasPrivilege(Privilege.ContextMenuDelete);
+                   && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);
         }
 
         private async Task EnterPassword()
@@ -1218,7 +1218,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanEnterPassword()
         {
-            return RMDevice != null && RMDevice.Status == ConnectionStatus.WaitingForPassword;
+            return RMDevice != null && RMDevice.Status == ConnectionStatus.IncorrectPassword;
         }
 
         private void RenameRm()
@@ -1228,7 +1228,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanRenameRm()
         {
-            return _privilegeService.HasPrivilege(Privilege.MenuRename);
+            return _privilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES);
         }
 
         private void ChangeHostName()
@@ -1238,7 +1238,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanChangeHostName()
         {
-            return _privilegeService.HasPrivilege(Privilege.MenuRename);
+            return _privilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES);
         }
 
         private void OpenTaskSwitcher()
@@ -1250,7 +1250,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanOpenTaskSwitcher()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot) && IsDeviceOnline() && RMDevice.OnlineData.Capabilities.SupportsOpeningTaskSwitcher();
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES) && IsDeviceOnline() && RMDevice.OnlineData.Capabilities.SupportsOpeningTaskSwitcher();
         }
 
         private void ShowConnectionRefusedHint()
@@ -1265,7 +1265,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         public bool CanBroadcastMessage()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot) && IsDeviceOnline() && !DownloadDataRunning;
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES) && IsDeviceOnline() && !DownloadDataRunning;
         }
 
         private void UploadWizard()
@@ -1281,7 +1281,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanUploadWizard()
         {
-            return IsDeviceOnline() && !DownloadDataRunning && RMDevice.OnlineData.DeviceOnlineData != null && _privilegeService.HasPrivilege(Privilege.SideBarUploadData);
+            return IsDeviceOnline() && !DownloadDataRunning && RMDevice.OnlineData.DeviceOnlineData != null && _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS);
         }
 
         private void DownloadWizard()
@@ -1307,7 +1307,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanFirmwareUpdateWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarUpdateFirmware);
+            return _privilegeService.HasPrivilege(Privilege.CAN_FIRMWARE_UPDATE);
         }
 
         private void RestartWizard()
@@ -1319,7 +1319,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanRestartWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         private void ApplyImageWizard()
@@ -1331,7 +1331,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanApplyImageWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         private void CaptureImageWizard()
@@ -1343,7 +1343,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanCaptureImageWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         private void ShutdownWizard()
@@ -1355,7 +1355,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanShutdownWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         private void ConvertWizard()
@@ -1369,7 +1369,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanConvertWizard()
         {
-            return RMDevice?.Status == ConnectionStatus.Connected;
+            return RMDevice?.Status == ConnectionStatus.Online;
         }
 
         private void CloneDeviceWizard()
@@ -1381,7 +1381,7 @@ namespace VisuNetCC4.Views.RMDevices
         private bool CanCloneDeviceWizard()
         {
             // Cloning needs settings that have been downloaded at least once.
-            return _privilegeService.HasPrivilege(Privilege.SideBarUploadData) && RMDevice?.OfflineData?.LastSynchronizationTime != null;
+            return _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS) && RMDevice?.OfflineData?.LastSynchronizationTime != null;
         }
 
         private void CleanupWizard()
@@ -1393,7 +1393,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanCleanupWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarReboot);
+            return _privilegeService.HasPrivilege(Privilege.CAN_CONTROL_DEVICES);
         }
 
         private void ThemeWizard()
@@ -1405,7 +1405,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanThemeWizard()
         {
-            return _privilegeService.HasPrivilege(Privilege.SideBarUploadData);
+            return _privilegeService.HasPrivilege(Privilege.CAN_UPLOAD_SETTINGS);
         }
 
         /// <summary>
@@ -1438,7 +1438,7 @@ namespace VisuNetCC4.Views.RMDevices
         /// </summary>
         public bool CanDeleteDevice()
         {
-            return _privilegeService.HasPrivilege(Privilege.MenuRename);
+            return _privilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES);
         }
 
         private void UpdateProfiles()
@@ -1715,7 +1715,7 @@ namespace VisuNetCC4.Views.RMDevices
             // Compared by reference, so the message must carry the same XmlRMDevice instance.
             if (msg.RmDevice == RMDevice)
             {
-                if (msg.Status == ConnectionStatus.Connected)
+                if (msg.Status == ConnectionStatus.Online)
                 {
                     // No automatic download happens for a service version newer than supported.
                     if (!VersionIsIncompatible(RMDevice.OnlineData.CurrentServiceVersion))
@@ -1842,7 +1842,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool IsDeviceOnline()
         {
-            return RMDevice.Status == ConnectionStatus.Connected;
+            return RMDevice.Status == ConnectionStatus.Online;
         }
 
         private void ForceRefresh()

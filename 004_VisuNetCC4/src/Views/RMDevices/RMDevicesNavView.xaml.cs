@@ -44,7 +44,7 @@ namespace VisuNetCC4.Views.RMDevices
         {
             // Without EditDevicesInfos no drag is ever set up, so devices cannot be moved between
             // groups.
-            get { return PrivilegeService.HasPrivilege(Privilege.EditDevicesInfos); } 
+            get { return PrivilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES); } 
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace VisuNetCC4.Views.Shadowing
     {
       // The toggle is disabled without the control privilege. The click handler checks the
       // privilege again.
-      barItemEnableControl.IsEnabled = _privilegeService.HasPrivilege(Privilege.SessionShadowingControl);
+      barItemEnableControl.IsEnabled = _privilegeService.HasPrivilege(Privilege.CAN_REMOTELY_CONTROL);
     }
 
     private void SessionShadowingView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -74,7 +74,7 @@ namespace VisuNetCC4.Views.Shadowing
     private void barItemEnableControl_CheckedChanged(object sender, ItemClickEventArgs e)
     {
       // Without the privilege, toggling leaves view-only mode unchanged.
-      if (!this._privilegeService.HasPrivilege(Privilege.SessionShadowingControl))
+      if (!this._privilegeService.HasPrivilege(Privilege.CAN_REMOTELY_CONTROL))
       {
         return;
       }

@@ -99,7 +99,7 @@ namespace VisuNetCC4.Views.UserManagement {
         ///   3.) the user has privilege to delete a group.
         /// </summary>
         public bool CanDelete {
-            get { return !ReferencedGroup.IsAdminUserGroup && !ReferencedGroup.IsDefaultUserGroup && _privilegeService.HasPrivilege(Privilege.CanChangeUsersGroups); }
+            get { return !ReferencedGroup.IsAdminUserGroup && !ReferencedGroup.IsDefaultUserGroup && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS); }
         }
 
         /// <summary>
@@ -108,7 +108,7 @@ namespace VisuNetCC4.Views.UserManagement {
         /// 2.) the user does not have privilege to change the privileges.
         /// </summary>
         public bool ArePrivilegesReadOnly {
-            get { return _referencedUserGroup.IsAdminUserGroup || !_privilegeService.HasPrivilege(Privilege.CanChangeUsersGroups); }
+            get { return _referencedUserGroup.IsAdminUserGroup || !_privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS); }
         }
 
         /// <summary>
@@ -121,7 +121,7 @@ namespace VisuNetCC4.Views.UserManagement {
         /// and the user has the privilege to change group name.
         /// </summary>
         public bool RenameGroupNameAllowed {
-            get { return _referencedUserGroup != null && !_referencedUserGroup.IsDefaultGroup && _privilegeService.HasPrivilege(Privilege.CanChangeUsersGroups); }
+            get { return _referencedUserGroup != null && !_referencedUserGroup.IsDefaultGroup && _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS); }
         }
 
         #region Error handling interface implementation

@@ -128,7 +128,7 @@ namespace VisuNetCC4.Views.UserManagement
     /// </summary>
     public bool CanEdit
     {
-      get { return _privilegeService.HasPrivilege(Privilege.UsersEdit); }
+      get { return _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS); }
     }
 
     public bool FieldsAreReadOnly
@@ -142,7 +142,7 @@ namespace VisuNetCC4.Views.UserManagement
       {
         // Besides UsersEdit, deletion requires that the user is neither the one logged in nor an
         // admin.
-        return _privilegeService.HasPrivilege(Privilege.UsersEdit) && ReferencedUser.Id != _privilegeService.CurrentUser.Id && !ReferencedUser.IsAdminUser;
+        return _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS) && ReferencedUser.Id != _privilegeService.CurrentUser.Id && !ReferencedUser.IsAdminUser;
       }
     }
 
@@ -165,7 +165,7 @@ namespace VisuNetCC4.Views.UserManagement
 
           // Local users keep no single sign-on name. Clearing it through the setter notifies
           // bindings and SSO validation.
-          if (value == UserType.Local)
+          if (value == UserType.LocalUser)
           {
             SingleSignOnName = string.Empty;
           }
@@ -175,12 +175,12 @@ namespace VisuNetCC4.Views.UserManagement
 
     public bool IsLocalUser
     {
-      get { return UserType == UserType.Local; }
+      get { return UserType == UserType.LocalUser; }
     }
 
     public bool IsActiveDirectoryUser
     {
-      get { return UserType == UserType.ActiveDirectory; }
+      get { return UserType == UserType.ActiveDirectoryUser; }
     }
 
     [Command]

@@ -703,7 +703,7 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
         {
             // Used as the CanExecute of the generated PartialRefreshAsync command, so refresh is
             // offered only while the device is connected.
-            return this.XmlRMDevice.Status == ConnectionStatus.Connected;
+            return this.XmlRMDevice.Status == ConnectionStatus.Online;
         }
 
         [Command]

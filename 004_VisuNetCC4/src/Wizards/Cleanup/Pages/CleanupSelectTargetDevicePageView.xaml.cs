@@ -35,7 +35,7 @@ namespace VisuNetCC4.Wizards.Cleanup.Pages
                 {
                     if (e.Row is RMDeviceManagementItem deviceItem && e.Row is RMDeviceDiskManagementItem deviceDiskItem)
                     {
-                        canSelect = deviceItem.OnlineStatus == ConnectionStatus.Connected;
+                        canSelect = deviceItem.OnlineStatus == ConnectionStatus.Online;
                         canSelect &= deviceDiskItem.CleanupSupported;
                     }
                 }

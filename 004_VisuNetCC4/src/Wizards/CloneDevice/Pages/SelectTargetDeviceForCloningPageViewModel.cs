@@ -126,7 +126,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
             FilteredDevices.Clear();
 
             model.AllAvailableDevices
-                .Where(x => x.OnlineStatus == ConnectionStatus.Connected
+                .Where(x => x.OnlineStatus == ConnectionStatus.Online
                         && string.Equals(x.ReferencedDevice.OnlineData.CurrentServiceVersion, model.GoldenMaster.ReferencedDevice.OfflineData.LastServiceVersion, StringComparison.OrdinalIgnoreCase)
                         && !string.Equals(x.Serial, model.GoldenMaster.Serial, StringComparison.OrdinalIgnoreCase))
                 .ForEach(x => FilteredDevices.Add(x));

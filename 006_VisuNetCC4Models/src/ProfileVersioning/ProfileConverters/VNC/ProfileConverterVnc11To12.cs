@@ -1,0 +1,40 @@
+using System;
+using VisuNetServiceContracts;
+
+namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.VNC;
+
+/// <summary>
+/// Steps VNC profiles between 1.1 and 1.2, which replaces ConnectionBarPinned with BlockClose.
+/// </summary>
+internal class ProfileConverterVnc11To12 : ProfileConverterBase
+{
+    public override Version ConvertsFromVersion
+    {
+        get { return new Version(1, 1); }
+    }
+
+    public override Version ConvertsToVersion
+    {
+        get { return new Version(1, 2); }
+    }
+
+    public override ProfileInformation Upgrade(ProfileInformation profileInformation)
+    {
+        RemoveXElement("ConnectionBarPinned");
+
+        if (XElement.Element("BlockClose") == null)
+            AddXElement("BlockClose", false);
+
+        return profileInformation;
+    }
+
+    public override ProfileInformation Downgrade(ProfileInformation profileInformation)
+    {
+        RemoveXElement("BlockClose");
+
+        if (XElement.Element("ConnectionBarPinned") == null)
+            AddXElement("ConnectionBarPinned", false);
+
+        return profileInformation;
+    }
+}

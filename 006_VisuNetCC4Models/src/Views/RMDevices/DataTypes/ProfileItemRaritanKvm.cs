@@ -1,0 +1,11 @@
+using VisuNetServiceContracts;
+
+namespace VisuNetCC4.Views.RMDevices.DataTypes
+{
+    public class ProfileItemRaritanKvm : ProfileItem
+    {
+        public ProfileItemRaritanKvm(ProfileInformation profile) : base(profile)
+        {
+        }
+    }
+}
