@@ -8,7 +8,7 @@ using VisuNetCC4.Models;
 using VisuNetCC4.ServiceClient;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
-using VisuNetServiceContracts.LanroLin5ServiceContract;
+using VisuNetServiceContracts.DataContracts;
 using File = System.IO.File;
 using FileMode = System.IO.FileMode;
 
@@ -74,7 +74,7 @@ namespace VisuNetCC4.CommunicationServices
                     }
                 }
 
-                if (await channel.SetUpdateShareEnableAsync(false))
+                if (!await channel.SetUpdateShareEnableAsync(false))
                 {
                     throw new FirmwareUpdateException("Error disabling update share");
                 }
@@ -95,7 +95,7 @@ namespace VisuNetCC4.CommunicationServices
                             Filename = file.Name,
                             PasswordHash = rmDevice.PasswordHash,
                             User = "Administrator",
-                            Path = FileUploadPath.UPDATES,
+                            Path = (int)PathTypeEnum.Update,
                             Append = false,
                             DataStream = filestream,
                         };

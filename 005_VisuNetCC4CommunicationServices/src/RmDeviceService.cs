@@ -21,7 +21,6 @@ using VisuNetServiceContracts.DataTypes;
 using HashAlgorithm = System.Security.Cryptography.HashAlgorithm;
 using File = System.IO.File;
 using FileMode = System.IO.FileMode;
-using VisuNetServiceContracts.LanroLin5ServiceContract;
 using VisuNetCC4.ServiceClient;
 using System.Diagnostics;
 
@@ -428,23 +427,15 @@ namespace VisuNetCC4.CommunicationServices
         /// </summary>
         public async Task UsingMaintenanceServiceClient(MetadataSet metadata, XmlRMDevice rmDevice, Func<ILanroLin4MaintenanceServiceClient, InstanceContext, XmlRMDevice, Task> action)
         {
-            await VisuNetCCClient.UsingNetTcpClient(
+            await VisuNetCCClient.UsingMaintenanceServiceClient(
                metadata,
-               Timeout,
-               client =>
-               {
-                   var instanceContext = new InstanceContext(new LanroLin4MaintenanceServiceCallback());
-                   return (ILanroLin4MaintenanceServiceClient)Activator.CreateInstance(
-                       client,
-                       instanceContext,
-                       "NetTcpBinding_ILanroLin4MaintenanceService"
-                   );
-               },
-               async (client, callback) =>
+               rmDevice.PasswordHash,
+               rmDevice,
+               async (client, callback, device) =>
                {
                    try
                    {
-                       await action(client, callback, rmDevice);
+                       await action(client, callback, device);
                    }
                    catch (System.ServiceModel.FaultException ex)
                    {
@@ -458,8 +449,8 @@ namespace VisuNetCC4.CommunicationServices
 
         private async Task HandleFaultExceptionAsync(Exception ex)
         {
-            Log.Warn(this, "FaultException in UsingServiceClient: " + ex.InnerException.ToString());
-            var faultException = (System.ServiceModel.FaultException)ex.InnerException;
+            Log.Warn(this, "FaultException in UsingServiceClient: " + ex.ToString());
+            var faultException = (System.ServiceModel.FaultException)ex;
             if (faultException.Message.StartsWith("Invalid password.", StringComparison.InvariantCultureIgnoreCase))
             {
                 throw new InvalidPasswordException();

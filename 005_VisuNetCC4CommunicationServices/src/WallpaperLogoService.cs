@@ -15,12 +15,12 @@ namespace VisuNetCC4.CommunicationServices
     {
         public async Task TransferWallpaperFile(ILanroLin4MaintenanceServiceClient channel, InstanceContext context, XmlRMDevice rmDevice, string fileName, string fullPath)
         {
-            await TransferFile(channel, context, rmDevice, fileName, fullPath, PathTypeEnum.WallPaper);
+            await TransferFile(channel, context, rmDevice, fileName, fullPath, PathTypeEnum.Wallpaper);
         }
 
         public async Task TransferLogoFile(ILanroLin4MaintenanceServiceClient channel, InstanceContext context, XmlRMDevice rmDevice, string fileName, string fullPath)
         {
-            await TransferFile(channel, context, rmDevice, fileName, fullPath, PathTypeEnum.Logos);
+            await TransferFile(channel, context, rmDevice, fileName, fullPath, PathTypeEnum.Logo);
         }
 
         /// <summary>

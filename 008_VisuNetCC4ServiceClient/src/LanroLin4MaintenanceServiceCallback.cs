@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 using VisuNetCC4.Infrastructure;
 using VisuNetServiceContracts;
+using VisuNetServiceContracts.DataContracts;
 
 namespace VisuNetCC4.ServiceClient
 {

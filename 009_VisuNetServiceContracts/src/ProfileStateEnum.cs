@@ -24,6 +24,11 @@ namespace VisuNetServiceContracts
         /// <summary>
         /// The name the start rule uses for Idle; not a contract member, so it goes on the wire as Idle.
         /// </summary>
-        NotConnected = Idle
+        NotConnected = Idle,
+
+        /// <summary>
+        /// Shown while the device has reported no profile states; not a contract member.
+        /// </summary>
+        NotLoaded = 6
     }
 }

@@ -44,7 +44,7 @@ namespace VisuNetCC4.Services
                 // service version.
                 var shellInfo = IoC.Instance.Get<ServiceVersionConverter>().DowngradeLanroLinInformationForUpload(rmDevice.OfflineData, serviceVersion);
 
-                if (!await channel.SetLanroLinInformationAsync(shellInfo.ShellInformationData, RequiredRestartMode.Disabled))
+                if (!await channel.SetLanroLinInformationAsync(shellInfo.ShellInformationData, RequiredRestartMode.NoRestartRequired))
                 {
                     // When the secure tunnel is enabled, a failed set is reported as a tunnel
                     // settings error rather than a general one.

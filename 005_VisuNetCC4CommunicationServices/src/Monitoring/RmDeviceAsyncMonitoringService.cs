@@ -157,7 +157,7 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
                     // last known data survives an unreachable device.
                     if (data.OnlineData != null)
                     {
-                        rm.OnlineData.CurrentServiceVersion = data.ServiceVersion;
+                        rm.OnlineData.CurrentServiceVersion = data.CurrentServiceVersion;
                         rm.OnlineData.DeviceOnlineData = data.OnlineData;
                     }
 

@@ -32,5 +32,14 @@ namespace VisuNetServiceContracts.DataTypes
 
         [EnumMember]
         Canceled,
+
+        [EnumMember]
+        Done,
+
+        [EnumMember]
+        NotRequested,
+
+        [EnumMember]
+        Unknown,
     }
 }

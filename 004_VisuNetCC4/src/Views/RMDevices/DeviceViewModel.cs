@@ -560,7 +560,7 @@ namespace VisuNetCC4.Views.RMDevices
                 return false;
             }
 
-            return onlineData.MaintenanceModeState != MaintenanceModeStateEnum.Deactivated;
+            return onlineData.MaintenanceModeState != MaintenanceModeServiceState.Normal;
         }
 
         private void DownloadSingleDeviceData()
