@@ -1,0 +1,23 @@
+using VisuNetCC4.Shared.Helper;
+using Xunit;
+
+namespace VisuNetCC4.Tests.Shared
+{
+    public class UriValidationTests
+    {
+        [Fact]
+        public void WebAddressIsCompletedAndTrimmed()
+        {
+            Assert.Equal("http://example.com/a", UriValidation.GetValidUrl(" example.com/a/ "));
+            Assert.Equal("https://example.com/", UriValidation.GetValidUrl("https://example.com"));
+        }
+
+        [Fact]
+        public void BlankOrNonWebAddressGivesNull()
+        {
+            Assert.Null(UriValidation.GetValidUrl(null));
+            Assert.Null(UriValidation.GetValidUrl(" "));
+            Assert.Null(UriValidation.GetValidUrl("ftp://example.com/a"));
+        }
+    }
+}
