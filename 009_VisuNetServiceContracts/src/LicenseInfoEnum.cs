@@ -52,6 +52,10 @@ namespace VisuNetServiceContracts
                 [EnumMember]CCMask = 0b0000010000000000,
                 [EnumMember]DesktopSharingMask = 0b0000100000000000,
                 [EnumMember]DemoMask = 0b1000000000000000,
-                [EnumMember]DRDCMask = 0b0001000000000000
+                [EnumMember]DRDCMask = 0b0001000000000000,
+                /// <summary>
+                /// The Control Center licence bit, as the licence checks name it; the same as CCMask.
+                /// </summary>
+                ControlCenterRM = CCMask
             }
 }

@@ -10,6 +10,7 @@ using VisuNetCC4.Models;
 using VisuNetCC4.Shared.Helper;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 using VisuNetServiceContracts;
+using VisuNetServiceContracts.DataContracts;
 
 namespace VisuNetCC4.ProfileDialogs.Common
 {
@@ -89,9 +90,10 @@ namespace VisuNetCC4.ProfileDialogs.Common
             AutoLoadProperties();
             OnLoad();
 
-            MarkClean();
+            // Every property is announced for the bindings before the loaded state is marked clean.
+            RaisePropertiesChanged();
 
-            RaisePropertyChanged();
+            MarkClean();
         }
 
         protected virtual void OnSave()
@@ -197,9 +199,9 @@ namespace VisuNetCC4.ProfileDialogs.Common
         }
 
         /// <summary>
-        /// A missing element takes the default if one exists. A missing optional element is then
-        /// skipped. A missing required element is loaded from null, which replaces any default with
-        /// null, 0, false or the enum's zero value.
+        /// A missing element takes the default if one exists. Otherwise a missing optional element
+        /// is skipped, and a missing required element is loaded from null, which gives null, 0,
+        /// false or the enum's zero value.
         /// </summary>
         protected virtual void AutoLoadProperty(PropertyInfo prop)
         {
@@ -213,6 +215,7 @@ namespace VisuNetCC4.ProfileDialogs.Common
             {
                 prop.SetValue(this, load(attribute.Default));
                 _propertiesLoaded.Add(prop.Name);
+                return;
             }
 
             if (!attribute.IsRequired && xelement == null)
@@ -324,6 +327,7 @@ namespace VisuNetCC4.ProfileDialogs.Common
         private void RegisterHandlersForMarkingDirty()
         {
             IsDirtyIgnore.Add(nameof(IsDirty));
+            IsDirtyIgnore.Add(nameof(IsValid));
             IsDirtyIgnore.Add(nameof(DisplayOptions));
 
             PropertyChanged += (s, e) =>

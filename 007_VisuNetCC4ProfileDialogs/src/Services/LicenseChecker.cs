@@ -56,11 +56,11 @@ namespace VisuNetCC4.ProfileDialogs.Services
 
             bool? licenseGeneral = rmDevice.OnlineData.DeviceOnlineData?.LicenseKeys?
                 .Select(key => LicenseInformationService.GetLicenseInformation(key, lanroLinVersion))
-                .Any(license => (license & licenseEnum) != 0);
+                .Any(license => (license & licenseEnum) == licenseEnum);
 
             bool? licenseSpecific = rmDevice.OfflineData?.ShellInformationData?.LicenseKeys?
                 .Select(key => LicenseInformationService.GetLicenseInformation(key, lanroLinVersion))
-                .Any(license => (license & licenseEnum) != 0);
+                .Any(license => (license & licenseEnum) == licenseEnum);
 
             return (licenseGeneral.GetValueOrDefault() || ((!licenseSpecific.GetValueOrDefault()) && (!licenseGeneral.HasValue)) ? licenseGeneral : licenseSpecific) ?? false;
         }

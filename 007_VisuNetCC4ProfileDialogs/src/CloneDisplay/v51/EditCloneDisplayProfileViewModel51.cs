@@ -552,9 +552,9 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v51
 
                         // Serialize to the text writer and convert to an element.
                         serializer.Serialize(tw, STClientSettings);
-                        // The bytes are decoded as ASCII, so any non-ASCII characters in the
-                        // tunnel server name are turned into '?' in the saved XML.
-                        newElement = XElement.Parse(System.Text.Encoding.ASCII.GetString(stream.ToArray()));
+                        // The writer's default encoding is UTF-8, so the bytes are decoded as
+                        // UTF-8 and a non-ASCII tunnel server name is kept.
+                        newElement = XElement.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()));
                     }
                 }
                 finally

@@ -1,12 +1,6 @@
 using VisuNetCC4.ProfileDialogs.Common;
-using VisuNetCC4.Contracts.Workbench.Xml.RMDevices;
 using VisuNetCC4.ProfileDialogs.DRDC.v12.Enum;
-using VisuNetCC4.Resources.LanroLin5.DRDC.GraphicsAndSoundSettingsTab;
-using VisuNetCC4.Resources.LanroLin5.DRDC.RedirectionTab;
-using VisuNetCC4.Resources.LanroLin5.DRDC.SecurityTab;
 using VisuNetCC4.Resources.LanroLin5.DRDC;
-using VisuNetCC4.Models.Validation;
-using VisuNetCC4.Models.XmlModels;
 using VisuNetCC4.Models;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 

@@ -1,8 +1,5 @@
-using VisuNetCC4.Contracts.Workbench.Xml.RMDevices;
 using VisuNetCC4.ProfileDialogs.Common;
-using VisuNetCC4.Resources.LanroLin5.InternetExplorer;
 using VisuNetCC4.Models;
-using VisuNetCC4.Models.XmlModels;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 
 namespace VisuNetCC4.ProfileDialogs.InternetExplorer.v20

@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using VisuNetCC4.Models;
 using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.ProfileDialogs.Properties;
+using VisuNetCC4.ProfileDialogs.RDP.v12.Enum;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 
 namespace VisuNetCC4.ProfileDialogs.RDP.v10

@@ -1,5 +1,6 @@
 using System.Resources;
-using VisuNetCC4.Resources.LanroLin5;
+using VisuNetCC4.ProfileDialogs.RDP.v12.Enum;
+using RDPClient = VisuNetCC4.Resources.LanroLin5.RDPClient;
 
 namespace VisuNetCC4.ProfileDialogs.RDP.v10
 {

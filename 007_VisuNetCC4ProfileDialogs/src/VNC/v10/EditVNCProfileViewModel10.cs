@@ -1,11 +1,10 @@
 using System.ComponentModel;
 using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.ProfileDialogs.Properties;
+using VisuNetCC4.ProfileDialogs.VNC.v13;
 using VisuNetCC4.Resources.LanroLin5.VNCClient;
-using VisuNetCC4.Shared.Extensions;
 using VisuNetCC4.Shared.Localization;
 using VisuNetCC4.Views.RMDevices.DataTypes;
-using p = VisuNetCC4.ProfileDialogs.Properties.Resources;
 
 
 namespace VisuNetCC4.ProfileDialogs.VNC.v10

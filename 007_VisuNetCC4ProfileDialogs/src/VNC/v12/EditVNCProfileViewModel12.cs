@@ -2,10 +2,10 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.ProfileDialogs.Properties;
+using VisuNetCC4.ProfileDialogs.VNC.v13;
 using VisuNetCC4.Resources.LanroLin5.VNCClient;
 using VisuNetCC4.Shared.Localization;
 using VisuNetCC4.Views.RMDevices.DataTypes;
-using p = VisuNetCC4.ProfileDialogs.Properties.Resources;
 
 namespace VisuNetCC4.ProfileDialogs.VNC.v12
 {

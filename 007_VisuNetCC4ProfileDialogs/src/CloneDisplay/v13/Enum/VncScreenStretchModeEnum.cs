@@ -35,9 +35,9 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum
         Live = 0,
 
         ///<summary>
-        ///Off.
+        ///Off. Its own value, so that it and ScrollBars stay apart.
         ///</summary>
-        Off,
+        Off = 6,
 
         ///<summary>
         ///ScrollBars
@@ -51,8 +51,7 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum
     }
 
     /// <summary>
-    /// Localizes the display names under the "ScreenStretchMode" prefix. Off follows Live = 0 and
-    /// so shares value 1 with ScrollBars.
+    /// Localizes the display names under the "ScreenStretchMode" prefix.
     /// </summary>
     internal class VncScreenStretchModeEnumConverter : EnumLocalizerTypeConverterBase<VncScreenStretchModeEnum>
     {

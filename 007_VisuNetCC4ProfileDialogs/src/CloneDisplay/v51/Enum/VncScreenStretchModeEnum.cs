@@ -35,9 +35,9 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v51.Enum
         Live = 0,
 
         ///<summary>
-        ///Off.
+        ///Off. Its own value, so that it and ScrollBars stay apart.
         ///</summary>
-        Off,
+        Off = 6,
 
         ///<summary>
         ///ScrollBars
@@ -51,9 +51,7 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v51.Enum
     }
 
     /// <summary>
-    /// Localizes the display names under the "ScreenStretchMode" prefix. Off has no explicit value
-    /// and follows Live = 0, so it shares value 1 with ScrollBars; a stored 1 cannot tell the two
-    /// apart.
+    /// Localizes the display names under the "ScreenStretchMode" prefix.
     /// </summary>
     internal class VncScreenStretchModeEnumConverter : EnumLocalizerTypeConverterBase<VncScreenStretchModeEnum>
     {

@@ -1,5 +1,5 @@
 using System.Resources;
-using VisuNetCC4.Resources.LanroLin5;
+using RDPClient = VisuNetCC4.Resources.LanroLin5.RDPClient;
 using VisuNetCC4.Shared.Localization;
 
 namespace VisuNetCC4.ProfileDialogs.RDP.v12.Enum
