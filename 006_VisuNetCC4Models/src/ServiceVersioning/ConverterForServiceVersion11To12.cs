@@ -33,7 +33,7 @@ namespace VisuNetCC4.Models.ServiceVersioning
             // Any auto connect entries already present are replaced by an empty list.
             rmInfo.ShellInformationData.AutoConnectionInformation = new List<AutoConnectInformation>();
             // VisunetCCSettings is reset in both directions, so settings never carry across the
-            // 1.1/1.2 boundary unchanged; null settings are left as they are.
+            // 1.1/1.2 boundary unchanged.
             rmInfo.ShellInformationData.VisunetCCSettings?.Reset();
             rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes = MAX_CLOCK_SKEW_DEFAULT;
         }
