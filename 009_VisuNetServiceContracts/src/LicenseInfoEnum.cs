@@ -56,6 +56,25 @@ namespace VisuNetServiceContracts
                 /// <summary>
                 /// The Control Center licence bit, as the licence checks name it; the same as CCMask.
                 /// </summary>
-                ControlCenterRM = CCMask
+                ControlCenterRM = CCMask,
+
+                /// <summary>
+                /// The names the licence dialogs and the clone wizard use for the values above.
+                /// Ok is no error code; NoLic clears the error byte, leaving the licence bits.
+                /// </summary>
+                Ok = NoLicense,
+                Error = ErrorMask,
+                NoLic = ErrorMask,
+                SupportsPro = ProMask,
+                VisuNeth = BasicMask,
+                VisuNetc = CCMask,
+
+                /// <summary>
+                /// Licence bits and error codes the callers use that the values above lack.
+                /// </summary>
+                [EnumMember]Encoder = 0b0010000000000000,
+                [EnumMember]DevelopmentStation = 0b0100000000000000,
+                [EnumMember]NameExists = 262,
+                [EnumMember]NameInvalid = 263
             }
 }
