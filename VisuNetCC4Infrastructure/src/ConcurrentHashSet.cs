@@ -1,13 +1,11 @@
-using System.Collections;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 
 namespace VisuNetCC4.Infrastructure
 {
     /// <summary>
     /// A set that several threads may change at once.
     /// </summary>
-    public class ConcurrentHashSet<T> : IEnumerable<T>
+    public class ConcurrentHashSet<T>
     {
         private readonly ConcurrentDictionary<T, byte> items = new ConcurrentDictionary<T, byte>();
 
@@ -18,11 +16,5 @@ namespace VisuNetCC4.Infrastructure
         public bool Contains(T item) => items.ContainsKey(item);
 
         public void Clear() => items.Clear();
-
-        public int Count => items.Count;
-
-        public IEnumerator<T> GetEnumerator() => items.Keys.GetEnumerator();
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -10,23 +10,16 @@ namespace VisuNetCC4.Infrastructure
     {
         public enum ResourceScope
         {
-            Connected = 1,
-            GlobalNetwork = 2,
-            Remembered = 3
+            GlobalNetwork = 2
         }
 
         public enum ResourceType
         {
-            Any = 0,
-            Disk = 1,
-            Print = 2
+            Disk = 1
         }
 
         public enum ResourceDisplaytype
         {
-            Generic = 0,
-            Domain = 1,
-            Server = 2,
             Share = 3
         }
 

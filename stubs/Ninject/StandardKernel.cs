@@ -152,7 +152,7 @@ namespace Ninject
 
         private class BindingSyntax<T> : IBindingToSyntax<T>
         {
-            private readonly StandardKernel kernel;
+            protected readonly StandardKernel kernel;
             private readonly Type[] services;
 
             public BindingSyntax(StandardKernel kernel, Type[] services)
@@ -177,11 +177,8 @@ namespace Ninject
 
         private class BindingSyntax<T1, T2> : BindingSyntax<T1>, IBindingToSyntax<T1, T2>
         {
-            private readonly StandardKernel kernel;
-
             public BindingSyntax(StandardKernel kernel, Type[] services) : base(kernel, services)
             {
-                this.kernel = kernel;
             }
 
             IBindingInSyntax IBindingToSyntax<T1, T2>.To<TImplementation>() => Bind(() => kernel.Create(typeof(TImplementation)));

@@ -113,6 +113,19 @@ abstract class ProfileConverterBase : IProfileConverter
     }
 
     /// <summary>
+    /// Add new xelement with a value unless the profile already has one of that name
+    /// </summary>
+    /// <param name="key"></param>
+    /// <param name="value"></param>
+    public void AddMissingXElement(string key, object value)
+    {
+        if (XElement.Element(key) == null)
+        {
+            XElement.Add(new XElement(key, value));
+        }
+    }
+
+    /// <summary>
     /// Remove the element
     /// </summary>
     /// <param name="key"></param>

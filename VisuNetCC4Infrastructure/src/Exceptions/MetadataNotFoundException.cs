@@ -9,9 +9,6 @@ namespace VisuNetCC4.Infrastructure.Exceptions
     {
         public MetadataNotFoundException(string hostName) : base("No service metadata found on " + hostName + ".")
         {
-            HostName = hostName;
         }
-
-        public string HostName { get; }
     }
 }

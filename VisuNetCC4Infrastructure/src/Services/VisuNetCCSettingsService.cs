@@ -19,8 +19,6 @@ namespace VisuNetCC4.Infrastructure.Services
 
         public int RefreshCycleTimeout => GetVisuNetCCSettings().RefreshCycleTimeout;
 
-        public int MaintenanceAccessTimeout => GetVisuNetCCSettings().MaintenanceAccessTimeout;
-
         public int MaxSimultaneousActions => GetVisuNetCCSettings().MaxSimultaneousActions;
 
         public VisuNetCcSettings GetVisuNetCCSettings()

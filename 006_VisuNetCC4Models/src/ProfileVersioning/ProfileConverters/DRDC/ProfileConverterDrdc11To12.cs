@@ -56,8 +56,7 @@ internal class ProfileConverterDrdc11To12 : ProfileConverterBase
 
         foreach (var (name, value) in AddedSettings)
         {
-            if (XElement.Element(name) == null)
-                AddXElement(name, value);
+            AddMissingXElement(name, value);
         }
 
         return profileInformation;
@@ -70,8 +69,7 @@ internal class ProfileConverterDrdc11To12 : ProfileConverterBase
             RemoveXElement(name);
         }
 
-        if (XElement.Element("ConnectionBarPinned") == null)
-            AddXElement("ConnectionBarPinned", false);
+        AddMissingXElement("ConnectionBarPinned", false);
 
         return profileInformation;
     }

@@ -23,8 +23,7 @@ internal class ProfileConverterInternetExplorer11To12 : ProfileConverterBase
     {
         RemoveXElement("ConnectionBarPinned");
 
-        if (XElement.Element("BlockClose") == null)
-            AddXElement("BlockClose", false);
+        AddMissingXElement("BlockClose", false);
 
         return profileInformation;
     }
@@ -33,8 +32,7 @@ internal class ProfileConverterInternetExplorer11To12 : ProfileConverterBase
     {
         RemoveXElement("BlockClose");
 
-        if (XElement.Element("ConnectionBarPinned") == null)
-            AddXElement("ConnectionBarPinned", false);
+        AddMissingXElement("ConnectionBarPinned", false);
 
         return profileInformation;
     }

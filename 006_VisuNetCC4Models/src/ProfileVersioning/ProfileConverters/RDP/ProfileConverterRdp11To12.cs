@@ -23,11 +23,9 @@ internal class ProfileConverterRdp11To12 : ProfileConverterBase
     {
         RemoveXElement("ConnectionBarPinned");
 
-        if (XElement.Element("BlockClose") == null)
-            AddXElement("BlockClose", false);
+        AddMissingXElement("BlockClose", false);
 
-        if (XElement.Element("DoubleClickDetect") == null)
-            AddXElement("DoubleClickDetect", false);
+        AddMissingXElement("DoubleClickDetect", false);
 
         return profileInformation;
     }
@@ -37,8 +35,7 @@ internal class ProfileConverterRdp11To12 : ProfileConverterBase
         RemoveXElement("BlockClose");
         RemoveXElement("DoubleClickDetect");
 
-        if (XElement.Element("ConnectionBarPinned") == null)
-            AddXElement("ConnectionBarPinned", false);
+        AddMissingXElement("ConnectionBarPinned", false);
 
         return profileInformation;
     }

@@ -20,11 +20,9 @@ internal class ProfileConverterRdp20To51 : ProfileConverterBase
 
     public override ProfileInformation Upgrade(ProfileInformation profileInformation)
     {
-        if (XElement.Element("AudioRedirection") == null)
-            AddXElement("AudioRedirection", "LOCAL_DEVICE_ONLY");
+        AddMissingXElement("AudioRedirection", "LOCAL_DEVICE_ONLY");
 
-        if (XElement.Element("AudioCaptureRedirection") == null)
-            AddXElement("AudioCaptureRedirection", false);
+        AddMissingXElement("AudioCaptureRedirection", false);
 
         return profileInformation;
     }

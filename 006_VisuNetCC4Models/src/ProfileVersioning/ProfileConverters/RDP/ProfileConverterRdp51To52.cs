@@ -20,8 +20,7 @@ internal class ProfileConverterRdp51To52 : ProfileConverterBase
 
     public override ProfileInformation Upgrade(ProfileInformation profileInformation)
     {
-        if (XElement.Element("EnablePluginSupport") == null)
-            AddXElement("EnablePluginSupport", false);
+        AddMissingXElement("EnablePluginSupport", false);
 
         return profileInformation;
     }

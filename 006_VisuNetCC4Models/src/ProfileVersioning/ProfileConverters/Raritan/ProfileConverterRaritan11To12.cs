@@ -38,8 +38,7 @@ internal class ProfileConverterRaritan11To12 : ProfileConverterBase
 
         foreach (var (name, value) in AddedSettings)
         {
-            if (XElement.Element(name) == null)
-                AddXElement(name, value);
+            AddMissingXElement(name, value);
         }
 
         return profileInformation;
@@ -52,11 +51,9 @@ internal class ProfileConverterRaritan11To12 : ProfileConverterBase
             RemoveXElement(name);
         }
 
-        if (XElement.Element("AddAkc") == null)
-            AddXElement("AddAkc", false);
+        AddMissingXElement("AddAkc", false);
 
-        if (XElement.Element("ConnectionBarPinned") == null)
-            AddXElement("ConnectionBarPinned", false);
+        AddMissingXElement("ConnectionBarPinned", false);
 
         return profileInformation;
     }

@@ -22,8 +22,7 @@ internal class ProfileConverterVnc11To12 : ProfileConverterBase
     {
         RemoveXElement("ConnectionBarPinned");
 
-        if (XElement.Element("BlockClose") == null)
-            AddXElement("BlockClose", false);
+        AddMissingXElement("BlockClose", false);
 
         return profileInformation;
     }
@@ -32,8 +31,7 @@ internal class ProfileConverterVnc11To12 : ProfileConverterBase
     {
         RemoveXElement("BlockClose");
 
-        if (XElement.Element("ConnectionBarPinned") == null)
-            AddXElement("ConnectionBarPinned", false);
+        AddMissingXElement("ConnectionBarPinned", false);
 
         return profileInformation;
     }

@@ -21,8 +21,7 @@ internal class ProfileConverterVnc12To13 : ProfileConverterBase
     public override ProfileInformation Upgrade(ProfileInformation profileInformation)
     {
         // The 1.3 editor reads a missing element as true.
-        if (XElement.Element("CaptureAltAndWinKey") == null)
-            AddXElement("CaptureAltAndWinKey", true);
+        AddMissingXElement("CaptureAltAndWinKey", true);
 
         return profileInformation;
     }
