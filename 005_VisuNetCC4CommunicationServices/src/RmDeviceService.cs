@@ -422,8 +422,8 @@ namespace VisuNetCC4.CommunicationServices
         #region Maintenance Service
 
         /// <summary>
-        /// Each call gets its own channel with a new callback instance and the named endpoint
-        /// configuration.
+        /// Each call gets its own channel with a new callback instance through
+        /// VisuNetCCClient.UsingMaintenanceServiceClient, which picks the endpoint from the metadata.
         /// </summary>
         public async Task UsingMaintenanceServiceClient(MetadataSet metadata, XmlRMDevice rmDevice, Func<ILanroLin4MaintenanceServiceClient, InstanceContext, XmlRMDevice, Task> action)
         {

@@ -1,5 +1,4 @@
-using System.IO;
-using System.Runtime.Serialization;
+using LanroLin.FactoryReset.Shared.Extensions;
 
 namespace VisuNetCC4.Infrastructure
 {
@@ -8,15 +7,6 @@ namespace VisuNetCC4.Infrastructure
         /// <summary>
         /// Copies an object through a DataContractSerializer round trip.
         /// </summary>
-        public static T GetDeepCopy<T>(T source)
-        {
-            using (var stream = new MemoryStream())
-            {
-                var serializer = new DataContractSerializer(typeof(T));
-                serializer.WriteObject(stream, source);
-                stream.Position = 0;
-                return (T)serializer.ReadObject(stream);
-            }
-        }
+        public static T GetDeepCopy<T>(T source) => CopyExtensions.GetDeepCopy(source);
     }
 }

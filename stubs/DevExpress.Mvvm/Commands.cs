@@ -21,8 +21,6 @@ namespace DevExpress.Mvvm
 
     public interface IAsyncCommand : IDelegateCommand
     {
-        bool IsExecuting { get; }
-
         CancellationTokenSource CancellationTokenSource { get; }
     }
 
@@ -134,7 +132,7 @@ namespace DevExpress.Mvvm
     }
 
     /// <summary>
-    /// Runs one execution at a time: while the task runs, IsExecuting is true and CanExecute false.
+    /// Runs one execution at a time: while the task runs, CanExecute is false.
     /// Each execution gets a new CancellationTokenSource, set before the method starts.
     /// </summary>
     public class AsyncCommand<T> : CommandBase, ICommand<T>, IAsyncCommand
@@ -149,13 +147,13 @@ namespace DevExpress.Mvvm
             this.canExecuteMethod = canExecuteMethod;
         }
 
-        public bool IsExecuting { get; private set; }
+        private bool isExecuting;
 
         public CancellationTokenSource CancellationTokenSource { get; private set; } = new CancellationTokenSource();
 
         public bool CanExecute(T param)
         {
-            return !this.IsExecuting && (this.canExecuteMethod == null || this.canExecuteMethod(param));
+            return !this.isExecuting && (this.canExecuteMethod == null || this.canExecuteMethod(param));
         }
 
         public async void Execute(T param)
@@ -166,7 +164,7 @@ namespace DevExpress.Mvvm
             }
 
             this.CancellationTokenSource = new CancellationTokenSource();
-            this.IsExecuting = true;
+            this.isExecuting = true;
             this.RaiseCanExecuteChanged();
             try
             {
@@ -177,7 +175,7 @@ namespace DevExpress.Mvvm
             }
             finally
             {
-                this.IsExecuting = false;
+                this.isExecuting = false;
                 this.RaiseCanExecuteChanged();
             }
         }

@@ -20,7 +20,7 @@ namespace VisuNetCC4.Shared.Helper
             // when the path is empty.
             rawUrl = rawUrl.Trim().TrimEnd('/');
             Uri outUri;
-            if (!Uri.TryCreate(rawUrl, UriKind.Absolute, out outUri))  //check and try add missing scheme 
+            if (!rawUrl.Contains("://") || !Uri.TryCreate(rawUrl, UriKind.Absolute, out outUri))  //check and try add missing scheme 
             {
                 try
                 {

@@ -14,7 +14,7 @@ namespace VisuNetCC4.ProfileDialogs.Services
             return rmDevice.OfflineData.ShellInformationData.LicenseKeys
                 .Select(lic => LicenseInformationService.GetLicenseInformation(lic, platformVersion))
                 .DefaultIfEmpty(LicenseInfoEnum.NoLicense)
-                .Any(license => ((uint)license & profileType.RequiredLicense) == profileType.RequiredLicense);
+                .Any(license => (license & LicenseInfoEnum.ErrorMask) == 0 && ((uint)license & profileType.RequiredLicense) == profileType.RequiredLicense);
         }
 
         public bool RmHasLicenseForProfileType(string profileTypeString, XmlRMDevice rmDevice)

@@ -22,14 +22,9 @@ namespace DevExpress.Mvvm.POCO
     /// </summary>
     public static class ViewModelSource
     {
-        public static Type GetPOCOType(Type type)
-        {
-            return POCOTypeBuilder.GetPOCOType(type);
-        }
-
         public static T Create<T>() where T : class
         {
-            return (T)Construct(GetPOCOType(typeof(T)), Type.EmptyTypes, new object[0]);
+            return (T)Construct(POCOTypeBuilder.GetPOCOType(typeof(T)), Type.EmptyTypes, new object[0]);
         }
 
         /// <summary>
@@ -46,7 +41,7 @@ namespace DevExpress.Mvvm.POCO
 
             var parameterTypes = newExpression.Constructor.GetParameters().Select(p => p.ParameterType).ToArray();
             var arguments = newExpression.Arguments.Select(Evaluate).ToArray();
-            return (T)Construct(GetPOCOType(newExpression.Constructor.DeclaringType), parameterTypes, arguments);
+            return (T)Construct(POCOTypeBuilder.GetPOCOType(newExpression.Constructor.DeclaringType), parameterTypes, arguments);
         }
 
         internal static object Construct(Type pocoType, Type[] parameterTypes, object[] arguments)
@@ -98,7 +93,7 @@ namespace DevExpress.Mvvm.POCO
 
         private static T Construct(Type[] parameterTypes, params object[] arguments)
         {
-            return (T)ViewModelSource.Construct(ViewModelSource.GetPOCOType(typeof(T)), parameterTypes, arguments);
+            return (T)ViewModelSource.Construct(POCOTypeBuilder.GetPOCOType(typeof(T)), parameterTypes, arguments);
         }
     }
 

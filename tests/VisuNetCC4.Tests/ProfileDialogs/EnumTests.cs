@@ -12,7 +12,6 @@ using CloneDisplay13 = VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum;
 using CloneDisplay51 = VisuNetCC4.ProfileDialogs.CloneDisplay.v51.Enum;
 using Drdc = VisuNetCC4.ProfileDialogs.DRDC.v12.Enum;
 using Rdp = VisuNetCC4.ProfileDialogs.RDP.v12.Enum;
-using Vnc = VisuNetCC4.ProfileDialogs.VNC.v13;
 
 namespace VisuNetCC4.Tests.ProfileDialogs
 {
@@ -26,7 +25,6 @@ namespace VisuNetCC4.Tests.ProfileDialogs
             typeof(VisuNetCC4.ProfileDialogs.RDP.v51.Enum.RdpAudioRedirectionEnum), typeof(VisuNetCC4.ProfileDialogs.RDP.v52.Enum.RdpAudioRedirectionEnum),
             typeof(Drdc.DrdcNetworkConnectionTypeEnum), typeof(Drdc.DrdcColorDepthEnum), typeof(Drdc.DrdcAuthenticationLevelEnum), typeof(Drdc.DrdcApplyWindowsKeyCombinationsEnum), typeof(Drdc.DrdcAudioModeEnum),
         }
-        .Concat(VncEnums(typeof(Vnc.VncColorDepthEnum)))
         .Concat(VncEnums(typeof(CloneDisplay13.VncColorDepthEnum)))
         .Concat(VncEnums(typeof(CloneDisplay51.VncColorDepthEnum)));
 

@@ -52,6 +52,7 @@ namespace VisuNetCC4.Tests.ProfileDialogs
             {
                 new ProfileTypeInformation { Type = "Free", RequiredLicense = 0 },
                 new ProfileTypeInformation { Type = "Basic", RequiredLicense = (uint)LicenseInfoEnum.Basic },
+                new ProfileTypeInformation { Type = "BasicOnly", RequiredLicense = (uint)LicenseInfoEnum.BasicMask },
                 new ProfileTypeInformation { Type = "Pro", RequiredLicense = (uint)LicenseInfoEnum.Professional },
             };
             var withoutKey = Device(null, new string[0], types);
@@ -61,6 +62,8 @@ namespace VisuNetCC4.Tests.ProfileDialogs
             Assert.False(checker.RmHasLicenseForProfileType("Basic", withoutKey));
             Assert.False(checker.RmHasLicenseForProfileType("Basic", withInvalidKey));
             Assert.False(checker.RmHasLicenseForProfileType("Pro", withInvalidKey));
+            // An invalid key (0x101) carries the basic bit, but an error code grants nothing.
+            Assert.False(checker.RmHasLicenseForProfileType("BasicOnly", withInvalidKey));
 
             // A type that requires no bit needs no key.
             Assert.True(checker.RmHasLicenseForProfileType("Free", withoutKey));

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.ProfileDialogs.Properties;
+using VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum;
 using VisuNetCC4.ProfileDialogs.VNC.v13;
 using VisuNetCC4.Resources.LanroLin5.VNCClient;
 using VisuNetCC4.Shared.Localization;

@@ -2,6 +2,7 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.ProfileDialogs.Properties;
+using VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum;
 using VisuNetCC4.ProfileDialogs.VNC.v13;
 using VisuNetCC4.Resources.LanroLin5.VNCClient;
 using VisuNetCC4.Shared.Localization;

@@ -1,5 +1,6 @@
 namespace VisuNetCC4.ProfileDialogs.VNC.v13
 {
+    using VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum;
     using DevExpress.Mvvm.DataAnnotations;
     using System.ComponentModel;
     using VisuNetCC4.ProfileDialogs.Common;

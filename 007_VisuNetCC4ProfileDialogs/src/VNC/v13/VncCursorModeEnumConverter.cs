@@ -1,5 +1,6 @@
 namespace VisuNetCC4.ProfileDialogs.VNC.v13
 {
+    using VisuNetCC4.ProfileDialogs.CloneDisplay.v13.Enum;
     using System.Resources;
     using VisuNetCC4.Resources.LanroLin5.VNCClient;
     using VisuNetCC4.Shared.Localization;
