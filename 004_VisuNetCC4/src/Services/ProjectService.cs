@@ -194,8 +194,8 @@ namespace VisuNetCC4.Services
 
         public void UpdateCurrentUserPrivileges()
         {
-            var privileges = this.UserGroups.Single(g => g.Id == CurrentUser.UserGroupId).Privileges.ToList();
-            _privilegeService.UpdatePrivileges(privileges);
+            // The user dialog replaces every user with a copy; the current user is the copy with its id.
+            ChangeCurrentUser(this.Users.Single(u => u.Id == CurrentUser.Id), false);
         }
 
         /* Helperfunctions */

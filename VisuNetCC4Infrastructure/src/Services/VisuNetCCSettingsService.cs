@@ -5,7 +5,7 @@ namespace VisuNetCC4.Infrastructure.Services
 {
     /// <summary>
     /// Keeps the program's settings in the registry key of the last project; a value that is
-    /// missing there reads as its default.
+    /// missing there reads as its default, and an UpdateServerUrl of null is not written.
     /// </summary>
     public class VisuNetCCSettingsService
     {
@@ -21,6 +21,8 @@ namespace VisuNetCC4.Infrastructure.Services
 
         public int MaxSimultaneousActions => GetVisuNetCCSettings().MaxSimultaneousActions;
 
+        public string UpdateServerUrl => GetVisuNetCCSettings().UpdateServerUrl;
+
         public VisuNetCcSettings GetVisuNetCCSettings()
         {
             var defaults = VisuNetCcSettings.Defaults;
@@ -30,7 +32,8 @@ namespace VisuNetCC4.Infrastructure.Services
                 ConnectionTimeout = Read(nameof(VisuNetCcSettings.ConnectionTimeout), defaults.ConnectionTimeout),
                 RefreshCycleTimeout = Read(nameof(VisuNetCcSettings.RefreshCycleTimeout), defaults.RefreshCycleTimeout),
                 MaintenanceAccessTimeout = Read(nameof(VisuNetCcSettings.MaintenanceAccessTimeout), defaults.MaintenanceAccessTimeout),
-                MaxSimultaneousActions = Read(nameof(VisuNetCcSettings.MaxSimultaneousActions), defaults.MaxSimultaneousActions)
+                MaxSimultaneousActions = Read(nameof(VisuNetCcSettings.MaxSimultaneousActions), defaults.MaxSimultaneousActions),
+                UpdateServerUrl = Read(nameof(VisuNetCcSettings.UpdateServerUrl), defaults.UpdateServerUrl)
             };
         }
 
@@ -41,11 +44,20 @@ namespace VisuNetCC4.Infrastructure.Services
             Registry.SetValue(keyName, nameof(VisuNetCcSettings.RefreshCycleTimeout), settings.RefreshCycleTimeout);
             Registry.SetValue(keyName, nameof(VisuNetCcSettings.MaintenanceAccessTimeout), settings.MaintenanceAccessTimeout);
             Registry.SetValue(keyName, nameof(VisuNetCcSettings.MaxSimultaneousActions), settings.MaxSimultaneousActions);
+            if (settings.UpdateServerUrl != null)
+            {
+                Registry.SetValue(keyName, nameof(VisuNetCcSettings.UpdateServerUrl), settings.UpdateServerUrl);
+            }
         }
 
         private static int Read(string valueName, int defaultValue)
         {
             return Registry.GetValue(keyName, valueName, defaultValue) as int? ?? defaultValue;
+        }
+
+        private static string Read(string valueName, string defaultValue)
+        {
+            return Registry.GetValue(keyName, valueName, defaultValue) as string ?? defaultValue;
         }
     }
 }

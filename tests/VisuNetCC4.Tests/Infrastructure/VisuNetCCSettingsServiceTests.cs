@@ -5,6 +5,7 @@ using Xunit;
 
 namespace VisuNetCC4.Tests.Infrastructure
 {
+    [Collection("App")]
     public class VisuNetCCSettingsServiceTests
     {
         [Fact]

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Input;
 using VisuNetCC4.Commands;
 using VisuNetCC4.CommunicationServices;
-using VisuNetCC4.Core;
 using VisuNetCC4.Extensions;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Infrastructure.Interfaces;
@@ -409,10 +408,10 @@ namespace VisuNetCC4.Views.Main
                 switch (result)
                 {
                     case MessageResult.Yes:
-                        // If saving is cancelled or fails, the window still closes because false
-                        // is returned below.
+                        // If saving is cancelled or fails, the project is still dirty and the
+                        // window stays open.
                         SaveProject();
-                        break;
+                        return IsProjectDirty;
                     case MessageResult.No:
                         return false; //No, don't save
                     case MessageResult.Cancel:
@@ -456,9 +455,12 @@ namespace VisuNetCC4.Views.Main
                 switch (result)
                 {
                     case MessageResult.Yes:
-                        // A cancelled Save As dialog does not stop the new project from being
-                        // started.
+                        // A cancelled or failed save keeps the project.
                         SaveProject();
+                        if (IsProjectDirty)
+                        {
+                            return;
+                        }
                         break;
                     case MessageResult.No:
                         break; //No, don't save

@@ -8,7 +8,6 @@ using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Infrastructure.Messages;
-using VisuNetCC4.Infrastructure.UserGroups;
 using VisuNetCC4.Models;
 using VisuNetCC4.Services;
 

@@ -10,7 +10,6 @@ namespace VisuNetCC4.Views.UserManagement
   using DevExpress.Mvvm.DataAnnotations;
   using DevExpress.Mvvm.POCO;
 
-  using VisuNetCC4.Conditions;
   using VisuNetCC4.Dialogs;
   using VisuNetCC4.Extensions;
   using VisuNetCC4.Models;

@@ -3,7 +3,6 @@ using System.ServiceModel;
 using System.Threading.Tasks;
 using VisuNetCC4.CommunicationServices;
 using VisuNetCC4.Infrastructure;
-using VisuNetCC4.Infrastructure.UploadHelper;
 using VisuNetCC4.Models;
 using VisuNetCC4.Services;
 using VisuNetCC4.Views.RMDevices.DataTypes;

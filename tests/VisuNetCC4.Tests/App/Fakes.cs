@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using DevExpress.Mvvm;
+
+namespace VisuNetCC4.Tests.App
+{
+    /// <summary>
+    /// Answers each dialog with the first command whose execution does not cancel it, after
+    /// letting the test fill in the view model.
+    /// </summary>
+    internal class FakeDialogService : IDialogService
+    {
+        public Action<object> FillIn { get; set; } = vm => { };
+
+        public List<string> Shown { get; } = new List<string>();
+
+        public UICommand ShowDialog(IEnumerable<UICommand> dialogCommands, string title, string documentType, object viewModel, object parameter, object parentViewModel)
+        {
+            Shown.Add(documentType);
+            FillIn(viewModel);
+            var ok = dialogCommands.First();
+            var args = new CancelEventArgs();
+            ok.Command?.Execute(args);
+            return args.Cancel ? dialogCommands.Single(c => c.IsCancel) : ok;
+        }
+    }
+
+    internal class FakeMessageBoxService : IMessageBoxService
+    {
+        public List<string> Messages { get; } = new List<string>();
+
+        public MessageResult Answer { get; set; } = MessageResult.OK;
+
+        public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
+        {
+            Messages.Add(messageBoxText);
+            return Answer;
+        }
+    }
+}
