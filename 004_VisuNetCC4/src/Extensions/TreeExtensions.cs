@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Windows;
+using System.Windows.Media;
 using VisuNetCC4.DataTypes;
 
 namespace VisuNetCC4.Extensions
@@ -22,6 +24,15 @@ namespace VisuNetCC4.Extensions
                     nodes.Push(child);
                 }
             }
+        }
+
+        /// <summary>
+        /// The nearest element of type T above the element in the visual tree, or null.
+        /// </summary>
+        public static T FindParent<T>(this DependencyObject element) where T : DependencyObject
+        {
+            var parent = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
+            return parent == null ? null : parent as T ?? parent.FindParent<T>();
         }
     }
 }

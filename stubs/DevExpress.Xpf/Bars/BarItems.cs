@@ -3,6 +3,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
 
 namespace DevExpress.Xpf.Bars
 {
@@ -40,6 +41,30 @@ namespace DevExpress.Xpf.Bars
         {
             base.OnUnchecked(e);
             this.CheckedChanged?.Invoke(this, new ItemClickEventArgs());
+        }
+    }
+
+    /// <summary>
+    /// A context menu declared among a view's elements: it takes no room there, and ShowPopup
+    /// opens its items at the given element with the view's DataContext.
+    /// </summary>
+    [ContentProperty(nameof(Items))]
+    public class PopupMenu : FrameworkElement
+    {
+        private readonly ContextMenu menu = new ContextMenu();
+
+        public PopupMenu()
+        {
+            this.Visibility = Visibility.Collapsed;
+        }
+
+        public ItemCollection Items => this.menu.Items;
+
+        public void ShowPopup(UIElement control)
+        {
+            this.menu.DataContext = this.DataContext;
+            this.menu.PlacementTarget = control;
+            this.menu.IsOpen = true;
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for DevExpress WPF types, written from this program's callers: the grid and its table
 // view.
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Windows;
@@ -15,6 +16,15 @@ namespace DevExpress.Xpf.Grid
     /// </summary>
     public class GridControl : ContentControl
     {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(IEnumerable), typeof(GridControl), new PropertyMetadata(null, (d, e) => ((GridControl)d).ShowItems()));
+
+        /// <summary>
+        /// The list that the rows selected in the view are copied into.
+        /// </summary>
+        public static readonly DependencyProperty SelectedItemsProperty = DependencyProperty.Register(
+            nameof(SelectedItems), typeof(IList), typeof(GridControl));
+
         private TableView view;
 
         public GridControl()
@@ -30,6 +40,7 @@ namespace DevExpress.Xpf.Grid
                 if (this.view != null)
                 {
                     this.view.Grid = null;
+                    this.view.SelectionChanged -= this.View_SelectionChanged;
                 }
 
                 this.view = value;
@@ -37,7 +48,43 @@ namespace DevExpress.Xpf.Grid
                 if (value != null)
                 {
                     value.Grid = this;
+                    value.SelectionChanged += this.View_SelectionChanged;
+                    this.ShowItems();
                 }
+            }
+        }
+
+        public IEnumerable ItemsSource
+        {
+            get => (IEnumerable)this.GetValue(ItemsSourceProperty);
+            set => this.SetValue(ItemsSourceProperty, value);
+        }
+
+        public IList SelectedItems
+        {
+            get => (IList)this.GetValue(SelectedItemsProperty);
+            set => this.SetValue(SelectedItemsProperty, value);
+        }
+
+        private void ShowItems()
+        {
+            if (this.view != null && this.ItemsSource != null)
+            {
+                this.view.ItemsSource = this.ItemsSource;
+            }
+        }
+
+        private void View_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (this.SelectedItems == null || e.OriginalSource != this.view)
+            {
+                return;
+            }
+
+            this.SelectedItems.Clear();
+            foreach (var item in this.view.SelectedItems)
+            {
+                this.SelectedItems.Add(item);
             }
         }
 

@@ -379,6 +379,8 @@ namespace VisuNetCC4.Views.Main
         public void OnViewLoaded()
         {
             SetUpChangeOwnPasswordDialogCommand();
+            // The devices view is the only one, so it is shown as soon as its frame exists.
+            SelectedViewModel = Items[0];
         }
 
         /// <summary>

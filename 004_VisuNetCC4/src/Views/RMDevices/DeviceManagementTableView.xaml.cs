@@ -1,4 +1,3 @@
-using DevExpress.Xpf.LayoutControl;
 using System.Windows;
 using System.Windows.Controls;
 using VisuNetCC4.Extensions;

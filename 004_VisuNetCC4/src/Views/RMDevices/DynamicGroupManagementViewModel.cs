@@ -9,7 +9,7 @@ namespace VisuNetCC4.Views.RMDevices
     /// <summary>
     /// Lists devices by connection status instead of by fixed group membership.
     /// </summary>
-    class DynamicGroupManagementViewModel : DeviceSetManagementViewModelBase
+    public class DynamicGroupManagementViewModel : DeviceSetManagementViewModelBase
     {
         private readonly XmlDynamicGroup _dynamicGroup;
 
