@@ -17,7 +17,8 @@ namespace DeviceService
     /// DeviceService.exe [host] [port] [certificate] [pfx password]: serves one device at
     /// net.tcp://host:port/VisuNetCC4Service (defaults 127.0.0.1 and 8023), metadata at .../mex.
     /// The certificate is a .pfx file path, or the subject name of a certificate with a private
-    /// key in LocalMachine\My or CurrentUser\My (default "localhost"). Mono's WCF cannot host it.
+    /// key in LocalMachine\My or CurrentUser\My (default "localhost"); the secure tunnel uses it too
+    /// (Tunnel). Mono's WCF cannot host it.
     /// </summary>
     internal static class Program
     {
@@ -56,11 +57,12 @@ namespace DeviceService
                 serviceHost.AddServiceEndpoint(typeof(ILanroLin4MaintenanceService), secure, "Maintenance");
                 serviceHost.AddServiceEndpoint(typeof(ILanroLin5UploadService), upload, "Upload");
                 serviceHost.AddServiceEndpoint(ServiceMetadataBehavior.MexContractName, mex, "mex");
-                serviceHost.Credentials.ServiceCertificate.Certificate =
-                    LoadCertificate(args.Length > 2 ? args[2] : "localhost", args.Length > 3 ? args[3] : null);
+                var certificate = LoadCertificate(args.Length > 2 ? args[2] : "localhost", args.Length > 3 ? args[3] : null);
+                serviceHost.Credentials.ServiceCertificate.Certificate = certificate;
                 serviceHost.Credentials.UserNameAuthentication.UserNamePasswordValidationMode = UserNamePasswordValidationMode.Custom;
                 serviceHost.Credentials.UserNameAuthentication.CustomUserNamePasswordValidator = new PasswordValidator();
                 serviceHost.Open();
+                Tunnel.Start(host, certificate);
 
                 Console.WriteLine($"Device stand-in at {baseAddress} (metadata at {baseAddress}/mex). Enter or Ctrl+C stops it.");
                 var stop = new ManualResetEventSlim();

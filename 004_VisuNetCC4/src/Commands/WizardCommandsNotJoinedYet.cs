@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using DevExpress.Mvvm;
 using VisuNetCC4.Models;
 
 // The wizards and the action service's tasks are not joined yet (see the exclusion list in the
@@ -75,6 +76,26 @@ namespace VisuNetCC4.Commands
         public void Execute(List<XmlRMDevice> devices)
         {
             throw new NotSupportedException("The theme wizard is not joined yet.");
+        }
+    }
+
+    public class ConvertWizardCommand
+    {
+        public void Execute(List<XmlRMDevice> devices)
+        {
+            throw new NotSupportedException("The convert wizard is not joined yet.");
+        }
+    }
+
+    public class CloneDeviceWizardCommand
+    {
+        public CloneDeviceWizardCommand(IDialogService dialogService)
+        {
+        }
+
+        public void Execute(List<XmlRMDevice> devices)
+        {
+            throw new NotSupportedException("The clone wizard is not joined yet.");
         }
     }
 }

@@ -63,9 +63,9 @@ namespace VisuNetCC4.Dialogs
                     if (Licenses.Contains(LicenseKey))
                     {
                         LicenseInfoEnum info = LicenseInfoEnum.NameExists | LicenseInfoEnum.NameInvalid;
-                        // The resource name is built from the enum's text form. A missing resource
-                        // falls back to "Invalid".
-                        result = Enums.ResourceManager.GetString("LicenseInfoEnum_" + info);
+                        // The resource name is built from the member's name: ToString() of this flags
+                        // enum would give "Ok, NameInvalid". A missing resource falls back to "Invalid".
+                        result = Enums.ResourceManager.GetString("LicenseInfoEnum_" + Enum.GetName(typeof(LicenseInfoEnum), info));
                         if (string.IsNullOrWhiteSpace(result))
                             result = "Invalid";
                     }
@@ -76,7 +76,7 @@ namespace VisuNetCC4.Dialogs
                         // make the key invalid.
                         if((info & LicenseInfoEnum.Error) != LicenseInfoEnum.Ok)
                         {
-                            result = Strings.ResourceManager.GetString("Enums" + info);
+                            result = Strings.ResourceManager.GetString("Enums" + Enum.GetName(typeof(LicenseInfoEnum), info));
                             if (string.IsNullOrWhiteSpace(result))
                                 result = "Invalid";
                         }

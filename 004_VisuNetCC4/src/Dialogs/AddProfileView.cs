@@ -45,7 +45,7 @@ namespace VisuNetCC4.Dialogs
         /// AvailableProfiles stays null when the device reports no profile types, hence the
         /// null-conditional count check below.
         /// </summary>
-        protected AddProfileViewModel(XmlRMDevice rmDevice)
+        public AddProfileViewModel(XmlRMDevice rmDevice)
         {
             this.SetAvailableProfiles(rmDevice);
 

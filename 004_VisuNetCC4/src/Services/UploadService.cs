@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using VisuNetCC4.CommunicationServices;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Infrastructure.DataTypes;
+using VisuNetCC4.Models;
 using VisuNetCC4.Models.ServiceVersioning;
 using VisuNetCC4.ProfileDialogs.Services;
 using VisuNetCC4.Properties;
@@ -67,7 +68,7 @@ namespace VisuNetCC4.Services
                 ShellInfoHasBeenUploaded(rmDevice);
                 return new UploadResultItem
                 {
-                    Result = UploadResult.Ok,
+                    Result = UploadResult.Success,
                     Message = ""
                 };
             }

@@ -2,14 +2,9 @@ namespace VisuNetCC4.Infrastructure.DataTypes
 {
     public enum UploadResult
     {
-        Ok,
+        Success,
         SecureTunnelSettingsError,
         RmError,
-        Debug,
-
-        /// <summary>
-        /// The name the upload steps test for Ok.
-        /// </summary>
-        Success = Ok
+        Debug
     }
 }

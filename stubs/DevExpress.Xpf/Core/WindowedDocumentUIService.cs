@@ -40,7 +40,13 @@ namespace DevExpress.Xpf.Core
             internal WindowDocument(Window window)
             {
                 this.window = window;
+                this.Window = new WindowSurrogate(window);
             }
+
+            /// <summary>
+            /// The window the document shows; its Content is the view.
+            /// </summary>
+            public WindowSurrogate Window { get; }
 
             public object Id { get; set; }
 
@@ -55,6 +61,16 @@ namespace DevExpress.Xpf.Core
                 this.window.Show();
                 this.window.Activate();
             }
+        }
+
+        public class WindowSurrogate
+        {
+            internal WindowSurrogate(Window realWindow)
+            {
+                this.RealWindow = realWindow;
+            }
+
+            public Window RealWindow { get; }
         }
     }
 }

@@ -7,8 +7,8 @@ using DevExpress.Mvvm;
 namespace VisuNetCC4.Tests.App
 {
     /// <summary>
-    /// Answers each dialog with the first command whose execution does not cancel it, after
-    /// letting the test fill in the view model.
+    /// Answers each dialog with its first command, after letting the test fill in the view model;
+    /// a first command that cannot execute or that cancels gives the cancel command.
     /// </summary>
     internal class FakeDialogService : IDialogService
     {
@@ -22,6 +22,12 @@ namespace VisuNetCC4.Tests.App
             FillIn(viewModel);
             var ok = dialogCommands.First();
             var args = new CancelEventArgs();
+            if (ok.Command != null && !ok.Command.CanExecute(args))
+            {
+                // The dialog's OK button is disabled.
+                return dialogCommands.Single(c => c.IsCancel);
+            }
+
             ok.Command?.Execute(args);
             return args.Cancel ? dialogCommands.Single(c => c.IsCancel) : ok;
         }

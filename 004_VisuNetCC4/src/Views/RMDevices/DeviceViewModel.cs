@@ -1783,7 +1783,8 @@ namespace VisuNetCC4.Views.RMDevices
             // Service versions above 2.5 are treated as too new. 2.5 itself and 2.5.3 pass, while
             // 2.6 fails. A string that does not parse makes the Version constructor throw.
             var maxServiceVersion = new Version("2.5");
-            return new Version(version) > maxServiceVersion;
+            var serviceVersion = new Version(version);
+            return new Version(serviceVersion.Major, serviceVersion.Minor) > maxServiceVersion;
         }
 
         private bool CheckifDeviceIsProtected()

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -87,7 +88,13 @@ namespace VisuNetCC4.Views.RMDevices
                 return;
             }
 
+            Show(item, navigation);
+        }
+
+        private void Show(TreeViewItemBase item, INavigationService navigation)
+        {
             item.ViewModel = item.ViewModel ?? CreateViewModel(item);
+            PasteProfileCommand = (item.ViewModel as DeviceViewModel)?.PasteProfileCommand;
             if (item.ViewModel != null)
             {
                 navigation.Navigate(item is TreeViewRMItem ? "DeviceView" : "DeviceManagementView", item.ViewModel, null, this, false);
@@ -223,6 +230,8 @@ namespace VisuNetCC4.Views.RMDevices
                     return GroupManagementViewModel.Create(group.ReferencedGroup);
                 case TreeViewDynamicGroup dynamicGroup:
                     return ViewModelSource.Create(() => new DynamicGroupManagementViewModel(dynamicGroup.ReferencedDynamicGroup));
+                case TreeViewRMItem rm:
+                    return IoC.Instance.Get<Func<XmlRMDevice, DeviceViewModel>>()(rm.ReferencedDevice);
                 case TreeViewRootItem root when root.TreeName == RemoteMonitors:
                     return ViewModelSource.Create<AllDevicesManagementViewModel>();
                 default:

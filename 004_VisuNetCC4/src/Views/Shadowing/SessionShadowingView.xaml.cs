@@ -11,6 +11,7 @@ namespace VisuNetCC4.Views.Shadowing
   using VisuNetCC4.Extensions;
   using VisuNetCC4.Infrastructure;
   using VisuNetCC4.Infrastructure.Messages;
+  using VisuNetCC4.Models;
   using VisuNetCC4.Properties;
   using VisuNetCC4.Services;
 
@@ -28,6 +29,7 @@ namespace VisuNetCC4.Views.Shadowing
       this.DataContextChanged += SessionShadowingView_DataContextChanged;
       // Turns off the viewer control's own message boxes.
       vncClient.vncControl.MessageBoxes = false;
+      // Hidden until a session connects (OnSessionShadowingMessageReceived).
       vncClient.Visible = false;
       // Resolved from the container because XAML builds the view through the parameterless
       // constructor.
@@ -39,6 +41,9 @@ namespace VisuNetCC4.Views.Shadowing
       // The toggle is disabled without the control privilege. The click handler checks the
       // privilege again.
       barItemEnableControl.IsEnabled = _privilegeService.HasPrivilege(Privilege.CAN_REMOTELY_CONTROL);
+      // The view model hooks the viewer's events and connects; the document service has handed it
+      // the viewer before showing the window.
+      ViewModel?.OnViewLoaded();
     }
 
     private void SessionShadowingView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -69,6 +74,11 @@ namespace VisuNetCC4.Views.Shadowing
         vncClient.vncControl.ViewOnly = !barItemEnableControl.IsChecked.GetValueOrDefault();
         vncClient.vncControl.StretchMode = barItemEnableFullscreen.IsChecked.Value ? ScreenStretchMode.stretchFullScreen : ScreenStretchMode.fittoScreen;
       }
+      else
+      {
+        // The viewer is shown while a session is connected.
+        vncClient.Visible = message.MessageType == SessionShadowingMessage.SessionShadowingMessageType.SessionConnected;
+      }
     }
 
     private void barItemEnableControl_CheckedChanged(object sender, ItemClickEventArgs e)
@@ -96,8 +106,9 @@ namespace VisuNetCC4.Views.Shadowing
 
     private void SessionShadowingView_Unloaded(object sender, RoutedEventArgs e)
     {
-      // Unloading removes the subscriptions and releases the Windows Forms host along with the
-      // viewer control.
+      // The view model disconnects while the viewer still exists. Unloading then removes the
+      // subscriptions and releases the Windows Forms host along with the viewer control.
+      ViewModel?.OnViewUnloaded();
       this.DataContextChanged -= SessionShadowingView_DataContextChanged;
       Messenger.Default.Unregister<SessionShadowingMessage>(this, ViewModel.HostName, OnSessionShadowingMessageReceived);
       winFormsHost.Dispose();

@@ -159,13 +159,17 @@ namespace VisuNetCC4.Views.Shadowing
         public async void Connect()
         {
             // The state becomes Connecting before any work. A failed attempt is reset to
-            // Disconnected by the Establish methods through Disconnect.
+            // Disconnected through Disconnect.
             this.ConnectionState = VncConnectionState.Connecting;
             this.HideNotificationBar();
+            // The view applies the ribbon's view-only and stretch states to the viewer before it
+            // connects.
+            Messenger.Default.Send(new SessionShadowingMessage() { MessageType = SessionShadowingMessage.SessionShadowingMessageType.SessionShadowingStart }, HostName);
             bool success;
 
-            // The device's online data decides between the tunnel path and the direct path.
-            if (this.RMDevice.OnlineData.DeviceOnlineData.SecureTunnelServiceEnabled)
+            // The device's online data decides between the tunnel path and the direct path. Without
+            // online data (the device went offline) the direct path fails and disconnects.
+            if (this.RMDevice.OnlineData.DeviceOnlineData?.SecureTunnelServiceEnabled == true)
             {
                 success = await EstablishSecureVncConnectionAsync();
             }
@@ -180,7 +184,12 @@ namespace VisuNetCC4.Views.Shadowing
             {
                 Messenger.Default.Send(new SessionShadowingMessage() { MessageType = SessionShadowingMessage.SessionShadowingMessageType.SessionConnected }, HostName);
                 SendNotificationThatObservationHasStarted();
-            }          
+            }
+            else
+            {
+                // Back on the UI thread, where the state and the commands may change.
+                this.Disconnect();
+            }
         }
 
         public bool CanConnect()
@@ -203,6 +212,8 @@ namespace VisuNetCC4.Views.Shadowing
                 this.secureTunnelClient?.Stop();
             }
 
+            // A direct connection does not end with the tunnel, so the viewer is told as well.
+            this.VncClient?.vncControl.Disconnect();
             this.ConnectionState = VncConnectionState.Disconnected;
             this.HideNotificationBar();
             // SessionDisconnected is sent on every call, including when no session was ever
@@ -320,8 +331,8 @@ namespace VisuNetCC4.Views.Shadowing
 
         private async Task<bool> EstablishUnsecuredVncConnectionAsync()
         {
-            // Runs the connect work off the UI thread. Any exception becomes false after
-            // Disconnect has reset the state.
+            // Runs the connect work off the UI thread. Any exception becomes false, and Connect
+            // then disconnects.
             return await Task.Run(() =>
             {
                 try
@@ -332,7 +343,6 @@ namespace VisuNetCC4.Views.Shadowing
                 catch (Exception ex)
                 {
                     Log.Error(this, $"Could not connect to {HostName}! (No Secure Tunnel)", ex);
-                    this.Disconnect();
                     return false;
                 }
             });
@@ -350,7 +360,6 @@ namespace VisuNetCC4.Views.Shadowing
                 catch (Exception ex)
                 {
                     Log.Error(this, $"Could not connect to {HostName}! (Secure Tunnel)", ex);
-                    this.Disconnect();
                     return false;
                 }
             });
@@ -400,6 +409,14 @@ namespace VisuNetCC4.Views.Shadowing
         /// </summary>
         private void OnSecureTunnelError(object sender, SecureTunnelEventArgs e)
         {
+            // The tunnel reports from its own threads; the state and the commands change on the UI
+            // thread.
+            if (!Application.Current.Dispatcher.CheckAccess())
+            {
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => this.OnSecureTunnelError(sender, e)));
+                return;
+            }
+
             // Even None produces a message bar.
             if (e.Error == SecureTunnelError.None)
             {
@@ -407,52 +424,55 @@ namespace VisuNetCC4.Views.Shadowing
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorNone);
             }
 
-            if (e.Error == SecureTunnelError.UseDefaultCertificate)
+            if (e.Error == SecureTunnelError.CertificateUseDefault)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateUseDefault);
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateUseDefault);
                 this.useDefaultCertificateFound = true;
             }
 
-            if (e.Error == SecureTunnelError.Certificate_NotAvailable)
+            if (e.Error == SecureTunnelError.CertificateNotAvailable)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNotAvailable);
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNotAvailable);
             }
 
-            // Name mismatch and chain errors stay silent once UseDefaultCertificate was reported
+            // Name mismatch and chain errors stay silent once CertificateUseDefault was reported
             // during the current attempt.
-            if (e.Error == SecureTunnelError.Certificate_NameMismatch && !this.useDefaultCertificateFound)
+            if (e.Error == SecureTunnelError.CertificateNameMismatch && !this.useDefaultCertificateFound)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNameMismatch);
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateNameMismatch);
             }
 
-            if (e.Error == SecureTunnelError.Certificate_ChainError && !this.useDefaultCertificateFound)
+            if (e.Error == SecureTunnelError.CertificateChainErrors && !this.useDefaultCertificateFound)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateChainError);
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCertificateChainError);
             }
 
-            if (e.Error == SecureTunnelError.Listener_SocketNotAvailable)
+            if (e.Error == SecureTunnelError.SocketNotAvailable)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
-                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
+                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
+                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
             }
 
-            if (e.Error == SecureTunnelError.Listener_NotConnected)
+            if (e.Error == SecureTunnelError.ListenerNotConnected)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
-                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
+                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
+                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
             }
 
-            if (e.Error == SecureTunnelError.CanNotStop)
+            if (e.Error == SecureTunnelError.CouldNotStop)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
-                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
+                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
+                this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
             }
         }
     }

@@ -13,6 +13,7 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
     using System.Windows.Threading;
     using DevExpress.Mvvm;
     using DevExpress.Mvvm.DataAnnotations;
+    using DevExpress.Mvvm.POCO;
     using VisuNetCC4.CommunicationServices;
     using VisuNetCC4.Commands.RMDevice;
     using VisuNetCC4.Controls;
@@ -24,6 +25,7 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
     using VisuNetCC4.Shared.Services;
     using VisuNetCC4.Views.RMDevices.DataTypes;
     using VisuNetServiceContracts;
+    using VisuNetServiceContracts.DataContracts;
     using VisuNetServiceContracts.DataTypes;
     using System.Diagnostics;
     using System.Text.RegularExpressions;
@@ -225,7 +227,7 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
         public bool UseTabTipAsOsk
         {
             get => GlobalSettingsData.UseTabTipAsOsk.GetValueOrDefault();
-            set => GlobalSettingsData.UseTabTipAsOsk = ShowHideAppsSettings ? value : new bool?();
+            set => GlobalSettingsData.UseTabTipAsOsk = ShowTabTipAsOSKSettings ? value : new bool?();
         }
         public bool IsDesktopSharingEnabled
         {
@@ -839,9 +841,9 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
             // too long.
             if (ComputerName.ContainsInvalidCharactersForComputerName())
             {
-                errorMessage = "Computer Name cannot contain the following characters or a space: .\\/:*?\" &lt; &gt;|,~!@#$%^&amp;'(){}_";
+                errorMessage = "Computer Name cannot contain the following characters or a space: .\\/:*?\" < >|,~!@#$%^&'(){}_";
             }
-            else if (ComputerName.Length < 2)
+            else if (ComputerName == null || ComputerName.Length < 2)
             {
                 errorMessage = "Computer Name is too short (minimum of 2 characters).";
             }
