@@ -16,7 +16,7 @@ namespace LanroLin.FactoryReset.Shared.Services
         /// <summary>
         /// Client state.
         /// </summary>
-        public ClientStatus ClientStatus { get; private set; }
+        public ClientStatus ClientStatus { get; private set; } = ClientStatus.NotRunning;
 
         private bool isCanceled;
         /// <summary>
