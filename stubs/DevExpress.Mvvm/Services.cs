@@ -38,8 +38,13 @@ namespace DevExpress.Mvvm
         void Navigate(string viewType, object viewModel, object param, object parentViewModel, bool saveToJournal);
     }
 
+    /// <summary>
+    /// Shows a wizard's pages one at a time; Current is the view model of the page shown.
+    /// </summary>
     public interface IWizardService
     {
+        object Current { get; }
+
         void Navigate(string documentType, object viewModel, object parameter, object parentViewModel);
     }
 

@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
+using System.Linq;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using VisuNetCC4.Infrastructure;
+using VisuNetCC4.Interfaces;
 using VisuNetCC4.Models;
 using VisuNetCC4.Wizards.General.Models;
 
@@ -50,9 +53,33 @@ namespace VisuNetCC4.Wizards
         private void CreateCommands()
         {
             this.ViewLoadedCommand = new DelegateCommand(this.OnLoaded);
-            this.FinishCommand = new DelegateCommand(this.OnFinished);
-            this.NextCommand = new DelegateCommand(this.OnBaseNext);
-            this.BackCommand = new DelegateCommand(this.OnBaseBack);
+            this.FinishCommand = new DelegateCommand(this.OnFinished, this.CanFinish);
+            this.NextCommand = new DelegateCommand(this.OnBaseNext, this.CanBaseNext);
+            this.BackCommand = new DelegateCommand(this.OnBaseBack, this.CanBaseBack);
+        }
+
+        /// <summary>
+        /// Next needs a page after the current one and the current page's consent
+        /// (ISupportWizardNextCommand.CanGoForward).
+        /// </summary>
+        internal bool CanBaseNext()
+        {
+            return this.currentPageIndex + 1 < this.WizardPageList.Count
+                && ((this.WizardService?.Current as ISupportWizardNextCommand)?.CanGoForward ?? true);
+        }
+
+        internal bool CanBaseBack()
+        {
+            return this.currentPageIndex > 0
+                && ((this.WizardService?.Current as ISupportWizardBackCommand)?.CanGoBack ?? true);
+        }
+
+        /// <summary>
+        /// The wizard is finished on its last page, where its action tasks run.
+        /// </summary>
+        internal bool CanFinish()
+        {
+            return this.currentPageIndex == this.WizardPageList.Count - 1;
         }
         #endregion
 
@@ -96,8 +123,8 @@ namespace VisuNetCC4.Wizards
         public List<WizardPageItem> WizardPageList { get; } = new List<WizardPageItem>();
 
         /// <summary>
-        /// Must stay a valid index into WizardPageList. OnLoaded indexes the list directly and
-        /// throws if it is empty.
+        /// Stays a valid index into WizardPageList. OnLoaded indexes the list directly and throws if
+        /// it is empty.
         /// </summary>
         internal int currentPageIndex = 0;
         public bool LastDirectionNext = true;
@@ -106,7 +133,39 @@ namespace VisuNetCC4.Wizards
         {
         }
 
+        /// <summary>
+        /// Shows the wizard in a dialog; Finish closes it on the last page.
+        /// </summary>
+        public void ShowDialog(string title)
+        {
+            var finishCommand = new UICommand { Caption = Properties.Strings.Wizard_Finish, IsDefault = true, Command = FinishCommand };
+            var cancelCommand = new UICommand { Caption = Properties.Strings.DialogButton_Cancel, IsCancel = true };
+            IoC.Instance.Get<IDialogService>().ShowDialog(new[] { finishCommand, cancelCommand }, title, nameof(WizardView), this);
+        }
+
         public List<XmlRMDevice> OriginalTargetDevices { get; }
+
+        /// <summary>
+        /// The tasks the wizard has queued in the action service, one per device of the action
+        /// model; empty until its task runner page is shown.
+        /// </summary>
+        public ObservableCollection<IActionTask> ActionTasks { get; } = new ObservableCollection<IActionTask>();
+
+        /// <summary>
+        /// Queues the action model's tasks in the action service, the first time only, and returns
+        /// them.
+        /// </summary>
+        internal IList<IActionTask> StartActionTasks()
+        {
+            if (this.ActionTasks.Count == 0)
+            {
+                var actionTasks = this.ActionModel.CreateActionTasks().ToList();
+                actionTasks.ForEach(this.ActionTasks.Add);
+                IoC.Instance.Get<IActionService>().AddActionTasks(actionTasks);
+            }
+
+            return this.ActionTasks;
+        }
         
         public void RemovePages(Type typeOfPageToRemove)
         {
@@ -152,29 +211,36 @@ namespace VisuNetCC4.Wizards
         [SuppressMessage("ReSharper", "ExplicitCallerInfoArgument")]
         internal virtual void OnLoaded()
         {
-            // Shows the page at the current index. Only forward navigation calls Navigate; Back
-            // relies on some other mechanism to change the view.
+            // Shows the page at the current index.
             this.WizardService.Navigate(this.WizardPageList[this.currentPageIndex].PageType.FullName, this.WizardPageList[this.currentPageIndex].PageButtonModel, this);
         }
 
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Can not be avoided")]
         internal void OnBaseNext()
         {
+            // The current page may still refuse to be left.
+            var goForward = new CancelEventArgs();
+            (this.WizardService?.Current as ISupportWizardNextCommand)?.OnGoForward(goForward);
+            if (goForward.Cancel)
+            {
+                return;
+            }
+
             // Pages subscribed through PageViewModelBase react before the index changes.
             this.OnInternalNext?.Invoke(this, new EventArgs());
 
             // Should be called before the current page-index will be increased.
             this.BeforeOnNext();
 
-            this.currentPageIndex += 1;
-            // If there is no next page, the index is still left past the end, and AfterOnNext
-            // still runs.
-            if (this.currentPageIndex + 1 > this.WizardPageList.Count)
+            // If there is no next page, the index stays on the last page, and AfterOnNext still
+            // runs.
+            if (this.currentPageIndex + 1 >= this.WizardPageList.Count)
             {
                 Log.Error(this, "The wizard try to navigate to the next page, but he could not found one.", null);
             }
             else
             {
+                this.currentPageIndex += 1;
                 this.LastDirectionNext = true;
                 this.WizardService.Navigate(this.WizardPageList[this.currentPageIndex].PageType.FullName, this.WizardPageList[this.currentPageIndex].PageButtonModel, this);
                 this.CurrentWizardStep = this.WizardPageList[this.currentPageIndex].PageCategory;
@@ -204,23 +270,28 @@ namespace VisuNetCC4.Wizards
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity", Justification = "Can not be avoided")]
         internal void OnBaseBack()
         {
+            var goBack = new CancelEventArgs();
+            (this.WizardService?.Current as ISupportWizardBackCommand)?.OnGoBack(goBack);
+            if (goBack.Cancel)
+            {
+                return;
+            }
+
             this.OnInternalBack?.Invoke(this, new EventArgs());
 
             // Should be called before the current page-index will be decreased.
             this.BeforeOnBack();
 
-            // Back at the first page leaves the index at -1. A following Next then brings it back
-            // to 0.
-            this.currentPageIndex -= 1;
-            if (this.currentPageIndex < 0)
+            // Back at the first page leaves the index at 0.
+            if (this.currentPageIndex <= 0)
             {
                 Log.Error(this, "The wizard try to navigate to the page before, but he could not found it.", null);
             }
             else
             {
+                this.currentPageIndex -= 1;
                 this.LastDirectionNext = false;
-                // Only the category indicator is updated here. There is no Navigate call, unlike
-                // in OnBaseNext.
+                this.WizardService.Navigate(this.WizardPageList[this.currentPageIndex].PageType.FullName, this.WizardPageList[this.currentPageIndex].PageButtonModel, this);
                 this.CurrentWizardStep = this.WizardPageList[this.currentPageIndex].PageCategory;
             }
 

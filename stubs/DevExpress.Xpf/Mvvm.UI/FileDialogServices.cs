@@ -86,13 +86,18 @@ namespace DevExpress.Mvvm.UI
         }
     }
 
-    internal class FileInfoWrapper : IFileInfo
+    public class FileInfoWrapper : IFileInfo
     {
         private readonly FileInfo fileInfo;
 
         public FileInfoWrapper(string fileName)
+            : this(new FileInfo(fileName))
         {
-            this.fileInfo = new FileInfo(fileName);
+        }
+
+        public FileInfoWrapper(FileInfo fileInfo)
+        {
+            this.fileInfo = fileInfo;
         }
 
         public string DirectoryName => this.fileInfo.DirectoryName;

@@ -11,12 +11,13 @@ namespace DevExpress.Mvvm.UI
         /// <summary>
         /// The view named documentType, with viewModel as its DataContext; without a view model the
         /// view keeps its own. The view model gets the parent view model and the parameter when
-        /// they are given.
+        /// they are given. Besides the default locations, the view is looked for in the assemblies
+        /// of the view model and of the parent view model.
         /// </summary>
         public static FrameworkElement CreateView(string documentType, object viewModel, object parameter, object parentViewModel, out object effectiveViewModel)
         {
             var view = ViewLocator.Default.ResolveView(documentType)
-                ?? new ViewLocator(new[] { GetDeclaredAssembly(viewModel) }).ResolveView(documentType);
+                ?? new ViewLocator(new[] { GetDeclaredAssembly(viewModel), GetDeclaredAssembly(parentViewModel) }).ResolveView(documentType);
             var element = view as FrameworkElement ?? throw new InvalidOperationException($"No view named '{documentType}' was found.");
             if (viewModel != null)
             {

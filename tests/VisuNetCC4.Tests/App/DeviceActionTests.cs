@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.Threading.Tasks;
@@ -249,47 +246,6 @@ namespace VisuNetCC4.Tests.App
             typeof(RmDeviceService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(locator.GetInstance(device), client.Channel);
             return client;
-        }
-
-        /// <summary>
-        /// A channel of the device (T is its client interface) that answers the calls the test
-        /// gives answers for, fails the others, and records the names of the calls.
-        /// </summary>
-        private class FakeChannel<T> : RealProxy, IRemotingTypeInfo
-        {
-            private readonly Dictionary<string, Func<object[], object>> answers = new Dictionary<string, Func<object[], object>>();
-
-            public FakeChannel()
-                : base(typeof(T))
-            {
-            }
-
-            public List<string> Calls { get; } = new List<string>();
-
-            public T Channel => (T)GetTransparentProxy();
-
-            public string TypeName { get; set; } = typeof(T).FullName;
-
-            public FakeChannel<T> Answer(string method, Func<object[], object> answer)
-            {
-                answers[method] = answer;
-                return this;
-            }
-
-            public bool CanCastTo(Type fromType, object o) => fromType.IsAssignableFrom(typeof(T));
-
-            public override IMessage Invoke(IMessage msg)
-            {
-                var call = (IMethodCallMessage)msg;
-                if (!call.MethodName.StartsWith("get_"))
-                {
-                    Calls.Add(call.MethodName);
-                }
-
-                return answers.TryGetValue(call.MethodName, out var answer)
-                    ? new ReturnMessage(answer(call.Args), null, 0, call.LogicalCallContext, call)
-                    : new ReturnMessage(new NotSupportedException(call.MethodName), call);
-            }
         }
     }
 }

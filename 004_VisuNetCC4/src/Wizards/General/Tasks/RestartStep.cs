@@ -47,25 +47,21 @@ namespace VisuNetCC4.Wizards.General.Tasks
                     {
                         Log.Debug(this, $"Restart Device and enable Write Filter");
                         MessageCallback.Invoke($"Restart Device and enable Write Filter");
-                        await channel.SetWriteFilterAndRestartDeviceAsync(true);
-                        return true;
+                        return Accepted(await channel.SetWriteFilterAndRestartDeviceAsync(true));
                     }
 
                     if (restartOption == SelectRestartOptionEnum.Unprotect)
                     {
                         Log.Debug(this, $"Restart Device and disable Write Filter");
                         MessageCallback.Invoke($"Restart Device and disable Write Filter");
-                        await channel.SetWriteFilterAndRestartDeviceAsync(false);
-                        return true;
+                        return Accepted(await channel.SetWriteFilterAndRestartDeviceAsync(false));
                     }
                     
                     // Options other than Protect and Unprotect restart without touching write
                     // protection.
-                    await channel.RestartDeviceAsync();
-                    return true;
+                    return Accepted(await channel.RestartDeviceAsync());
                 }
-                await channel.RestartDeviceAsync();
-                return true;
+                return Accepted(await channel.RestartDeviceAsync());
             }
             catch (Exception ex)
             {
@@ -75,6 +71,19 @@ namespace VisuNetCC4.Wizards.General.Tasks
                 MessageCallback.Invoke("Could not restart device. Exception: " + ex.Message);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// The device answers false when it refuses to restart.
+        /// </summary>
+        private bool Accepted(bool accepted)
+        {
+            if (!accepted)
+            {
+                MessageCallback.Invoke(Strings.MaintenanceStep_DeviceRefused);
+            }
+
+            return accepted;
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Models;
 using VisuNetCC4.ProfileDialogs.Services;
+using VisuNetCC4.Properties;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 
 namespace VisuNetCC4.Wizards.General.Tasks
@@ -29,7 +30,12 @@ namespace VisuNetCC4.Wizards.General.Tasks
                     MessageCallback.Invoke($@"Shutdown Failed, Device has no valid CC license {rmDevice.HostName}");
                     return false;
                 }
-                await channel.ShutdownDeviceAsync();
+                // The device answers false when it refuses.
+                if (!await channel.ShutdownDeviceAsync())
+                {
+                    MessageCallback.Invoke(Strings.MaintenanceStep_DeviceRefused);
+                    return false;
+                }
                 return true;
             }
             catch (Exception ex)

@@ -9,7 +9,7 @@ namespace VisuNetCC4.Wizards.Theme.Pages
 	public partial class SelectWallpaperLogoFilePageView : UserControl
 	{
 		/// <summary>
-		/// Its XAML holds preview grids for 16:9, 16:10, 5:4 and 4:3 screens.
+		/// Its XAML shows the chosen wallpaper and logo files with their choose and default buttons.
 		/// </summary>
 		public SelectWallpaperLogoFilePageView()
 		{

@@ -46,7 +46,7 @@ namespace VisuNetCC4.Wizards.General.Tasks.FactoryReset
             {
                 var result = await OnExecute(channel, context, rmDevice, autoRunScriptWrapper);
                 // A false result marks the step Failed without an exception.
-                Status = result ? ActionStepStatus.OK: ActionStepStatus.Failed;
+                Status = result ? ActionStepStatus.Succeeded : ActionStepStatus.Failed;
             }
             catch (Exception ex)
             {

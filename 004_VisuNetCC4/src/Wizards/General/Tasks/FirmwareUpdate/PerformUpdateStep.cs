@@ -8,6 +8,7 @@ using VisuNetCC4.Models;
 using VisuNetCC4.Services;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
+using VisuNetServiceContracts.DataContracts;
 
 namespace VisuNetCC4.Wizards.General.Tasks.FirmwareUpdate
 {

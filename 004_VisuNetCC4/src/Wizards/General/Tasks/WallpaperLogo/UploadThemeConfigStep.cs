@@ -67,7 +67,8 @@ namespace VisuNetCC4.Wizards.General.Tasks.WallpaperLogo
         /// <summary>
         /// Changes the passed device in place and returns the same instance. Each file name is
         /// added to its available list only when absent, so repeated runs add no duplicates. A
-        /// selected name is always present in its available list.
+        /// selected name is always present in its available list, except the default item's empty
+        /// name, which is no file.
         /// </summary>
         private XmlRMDevice SetSelectedTheme(XmlRMDevice rmDevice)
         {
@@ -82,12 +83,12 @@ namespace VisuNetCC4.Wizards.General.Tasks.WallpaperLogo
                 throw new Exception("The selected Logo is null.");
             }
 
-            if (!rmDevice.OfflineData.ShellInformationData.Theme.AvailableWallpapers.Contains(selectedWallpaper.FileName))
+            if (!(selectedWallpaper is ImageItemDefault) && !rmDevice.OfflineData.ShellInformationData.Theme.AvailableWallpapers.Contains(selectedWallpaper.FileName))
             {
                 rmDevice.OfflineData.ShellInformationData.Theme.AvailableWallpapers.Add(selectedWallpaper.FileName);
             }
 
-            if (!rmDevice.OfflineData.ShellInformationData.Theme.AvailableLogos.Contains(selectedLogo.FileName))
+            if (!(selectedLogo is ImageItemDefault) && !rmDevice.OfflineData.ShellInformationData.Theme.AvailableLogos.Contains(selectedLogo.FileName))
             {
                 rmDevice.OfflineData.ShellInformationData.Theme.AvailableLogos.Add(selectedLogo.FileName);
             }
