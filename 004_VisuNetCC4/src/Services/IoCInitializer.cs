@@ -59,8 +59,7 @@ namespace VisuNetCC4.Services
             Kernel.Bind<PrivilegeService>().ToSelf().InSingletonScope();
             // These are two separate singleton bindings, so the interface and the concrete class
             // each yield their own LastProjectService instance.
-            Kernel.Bind<ILastProjectService>().To<LastProjectService>().InSingletonScope();
-            Kernel.Bind<LastProjectService>().ToSelf().InSingletonScope();
+            Kernel.Bind<ILastProjectService, LastProjectService>().To<LastProjectService>().InSingletonScope();
             Kernel.Bind<InitialProjectLoader>().ToSelf().InSingletonScope();
             Kernel.Bind<ProjectLoader>().ToSelf().InSingletonScope();
 
@@ -115,7 +114,7 @@ namespace VisuNetCC4.Services
             Kernel.Bind<NetworkAdapterConverter>().ToSelf().InSingletonScope();
             Kernel.Bind<INetworkShareService>().To<NetworkShareService>().InSingletonScope();
             Kernel.Bind<IActionService>().To<ActionService>().InSingletonScope();
-            Kernel.Bind<IFactoryResetStateService>().To<FactoryResetStateService>().InSingletonScope();
+            Kernel.Bind<IFactoryResetStateService, FactoryResetStateService>().To<FactoryResetStateService>().InSingletonScope();
             Kernel.Bind<FirmwareUpdateInfoServiceCC>().ToSelf().InSingletonScope();
         }
 

@@ -11,7 +11,6 @@ using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Infrastructure.Interfaces;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 using VisuNetCC4.Wizards.General.Models.FactoryReset;
-using VisuNetCC4.Wizards.General.ViewModels;
 
 namespace VisuNetCC4.Wizards.ApplyImage.Pages
 {
@@ -431,10 +430,10 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
 
         private System.Collections.Generic.List<string> GetImages(string filePath)
         {
-            // Only the top folder is listed, and the extension match is case-sensitive, so
-            // "a.PFIMAGE" is not found here even though IsPathValid accepts it.
+            // Only the top folder is listed; the extension is matched in any case, as IsPathValid
+            // does.
             return System.IO.Directory.GetFiles(filePath).ToList()
-                .Where(x => string.Equals(System.IO.Path.GetExtension(x), ".pfimage")).ToList();
+                .Where(x => string.Equals(System.IO.Path.GetExtension(x), ".pfimage", StringComparison.OrdinalIgnoreCase)).ToList();
         }
 
         /// <summary>
@@ -495,10 +494,21 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
         private void SearchAndValidateImages()
         {
             IsSelectEnabled = false;
-            SearchCompatibleImages();
-            ValidateAllDevices();
-            UpdateTableProperties();
-            IsSelectEnabled = true;
+            try
+            {
+                SearchCompatibleImages();
+                ValidateAllDevices();
+                UpdateTableProperties();
+            }
+            catch (Exception ex)
+            {
+                // E.g. a share that cannot be listed: the devices keep the images they have.
+                Log.Error(this, "Could not search the compatible images.", ex);
+            }
+            finally
+            {
+                IsSelectEnabled = true;
+            }
         }
 
         /// <summary>
@@ -568,13 +578,23 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
 
         private bool ValidateImageIsCompatible(RMDeviceImageItem item)
         {
-            // As a side effect, the image info is stored on the item for the comparison table.
-            ImageInfoFileModel imageInfoModel = GetImageInfoModel(item);
-            UpdateImageInfoModel(item, imageInfoModel);
+            try
+            {
+                // As a side effect, the image info is stored on the item for the comparison table.
+                ImageInfoFileModel imageInfoModel = GetImageInfoModel(item);
+                UpdateImageInfoModel(item, imageInfoModel);
 
-            ImageInfoFileModel deviceInfoModel = GetDeviceInfoModel(item);
+                ImageInfoFileModel deviceInfoModel = GetDeviceInfoModel(item);
 
-            return ImageCompatibilityService.IsBackupFromDevice(deviceInfoModel, imageInfoModel) ? true : ImageCompatibilityService.IsCompatible(deviceInfoModel, imageInfoModel);
+                return ImageCompatibilityService.IsBackupFromDevice(deviceInfoModel, imageInfoModel) ? true : ImageCompatibilityService.IsCompatible(deviceInfoModel, imageInfoModel);
+            }
+            catch (Exception ex)
+            {
+                // An image whose information cannot be read (or a device without it) is not
+                // compatible.
+                Log.Error(this, "Could not check the image " + item.ImagePath, ex);
+                return false;
+            }
         }
 
         ///// <summary>
@@ -616,7 +636,7 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
                 {
                     item.ImageInfoFileModel.CompatibleVersions?.Clear();
                     item.ImageInfoFileModel.Description = string.Empty;
-                    item.ImageInfoFileModel.ImageType = ImageType.PfImage;
+                    item.ImageInfoFileModel.ImageType = ImageType.Unknown;
                     item.ImageInfoFileModel.Serial = string.Empty;
                     item.ImageInfoFileModel.Touch = string.Empty;
                     item.ImageInfoFileModel.Version = string.Empty;

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using DevExpress.Mvvm;
-using VisuNetCC4.Wizards.General.ViewModels;
 
 namespace VisuNetCC4.Wizards.ApplyImage.Pages
 {

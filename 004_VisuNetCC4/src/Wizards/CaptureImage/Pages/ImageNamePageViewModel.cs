@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using DevExpress.Mvvm;
-using DevExpress.Xpf.Dialogs;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Infrastructure.Interfaces;
 using VisuNetCC4.Models;
@@ -101,7 +100,7 @@ namespace VisuNetCC4.Wizards.CaptureImage.Pages
         public override void OnLoaded()
         {
             if (((IAutoRunScriptWizardViewModel) this.Parent).AutoRunType ==
-                LanroLin.FactoryReset.Shared.Models.AutoRunScript.AutoRunType.Clone)
+                LanroLin.FactoryReset.Shared.Models.AutoRunScript.AutoRunType.CaptureCloneImage)
             {
                 // Setting ImageName already triggers UpdateImagePath, but Devices is not rebuilt
                 // yet. The explicit call at the end repeats it against the fresh list.
@@ -262,6 +261,7 @@ namespace VisuNetCC4.Wizards.CaptureImage.Pages
             {
                 Log.Error(this, "Could not combine Image Name with Path.", e);
                 this.WarningMessage = "Could not generate Image Path.";
+                this.IsValid = false;
                 return string.Empty;
             }
 
@@ -326,7 +326,7 @@ namespace VisuNetCC4.Wizards.CaptureImage.Pages
                     // In clone mode a file with "_backup" before the extension also blocks the
                     // name.
                     if (((IAutoRunScriptWizardViewModel) this.Parent).AutoRunType ==
-                        LanroLin.FactoryReset.Shared.Models.AutoRunScript.AutoRunType.Clone &&
+                        LanroLin.FactoryReset.Shared.Models.AutoRunScript.AutoRunType.CaptureCloneImage &&
                         File.Exists(device.ImagePath.Replace(".pfimage", "_backup.pfimage")))
                     {
                         checkIsValid = false;

@@ -59,19 +59,19 @@ namespace VisuNetCC4.Wizards.CaptureImage.Pages
         #region Methods
 
         /// <summary>
-        /// The Nothing initial value is always replaced: Backup when that option is set, otherwise
+        /// The Unknown initial value is always replaced: Backup when that option is set, otherwise
         /// Clone.
         /// </summary>
         private void UpdateAutoRunScripts()
         {
-            var autoRunType = AutoRunType.Nothing;
+            var autoRunType = AutoRunType.Unknown;
             if (this.IsBackupImageEnabled)
             {
-                autoRunType = AutoRunType.Backup;
+                autoRunType = AutoRunType.CaptureBackupImage;
             }
             else
             {
-                autoRunType = AutoRunType.Clone;
+                autoRunType = AutoRunType.CaptureCloneImage;
             }
 
             ((IAutoRunScriptWizardViewModel) this.Parent).AutoRunType = autoRunType;
@@ -83,11 +83,11 @@ namespace VisuNetCC4.Wizards.CaptureImage.Pages
         }
 
         /// <summary>
-        /// Any stored type other than Backup, including Nothing, preselects Clone.
+        /// Any stored type other than Backup, including Unknown, preselects Clone.
         /// </summary>
         public override void OnLoaded()
         {
-            if (((IAutoRunScriptWizardViewModel) this.Parent).AutoRunType == AutoRunType.Backup)
+            if (((IAutoRunScriptWizardViewModel) this.Parent).AutoRunType == AutoRunType.CaptureBackupImage)
             {
                 this.IsBackupImageEnabled = true;
                 this.IsCloneImageEnabled = false;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using VisuNetCC4.Models;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 
@@ -19,6 +20,23 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
         public const string PLACE_HOLDER = "(XXXXXXXX)";
 
         /// <summary>
+        /// The device's identity as its settings give it; null where the settings have none.
+        /// </summary>
+        public string Description => ReferencedDevice?.OfflineData?.ShellInformationData?.ComputerDescription;
+
+        public string FirstIp => ReferencedDevice?.OfflineData?.ShellInformationData?.NetworkAdapterInfo?.ElementAtOrDefault(0)?.IpAddress;
+
+        public string SecondIp => ReferencedDevice?.OfflineData?.ShellInformationData?.NetworkAdapterInfo?.ElementAtOrDefault(1)?.IpAddress;
+
+        public string ShellVersion => ReferencedDevice?.OfflineData?.ShellInformationData?.ShellVersion;
+
+        /// <summary>
+        /// The serial number the device reports now, or the one of its settings while it has not
+        /// reported.
+        /// </summary>
+        public string Serial => ReferencedDevice?.OnlineData?.DeviceOnlineData?.SerialNumber ?? ReferencedDevice?.OfflineData?.ShellInformationData?.SerialNumber;
+
+        /// <summary>
         /// The device stores this password as Base64 of AES-encrypted bytes. The getter decrypts it
         /// and returns null if any link in the chain is null.
         /// </summary>
@@ -29,7 +47,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.AdministratorPassword != null)
                 {
                     return Shared.Helper.AesEncryption.DecryptStringFromBytes(
-                        Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.AdministratorPassword
+                        System.Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.AdministratorPassword
                         )
                     );
                 }
@@ -44,7 +62,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData != null)
                 {
                     ReferencedDevice.OfflineData.ShellInformationData.SecuritySettings.AdministratorPassword =
-                        Convert.ToBase64String(
+                        System.Convert.ToBase64String(
                         Shared.Helper.AesEncryption.EncryptStringToBytes(value));
                 }
             }
@@ -57,7 +75,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.EngineerPassword != null)
                 {
                     return Shared.Helper.AesEncryption.DecryptStringFromBytes(
-                        Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.EngineerPassword
+                        System.Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.SecuritySettings?.EngineerPassword
                         )
                     );
                 }
@@ -71,7 +89,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData != null)
                 {
                     ReferencedDevice.OfflineData.ShellInformationData.SecuritySettings.EngineerPassword =
-                        Convert.ToBase64String(
+                        System.Convert.ToBase64String(
                         Shared.Helper.AesEncryption.EncryptStringToBytes(value));
                 }
             }
@@ -88,7 +106,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData?.DesktopSharingPassword != null)
                 {
                     return Shared.Helper.AesEncryption.DecryptStringFromBytes(
-                        Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.DesktopSharingPassword
+                        System.Convert.FromBase64String(ReferencedDevice?.OfflineData?.ShellInformationData?.DesktopSharingPassword
                         )
                     );
                 }
@@ -102,7 +120,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Model
                 if (ReferencedDevice?.OfflineData?.ShellInformationData != null)
                 {
                     ReferencedDevice.OfflineData.ShellInformationData.DesktopSharingPassword =
-                        Convert.ToBase64String(
+                        System.Convert.ToBase64String(
                         Shared.Helper.AesEncryption.EncryptStringToBytes(value));
                 }
             }

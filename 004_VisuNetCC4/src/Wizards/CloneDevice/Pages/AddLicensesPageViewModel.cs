@@ -46,22 +46,22 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
         }
 
         /// <summary>
-        /// Revalidates a row whenever its key changes, passing the full list so each row is checked
-        /// against every other row.
+        /// Revalidates every row whenever a key changes, passing the full list so each row is
+        /// checked against every other row: a key entered or removed in one row can make another
+        /// row's key a duplicate, or no longer one.
         /// </summary>
         protected void LicenseList_OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (sender.GetType() == typeof(LicenseItem) && string.Equals(e.PropertyName, "LicenseKey", StringComparison.OrdinalIgnoreCase))
             {
-                ((LicenseItem)sender).ValidateLicenseItem(this.AllLicenses);
+                this.AllLicenses.ForEach(x => x.ValidateLicenseItem(this.AllLicenses));
             }
         }
 
         /// <summary>
         /// For each target device there are two passes. First, one row per needed license. Second,
         /// one row per device key not already used by a row with the same host and serial, so keys
-        /// that aren't needed are kept. Each row is validated before it is added, so it is checked
-        /// only against earlier rows.
+        /// that aren't needed are kept. When all rows are there, each is checked against all others.
         /// </summary>
         private void BuildAllLicensesList()
         {
@@ -86,14 +86,15 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                                         .ShellVersion,
                                 RequiredLicense = neededLicense
                             };
-                            foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys)
+                            foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys ?? new string[0])
                             {
                                 var licType = this.GetLicenseTypeFormKey(licKey, currentDevice.ReferencedDevice.OfflineData.ShellInformationData.ShellVersion);
                                 // HasFlag is true only when every bit of neededLicense is set in
-                                // licType. The break keeps the first matching key. If no key
-                                // matches, LicenseKey is left unset for the user to enter. One key
-                                // may fill several needed rows.
-                                if (licType.HasFlag(neededLicense))
+                                // licType; a key whose information carries an error code fills no
+                                // row (the error codes have license bits too). The break keeps the
+                                // first matching key. If no key matches, LicenseKey is left unset
+                                // for the user to enter. One key may fill several needed rows.
+                                if ((licType & LicenseInfoEnum.ErrorMask) == 0 && licType.HasFlag(neededLicense))
                                 {
                                     Log.Debug(this, string.Format("Found compatible License for {0} => {1}", neededLicense, licType));
                                     newLicenseItem.LicenseKey = licKey;
@@ -107,11 +108,12 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                         });
                 }
 
-                foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys)
+                foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys ?? new string[0])
                 {
-                    if (!this.AllLicenses.Any(item => item.DeviceName.Equals(currentDevice.ReferencedDevice.HostName, StringComparison.CurrentCultureIgnoreCase)
-                                                      && item.SerialNumber.Equals(currentDevice.ReferencedDevice.OfflineData.ShellInformationData.SerialNumber, StringComparison.CurrentCultureIgnoreCase)
-                                                      && item.LicenseKey.Equals(licKey, StringComparison.CurrentCultureIgnoreCase)))
+                    // Needed rows may have no key.
+                    if (!this.AllLicenses.Any(item => string.Equals(item.DeviceName, currentDevice.ReferencedDevice.HostName, StringComparison.CurrentCultureIgnoreCase)
+                                                      && string.Equals(item.SerialNumber, currentDevice.ReferencedDevice.OfflineData.ShellInformationData.SerialNumber, StringComparison.CurrentCultureIgnoreCase)
+                                                      && string.Equals(item.LicenseKey, licKey, StringComparison.CurrentCultureIgnoreCase)))
                     {
                         var key = this.GetLicenseTypeFormKey(licKey, currentDevice.ReferencedDevice.OfflineData.ShellInformationData.ShellVersion);
                         // Clears NoLic so the extra row requires only the license bits the key
@@ -133,6 +135,8 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                     }
                 }
             }
+
+            this.AllLicenses.ForEach(x => x.ValidateLicenseItem(this.AllLicenses));
         }
 
         /// <summary>
@@ -180,7 +184,8 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
         /// <summary>
         /// Replaces each target's LicenseKeys with the keys of the rows whose serial number
         /// matches, in list order: needed licenses first, then extra keys. Rows are matched by
-        /// serial only, not host name.
+        /// serial only, not host name. Rows left without a key give none, and a key that fills
+        /// several rows is written once.
         /// </summary>
         private void SetNewLicenses()
         {
@@ -189,7 +194,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                 currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = null;
                 List<LicenseItem> newLicenseList = new List<LicenseItem>();
                 this.AllLicenses.Where(x => string.Equals(currentDevice.ReferencedDevice.OfflineData.ShellInformationData.SerialNumber, x.SerialNumber, StringComparison.OrdinalIgnoreCase)).ForEach(x => newLicenseList.Add(x));
-                currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = newLicenseList.Select(x => x.LicenseKey).ToArray();
+                currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = newLicenseList.Where(x => !string.IsNullOrWhiteSpace(x.LicenseKey)).Select(x => x.LicenseKey.Trim()).Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
             }
         }
 

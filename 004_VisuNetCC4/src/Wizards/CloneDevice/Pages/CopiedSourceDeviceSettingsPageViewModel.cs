@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Windows.Controls;
-using DevExpress.Data.Filtering;
 using VisuNetCC4;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 using DevExpress.Mvvm.Native;
@@ -10,10 +9,8 @@ using VisuNetCC4.Models;
 using VisuNetCC4.ProfileDialogs;
 using VisuNetCC4.Properties;
 using VisuNetCC4.ServiceClient;
-using VisuNetCC4.Shared.Common;
 using VisuNetCC4.Shared.Services;
 using VisuNetCC4.Wizards.CloneDevice.Model;
-using VisuNetCC4.Wizards.CloneGoldenMaster.Model;
 using VisuNetCC4.Wizards.General.Pages;
 using VisuNetServiceContracts;
 

@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using VisuNetCC4.Wizards.CloneConfig.Model;
 using VisuNetCC4.Wizards.CloneDevice.Model;
 
 namespace VisuNetCC4.Wizards.CloneDevice.Pages

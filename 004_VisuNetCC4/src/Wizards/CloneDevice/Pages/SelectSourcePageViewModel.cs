@@ -127,6 +127,13 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
             {
                 ((CloneDeviceWizardViewModel)Parent).AddSelectProfilePages(1);
             }
+            else
+            {
+                // No profile is cloned, so none is edited or needs a licence: the edit pages and the
+                // selection of an earlier pass go as well.
+                ((CloneDeviceWizardViewModel)Parent).RemovePages(typeof(EditProfilePageView));
+                model.SelectedProfiles.Clear();
+            }
         }
 
         public override void OnInternalBack(object sender, EventArgs eventArgs)

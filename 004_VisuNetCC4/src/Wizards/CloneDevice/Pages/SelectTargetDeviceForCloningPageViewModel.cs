@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using VisuNetCC4.CommunicationServices;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Models;
+using VisuNetCC4.Properties;
 using VisuNetCC4.Services;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 using VisuNetCC4.Wizards.CloneDevice.Model;
@@ -24,6 +25,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
         private CloneDeviceModel model;
         private ProjectService projectService;
         private DelegateCommand refreshCommand;
+        private string downloadError = string.Empty;
         public ObservableCollection<CloneDeviceItem> FilteredDevices { get; } = new ObservableCollection<CloneDeviceItem>();
         public ObservableCollection<CloneDeviceItem> SelectedDevices { get; } = new ObservableCollection<CloneDeviceItem>();
 
@@ -38,21 +40,28 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         public DelegateCommand RefreshCommand => refreshCommand;
 
+        /// <summary>
+        /// Names the chosen devices whose settings could not be read when the user went on.
+        /// </summary>
+        public string DownloadError
+        {
+            get => downloadError;
+            set => SetProperty(ref downloadError, value, nameof(DownloadError));
+        }
+
         public override void OnInternalBack(object sender, EventArgs eventArgs)
         {
             RefreshSelectedItems();
         }
 
         /// <summary>
-        /// Order matters. Fresh data is downloaded into the selected devices, which are stored as
-        /// the old configs. The clones are then built from those old configs, and the upload is set
-        /// to the new configs. Old sync times are cleared only after cloning has copied them.
+        /// Order matters. Fresh data has been downloaded into the selected devices (OnGoForward),
+        /// which are stored as the old configs. The clones are then built from those old configs,
+        /// and the upload is set to the new configs. Old sync times are cleared only after cloning
+        /// has copied them.
         /// </summary>
         public override void OnInternalNext(object sender, EventArgs eventArgs)
         {
-            // Running on the thread pool lets the awaited continuations finish without the UI
-            // thread, which Wait blocks until every device has answered.
-            Task.Run(() => DownloadOfflineData()).Wait();
             RefreshSelectedItems();
             CloneProcess();
             SetProfilesToEdit();
@@ -93,9 +102,10 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         /// <summary>
         /// All devices are queried in parallel. Results are matched to devices by array index, so
-        /// both arrays must keep the same order.
+        /// both arrays must keep the same order. A device that does not answer gives no settings:
+        /// then no device is changed and false is returned.
         /// </summary>
-        private async Task DownloadOfflineData()
+        private async Task<bool> DownloadOfflineData()
         {
             var rmDeviceServiceLocator = IoC.Instance.Get<RmDeviceServiceLocator>();
             var selectedDevicesArray = SelectedDevices.ToArray();
@@ -110,10 +120,20 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
             await Task.WhenAll(offlineDataTasks);
 
+            var failed = selectedDevicesArray.Where((x, i) => offlineDataTasks[i].Result.ShellInformationData == null || string.IsNullOrEmpty(offlineDataTasks[i].Result.LastServiceVersion)).ToList();
+            if (failed.Count > 0)
+            {
+                DownloadError = string.Format(Strings.Wizard_CloneDevice_SelectTargetDeviceForCloningPageView_DownloadFailed, string.Join(", ", failed.Select(x => x.ReferencedDevice.HostName)));
+                return false;
+            }
+
             for (int i = 0; i < offlineDataTasks.Length; i++)
             {
                 selectedDevicesArray[i].ReferencedDevice.OfflineData = offlineDataTasks[i].Result;
             }
+
+            DownloadError = string.Empty;
+            return true;
         }
 
         /// <summary>
@@ -237,7 +257,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
             foreach (var selectedProfile in selectedProfiles)
             {
-                foreach (var profileItem in goldenMaster.ReferencedDevice.OfflineData.ShellInformationData.AutoConnectionInformation)
+                foreach (var profileItem in goldenMaster.ReferencedDevice.OfflineData.ShellInformationData.AutoConnectionInformation ?? new System.Collections.Generic.List<AutoConnectInformation>())
                 {
                     bool hasPrimaryConnectionInSelectedProfiles = false;
                     bool hasSecondaryConnectionInSelectedProfiles = false;
@@ -288,8 +308,14 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         public bool CanGoForward => SelectedDevices.Count > 0 && model != null;
 
+        /// <summary>
+        /// The clones need the targets' current settings; without them the page stays.
+        /// </summary>
         public void OnGoForward(CancelEventArgs e)
         {
+            // Running on the thread pool lets the awaited continuations finish without the UI
+            // thread, which Result blocks until every device has answered.
+            e.Cancel = !Task.Run(() => DownloadOfflineData()).Result;
         }
 
         public bool CanGoBack => model != null;

@@ -38,7 +38,15 @@ namespace VisuNetCC4.Wizards.General.Models
 
         public IEnumerable<IActionTask> CreateActionTasks()
         {
-            return this.Devices.Select(device => new ActionTask(device, this.ActionType, this.ForceMaintenanceMode, this.CreateSteps(device))).ToList();
+            return this.Devices.Select(this.CreateActionTask).ToList();
+        }
+
+        /// <summary>
+        /// The task of one device, which runs the action's steps on it.
+        /// </summary>
+        internal virtual IActionTask CreateActionTask(XmlRMDevice rmDevice)
+        {
+            return new ActionTask(rmDevice, this.ActionType, this.ForceMaintenanceMode, this.CreateSteps(rmDevice));
         }
 
         internal abstract IEnumerable<ActionStep> CreateSteps(XmlRMDevice rmDevice);

@@ -34,7 +34,7 @@ namespace VisuNetCC4.Wizards.General.Tasks
         private string message = string.Empty;
         private IActionStep currentStep;
 
-        public ActionTask(XmlRMDevice rmDevice, string actionType, bool forceMaintenanceMode, IEnumerable<ActionStep> steps)
+        public ActionTask(XmlRMDevice rmDevice, string actionType, bool forceMaintenanceMode, IEnumerable<IActionStep> steps)
         {
             this.rmDevice = rmDevice;
             this.forceMaintenanceMode = forceMaintenanceMode;
@@ -134,12 +134,12 @@ namespace VisuNetCC4.Wizards.General.Tasks
                         return;
                     }
 
-                    var step = (ActionStep)Steps[i];
+                    var step = Steps[i];
                     CurrentStep = step;
                     step.MessageCallback = AddMessage;
                     try
                     {
-                        await step.Execute(channel, context, rmDevice);
+                        await ExecuteStep(step, channel, context, rmDevice);
                     }
                     catch (Exception ex)
                     {
@@ -166,6 +166,15 @@ namespace VisuNetCC4.Wizards.General.Tasks
                     await new LeaveMaintenanceModeStep().Execute(channel, rmDevice);
                 }
             }
+        }
+
+        /// <summary>
+        /// Runs one step on the channel; the factory-reset task hands its steps the device's
+        /// autorun script as well.
+        /// </summary>
+        protected virtual Task ExecuteStep(IActionStep step, ILanroLin4MaintenanceServiceClient channel, InstanceContext context, XmlRMDevice device)
+        {
+            return ((ActionStep)step).Execute(channel, context, device);
         }
 
         /// <summary>
