@@ -83,24 +83,24 @@ namespace VisuNetCC4.Tests.App
                     typeof(AddLicensesPageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel),
                 }.Select(page => new WizardPageItem { PageType = page }));
 
-                Next(wizard, Show(wizard, new StartCloneDevicePageViewModel()));
-                source = Show(wizard, new SelectSourcePageViewModel());
+                Next(wizard, wizardService.Show(wizard, new StartCloneDevicePageViewModel()));
+                source = wizardService.Show(wizard, new SelectSourcePageViewModel());
                 source.UnloadedCommand.Execute(null);
                 wizard.NextCommand.Execute(null);
-                var profiles = Show(wizard, new SelectProfilesPageViewModel());
+                var profiles = wizardService.Show(wizard, new SelectProfilesPageViewModel());
                 // What the profile page's Next writes (it also lists the edit pages).
                 wizard.CloneDeviceModel.SelectedProfiles.Add(profiles.AllGoldenMasterProfiles[0]);
                 profiles.UnloadedCommand.Execute(null);
                 wizard.NextCommand.Execute(null);
-                Next(wizard, Show(wizard, new CopiedSourceDeviceSettingsPageViewModel()));
-                targets = Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
+                Next(wizard, wizardService.Show(wizard, new CopiedSourceDeviceSettingsPageViewModel()));
+                targets = wizardService.Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
                 targets.SelectedDevices.Add(targets.FilteredDevices[0]);
                 targets.SelectedDevices.Add(targets.FilteredDevices[1]);
                 Next(wizard, targets);
-                Next(wizard, Show(wizard, new SetPasswordPageViewModel()));
-                Next(wizard, Show(wizard, new AddLicensesPageViewModel()));
-                Next(wizard, Show(wizard, new SummaryPageViewModel()));
-                Show(wizard, new TaskRunnerPageViewModel());
+                Next(wizard, wizardService.Show(wizard, new SetPasswordPageViewModel()));
+                Next(wizard, wizardService.Show(wizard, new AddLicensesPageViewModel()));
+                Next(wizard, wizardService.Show(wizard, new SummaryPageViewModel()));
+                wizardService.Show(wizard, new TaskRunnerPageViewModel());
             };
 
             new CloneDeviceWizardCommand(dialogs).Execute(new List<XmlRMDevice> { golden });
@@ -136,7 +136,7 @@ namespace VisuNetCC4.Tests.App
             Connect(reachable);
             var kept = (reachable.OfflineData, unreachable.OfflineData);
 
-            var page = Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
+            var page = wizardService.Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
             page.SelectedDevices.Add(page.FilteredDevices[0]);
             page.SelectedDevices.Add(page.FilteredDevices[1]);
             var goForward = new CancelEventArgs();
@@ -157,7 +157,7 @@ namespace VisuNetCC4.Tests.App
             var withoutKey = new CloneDeviceItem(Device("T-2", "de-DE"));
             wizard.CloneDeviceModel.SelectedDevicesForCloningNewConfig.AddRange(new[] { withKey, withoutKey });
 
-            var page = Show(wizard, new AddLicensesPageViewModel());
+            var page = wizardService.Show(wizard, new AddLicensesPageViewModel());
             var rows = page.AllLicenses.Select(x => (x.DeviceName, x.RequiredLicense, x.LicenseKey, x.ValidationError)).ToList();
             page.AllLicenses[2].LicenseKey = "key-1";
             var shared = page.AllLicenses.Select(x => x.ValidationError).ToArray();
@@ -190,7 +190,7 @@ namespace VisuNetCC4.Tests.App
             var changed = new CloneDeviceItem(Device("T-2", "de-DE"));
             wizard.CloneDeviceModel.SelectedDevicesForCloningNewConfig.AddRange(new[] { kept, changed });
 
-            var page = Show(wizard, new SetPasswordPageViewModel());
+            var page = wizardService.Show(wizard, new SetPasswordPageViewModel());
             var shown = (page.ShowFactoryResetPassword, page.CanGoForward);
             changed.FactoryResetPassword = "12345";
             var tooShort = (changed.FactoryResetPasswordHasError, page.CanGoForward);
@@ -213,18 +213,6 @@ namespace VisuNetCC4.Tests.App
             var wizard = new CloneDeviceWizardViewModel(new List<XmlRMDevice> { golden });
             ((ISupportServices)wizard).ServiceContainer.RegisterService(wizardService);
             return wizard;
-        }
-
-        /// <summary>
-        /// Shows the page in the wizard, as its view does when the wizard navigates to it.
-        /// </summary>
-        private T Show<T>(WizardViewModel wizard, T page)
-            where T : PageViewModelBase
-        {
-            ((ISupportParentViewModel)page).ParentViewModel = wizard;
-            wizardService.Current = page;
-            page.LoadedCommand.Execute(null);
-            return page;
         }
 
         /// <summary>
@@ -304,13 +292,5 @@ namespace VisuNetCC4.Tests.App
         /// <summary>
         /// The wizard service of the wizard's view: the page it shows is the one the test shows.
         /// </summary>
-        private class FakeWizardService : IWizardService
-        {
-            public object Current { get; set; }
-
-            public void Navigate(string documentType, object viewModel, object parameter, object parentViewModel)
-            {
-            }
-        }
     }
 }

@@ -89,4 +89,33 @@ namespace VisuNetCC4.Tests.App
                 : new ReturnMessage(new NotSupportedException(call.MethodName), call);
         }
     }
+
+    /// <summary>
+    /// The wizard service a wizard's view gives it: it records the pages the wizard navigates to.
+    /// </summary>
+    internal class FakeWizardService : IWizardService
+    {
+        public List<string> Shown { get; } = new List<string>();
+
+        public object Current { get; set; }
+
+        public void Navigate(string documentType, object viewModel, object parameter, object parentViewModel)
+        {
+            Shown.Add(documentType);
+        }
+
+        /// <summary>
+        /// Shows the page in the wizard, as the view does when the wizard navigates to it: the
+        /// page shown before is unloaded.
+        /// </summary>
+        public T Show<T>(Wizards.WizardViewModel wizard, T page)
+            where T : Wizards.PageViewModelBase
+        {
+            (Current as Wizards.PageViewModelBase)?.UnloadedCommand.Execute(null);
+            ((ISupportParentViewModel)page).ParentViewModel = wizard;
+            Current = page;
+            page.LoadedCommand.Execute(null);
+            return page;
+        }
+    }
 }

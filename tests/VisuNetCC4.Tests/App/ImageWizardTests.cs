@@ -65,12 +65,12 @@ namespace VisuNetCC4.Tests.App
             File.WriteAllText(image, "not a disk");
             try
             {
-                var sharePage = Show(wizard, new NetworkSharePageViewModel());
+                var sharePage = wizardService.Show(wizard, new NetworkSharePageViewModel());
                 var offered = sharePage.NetworkShareUser;
                 sharePage.NetworkSharePath = share;
                 sharePage.NetworkSharePassword = "secret";
                 wizard.NextCommand.Execute(null);
-                var imagePage = Show(wizard, new SelectImagePageViewModel());
+                var imagePage = wizardService.Show(wizard, new SelectImagePageViewModel());
                 var withoutImage = (wizard.NextCommand.CanExecute(null), imagePage.Devices[0].ValidationMessage);
                 imagePage.Devices[0].ImagePath = image;
 
@@ -103,23 +103,23 @@ namespace VisuNetCC4.Tests.App
                     return Task.FromResult(true);
                 });
 
-            var sharePage = Show(wizard, new NetworkSharePageViewModel());
+            var sharePage = wizardService.Show(wizard, new NetworkSharePageViewModel());
             sharePage.NetworkSharePath = share;
             sharePage.NetworkShareUser = "imaging";
             sharePage.NetworkSharePassword = "secret";
             wizard.NextCommand.Execute(null);
-            var typePage = Show(wizard, new SelectImageTypePageViewModel());
+            var typePage = wizardService.Show(wizard, new SelectImageTypePageViewModel());
             var preselected = (typePage.IsBackupImageEnabled, typePage.IsCloneImageEnabled);
             typePage.IsBackupImageEnabled = true;
             typePage.IsCloneImageEnabled = false;
             wizard.NextCommand.Execute(null);
-            var namePage = Show(wizard, new ImageNamePageViewModel());
+            var namePage = wizardService.Show(wizard, new ImageNamePageViewModel());
             var byHostName = (namePage.ImageName, namePage.IsValid, namePage.WarningMessage);
             namePage.ImageName = "{DATE_YEAR}_Backup_{SERIAL_NUMBER}";
             wizard.NextCommand.Execute(null);
-            var summary = Show(wizard, new SummaryPageViewModel());
+            var summary = wizardService.Show(wizard, new SummaryPageViewModel());
             wizard.NextCommand.Execute(null);
-            Show(wizard, new TaskRunnerPageViewModel());
+            wizardService.Show(wizard, new TaskRunnerPageViewModel());
             var task = (ActionTask)actions.ActionTasks[0];
             await task.RunStepsAsync(channel.Channel, null, CancellationToken.None);
             var followed = resets.IsInsideFactoryResetState(devices[0].HostName);
@@ -174,7 +174,7 @@ namespace VisuNetCC4.Tests.App
             var wizard = Wizard(model, AutoRunType.ApplyImage, typeof(NetworkSharePageViewModel), typeof(SelectImagePageViewModel));
             var shareParameters = model.AutoRunScripts[0].AutoRunScript.NetworkShareParameters;
 
-            var page = Show(wizard, new NetworkSharePageViewModel());
+            var page = wizardService.Show(wizard, new NetworkSharePageViewModel());
             var empty = wizard.NextCommand.CanExecute(null);
             page.NetworkSharePath = @"C:\images";
             page.NetworkShareUser = "imaging";
@@ -208,7 +208,7 @@ namespace VisuNetCC4.Tests.App
             File.WriteAllText(otherType, "not a disk");
             try
             {
-                var page = Show(wizard, new SelectImagePageViewModel());
+                var page = wizardService.Show(wizard, new SelectImagePageViewModel());
                 var item = page.Devices.Single();
                 var messages = new List<string>();
                 foreach (var path in new[] { share + @"\missing.pfimage", local, hashed, otherType })
@@ -244,7 +244,7 @@ namespace VisuNetCC4.Tests.App
             File.WriteAllText(Path.Combine(folder, "clone_SN-2_backup.pfimage"), string.Empty);
             try
             {
-                var page = Show(wizard, new ImageNamePageViewModel());
+                var page = wizardService.Show(wizard, new ImageNamePageViewModel());
                 var defaultPattern = page.ImageName;
                 var warnings = new List<(bool, string)> { (page.IsValid, page.WarningMessage) };
                 foreach (var pattern in new[] { "taken_{SERIAL_NUMBER}", "clone_{SERIAL_NUMBER}", "clone@{SERIAL_NUMBER}", "clone {SERIAL_NUMBER}", "clone_{SERIAL_NUMBER}_{SHELL_VERSION}" })
@@ -284,14 +284,14 @@ namespace VisuNetCC4.Tests.App
             var wizard = Wizard(model, AutoRunType.CaptureBackupImage, typeof(SelectImageTypePageViewModel), typeof(ImageNamePageViewModel));
             var newer = Wizard(new FactoryRestActionModelBase(new List<XmlRMDevice> { Device("SN-3") }, AutoRunType.Unknown, "Capture Image"), AutoRunType.Unknown, typeof(SelectImageTypePageViewModel));
 
-            var page = Show(wizard, new SelectImageTypePageViewModel());
+            var page = wizardService.Show(wizard, new SelectImageTypePageViewModel());
             var shown = (page.IsBackupImageEnabled, page.IsCloneImageEnabled, page.IsWindowsPasswordCompatible);
             page.IsCloneImageEnabled = true;
             var both = page.CanGoForward;
             page.IsBackupImageEnabled = false;
             var clone = page.CanGoForward;
             wizard.NextCommand.Execute(null);
-            var newerPage = Show(newer, new SelectImageTypePageViewModel());
+            var newerPage = wizardService.Show(newer, new SelectImageTypePageViewModel());
 
             Assert.Equal((true, false, false), shown);
             Assert.Equal((false, true), (both, clone));
@@ -349,20 +349,6 @@ namespace VisuNetCC4.Tests.App
             return wizard;
         }
 
-        /// <summary>
-        /// Shows the page in the wizard, as its view does when the wizard navigates to it: the page
-        /// shown before is unloaded.
-        /// </summary>
-        private T Show<T>(WizardViewModel wizard, T page)
-            where T : PageViewModelBase
-        {
-            (wizardService.Current as PageViewModelBase)?.UnloadedCommand.Execute(null);
-            ((ISupportParentViewModel)page).ParentViewModel = wizard;
-            wizardService.Current = page;
-            page.LoadedCommand.Execute(null);
-            return page;
-        }
-
         private class ImageWizard : WizardViewModel, IAutoRunScriptWizardViewModel
         {
             public ImageWizard(FactoryRestActionModelBase model)
@@ -382,18 +368,6 @@ namespace VisuNetCC4.Tests.App
             }
 
             public string LatestNetworkShareUser { get; set; }
-        }
-
-        private class FakeWizardService : IWizardService
-        {
-            public List<string> Shown { get; } = new List<string>();
-
-            public object Current { get; set; }
-
-            public void Navigate(string documentType, object viewModel, object parameter, object parentViewModel)
-            {
-                Shown.Add(documentType);
-            }
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace VisuNetCC4.Tests.App
             var wizard = Wizard(new ActionUploadModel(devices, "Upload Settings"), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
             var channel = MaintenanceChannel();
 
-            var runner = Show(wizard, new TaskRunnerPageViewModel());
+            var runner = wizardService.Show(wizard, new TaskRunnerPageViewModel());
             runner.UnloadedCommand.Execute(null);
             runner.LoadedCommand.Execute(null);
             var task = (ActionTask)actions.ActionTasks[0];
@@ -121,7 +121,7 @@ namespace VisuNetCC4.Tests.App
             var file = Path.GetTempFileName();
             var channel = MaintenanceChannel();
 
-            var page = Show(wizard, new SelectFirmwareFilePageViewModel());
+            var page = wizardService.Show(wizard, new SelectFirmwareFilePageViewModel());
             var withoutFile = wizard.NextCommand.CanExecute(null);
             page.FirmwareUpdatePath = file;
             wizard.NextCommand.Execute(null);
@@ -147,7 +147,7 @@ namespace VisuNetCC4.Tests.App
             var channel = new FakeChannel<ILanroLin4MaintenanceServiceClient>()
                 .Answer("SetWriteFilterAndRestartDeviceAsync", args => Task.FromResult(true));
 
-            var page = Show(wizard, new SelectRestartOptionPageViewModel());
+            var page = wizardService.Show(wizard, new SelectRestartOptionPageViewModel());
             var shown = page.RestartOption;
             page.RestartOption = SelectRestartOptionEnum.Protect;
             wizard.NextCommand.Execute(null);
@@ -173,7 +173,7 @@ namespace VisuNetCC4.Tests.App
             var device = Device();
             var wizard = Wizard(new ActionShutdownModel(new List<XmlRMDevice> { device }, "Shut Down"), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
 
-            Show(wizard, new TaskRunnerPageViewModel());
+            wizardService.Show(wizard, new TaskRunnerPageViewModel());
             actions.StartActionBackgroundThread();
             var task = actions.ActionTasks.Single();
             var watch = Stopwatch.StartNew();
@@ -199,7 +199,7 @@ namespace VisuNetCC4.Tests.App
             var model = new ActionCleanupModel(new List<XmlRMDevice> { device, older, busy }, "Cleanup");
             var wizard = Wizard(model, typeof(SelectTargetDevicePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
 
-            var page = Show(wizard, new SelectTargetDevicePageViewModel());
+            var page = wizardService.Show(wizard, new SelectTargetDevicePageViewModel());
             var withoutChoice = wizard.NextCommand.CanExecute(null);
             page.SelectedDevices.Add(page.Devices[0]);
             page.SelectedDevices.Add(page.Devices[2]);
@@ -246,7 +246,7 @@ namespace VisuNetCC4.Tests.App
             var wizard = Wizard(model, typeof(SelectWallpaperLogoFilePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
             var channel = MaintenanceChannel();
 
-            var page = Show(wizard, new SelectWallpaperLogoFilePageViewModel());
+            var page = wizardService.Show(wizard, new SelectWallpaperLogoFilePageViewModel());
             var shown = page.SelectedLogo.FileName;
             page.DefaultLogoCommand.Execute(null);
             wizard.NextCommand.Execute(null);
@@ -315,18 +315,6 @@ namespace VisuNetCC4.Tests.App
             wizard.WizardPageList.AddRange(pages.Select(page => new WizardPageItem { PageType = page }));
             ((ISupportServices)wizard).ServiceContainer.RegisterService(wizardService);
             return wizard;
-        }
-
-        /// <summary>
-        /// Shows the page in the wizard, as its view does when the wizard navigates to it.
-        /// </summary>
-        private T Show<T>(WizardViewModel wizard, T page)
-            where T : PageViewModelBase
-        {
-            ((ISupportParentViewModel)page).ParentViewModel = wizard;
-            wizardService.Current = page;
-            page.LoadedCommand.Execute(null);
-            return page;
         }
 
         private static IEnumerable<string> Lines(string message) => message.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
@@ -399,17 +387,6 @@ namespace VisuNetCC4.Tests.App
         /// <summary>
         /// The wizard service of the wizard's view: it records the pages it is asked to show.
         /// </summary>
-        private class FakeWizardService : IWizardService
-        {
-            public List<string> Shown { get; } = new List<string>();
-
-            public object Current { get; set; }
-
-            public void Navigate(string documentType, object viewModel, object parameter, object parentViewModel)
-            {
-                Shown.Add(documentType);
-            }
-        }
 
         private class Page : ISupportWizardNextCommand, ISupportWizardBackCommand
         {
