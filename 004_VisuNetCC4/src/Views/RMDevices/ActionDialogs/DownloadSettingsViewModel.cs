@@ -3,10 +3,9 @@ using System.Threading.Tasks;
 using DevExpress.Mvvm;
 using DevExpress.Mvvm.POCO;
 using VisuNetCC4.CommunicationServices;
-using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Models;
-using VisuNetCC4.Models.ServiceVersioning;
 using VisuNetCC4.Properties;
+using VisuNetCC4.Wizards.General.Tasks;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 
 namespace VisuNetCC4.Views.RMDevices.ActionDialogs
@@ -40,15 +39,10 @@ namespace VisuNetCC4.Views.RMDevices.ActionDialogs
         /// </summary>
         private async Task DownloadAsync(ILanroLin4MaintenanceServiceClient channel, XmlRMDevice rmDevice)
         {
-            var offlineData = await RmDeviceService.GetXMLRMDeviceOfflineDataAsync();
-            if (offlineData.ShellInformationData == null)
+            if (!await DownloadStep.ReplaceSettingsAsync(RmDeviceService, rmDevice))
             {
                 throw new InvalidOperationException(Strings.MaintenanceStep_DownloadSettingsNoData);
             }
-
-            rmDevice.OfflineData = IoC.Instance.Get<ServiceVersionConverter>().UpdateLanroLinInformationForProject(offlineData);
-            // The local changes are overwritten, so nothing is left to upload.
-            rmDevice.IsDirty = false;
         }
     }
 }

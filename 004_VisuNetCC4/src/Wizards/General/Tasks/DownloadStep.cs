@@ -26,19 +26,15 @@ namespace VisuNetCC4.Wizards.General.Tasks
             try
             {
                 MessageCallback("Download Settings");
-                var offlineData = await IoC.Instance.Get<RmDeviceServiceLocator>().GetInstance(rmDevice).GetXMLRMDeviceOfflineDataAsync();
                 // An unreachable device answers with no shell information; the project's settings
                 // are then left as they are.
-                if (offlineData.ShellInformationData == null)
+                if (!await ReplaceSettingsAsync(IoC.Instance.Get<RmDeviceServiceLocator>().GetInstance(rmDevice), rmDevice))
                 {
                     Log.Warn(this, "Download Failed, no settings from " + rmDevice.HostName);
                     MessageCallback(Strings.MaintenanceStep_DownloadSettingsNoData);
                     return false;
                 }
 
-                rmDevice.OfflineData = IoC.Instance.Get<ServiceVersionConverter>().UpdateLanroLinInformationForProject(offlineData);
-                // The local changes are overwritten, so nothing is left to upload.
-                rmDevice.IsDirty = false;
                 return true;
             }
             catch (Exception ex)
@@ -47,6 +43,24 @@ namespace VisuNetCC4.Wizards.General.Tasks
                 MessageCallback("Download Failed. Exception: " + ex.Message);
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Replaces the project's settings of the device with those it has now, brought to the
+        /// project's service version; false when the device sends none.
+        /// </summary>
+        internal static async Task<bool> ReplaceSettingsAsync(RmDeviceService rmDeviceService, XmlRMDevice rmDevice)
+        {
+            var offlineData = await rmDeviceService.GetXMLRMDeviceOfflineDataAsync();
+            if (offlineData.ShellInformationData == null)
+            {
+                return false;
+            }
+
+            rmDevice.OfflineData = IoC.Instance.Get<ServiceVersionConverter>().UpdateLanroLinInformationForProject(offlineData);
+            // The local changes are overwritten, so nothing is left to upload.
+            rmDevice.IsDirty = false;
+            return true;
         }
     }
 }

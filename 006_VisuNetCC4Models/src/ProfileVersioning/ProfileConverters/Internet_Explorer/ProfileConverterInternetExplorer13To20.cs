@@ -1,31 +1,9 @@
-using System;
-using VisuNetServiceContracts;
-
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.Internet_Explorer;
 
 /// <summary>
 /// Steps Internet Explorer profiles between 1.3 and 2.0. The 1.2 and 2.0 editors have the same
 /// settings, so only the version moves.
 /// </summary>
-internal class ProfileConverterInternetExplorer13To20 : ProfileConverterBase
+internal class ProfileConverterInternetExplorer13To20 : ProfileConverter13To20Base
 {
-    public override Version ConvertsFromVersion
-    {
-        get { return new Version(1, 3); }
-    }
-
-    public override Version ConvertsToVersion
-    {
-        get { return new Version(2, 0); }
-    }
-
-    public override ProfileInformation Upgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
-    }
-
-    public override ProfileInformation Downgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
-    }
 }
