@@ -27,6 +27,8 @@ namespace DevExpress.Mvvm
     /// <summary>
     /// With useCommandManager, CanExecuteChanged is also raised whenever WPF's CommandManager asks
     /// commands to re-query. The CommandManager is found at run time, so Mono (no WPF) goes without.
+    /// CanExecuteChanged reaches its handlers on the thread that made the command (its
+    /// SynchronizationContext); without one it is raised at once.
     /// </summary>
     public abstract class CommandBase : IDelegateCommand
     {
@@ -36,6 +38,10 @@ namespace DevExpress.Mvvm
 
         // CommandManager keeps only a weak reference to its handlers, so the command holds this one.
         private readonly EventHandler requeryHandler;
+
+        private readonly SynchronizationContext context = SynchronizationContext.Current;
+
+        private readonly Thread thread = Thread.CurrentThread;
 
         protected CommandBase(bool useCommandManager)
         {
@@ -50,7 +56,14 @@ namespace DevExpress.Mvvm
 
         public void RaiseCanExecuteChanged()
         {
-            this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            if (this.context == null || this.thread == Thread.CurrentThread)
+            {
+                this.CanExecuteChanged?.Invoke(this, EventArgs.Empty);
+            }
+            else
+            {
+                this.context.Post(x => this.CanExecuteChanged?.Invoke(this, EventArgs.Empty), null);
+            }
         }
 
         public abstract bool CanExecute(object parameter);

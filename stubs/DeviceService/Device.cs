@@ -43,6 +43,8 @@ namespace DeviceService
 
         public static DateTime CleanupStarted;
 
+        public static bool UpdateShareEnabled;
+
         public static readonly Dictionary<int, Dictionary<string, byte[]>> Files = new Dictionary<int, Dictionary<string, byte[]>>();
 
         /// <summary>
@@ -143,7 +145,7 @@ namespace DeviceService
             LicenseKeys = Settings.LicenseKeys,
             UnifiedWriteFilterOnlineData = WriteFilter,
             ImageVersion = Settings.ImageVersion,
-            FactoryResetVersion = "1.0",
+            FactoryResetVersion = "6.0.0.219",
             SecureTunnelServiceEnabled = Settings.SecureTunnelServerInformation?.SecureTunnelServiceEnabled ?? false,
             SecureTunnelRemotePort = Settings.SecureTunnelServerInformation?.RemotePort ?? 0,
             ImageDescription = Settings.ImageDescription,

@@ -168,9 +168,13 @@ namespace DeviceService
 
         public async Task LeaveMaintenanceModeAsync() => Locked(() => Device.Maintenance = MaintenanceModeServiceState.Normal);
 
-        public async Task<bool> IsUpdateShareAvailableAsync() => true;
+        public async Task<bool> IsUpdateShareAvailableAsync() => Locked(() => Device.UpdateShareEnabled);
 
-        public async Task<bool> SetUpdateShareEnableAsync(bool enable) => Done($"SetUpdateShareEnable: {enable}");
+        public async Task<bool> SetUpdateShareEnableAsync(bool enable) => Locked(() =>
+        {
+            Device.UpdateShareEnabled = enable;
+            Device.Record($"SetUpdateShareEnable: {enable}");
+        });
 
         public async Task<bool> PerformUpdateAsync(string filename)
         {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
 using System.ServiceModel.Description;
+using System.ServiceModel.Discovery;
 using System.ServiceModel.Security;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,7 +19,7 @@ namespace DeviceService
     /// net.tcp://host:port/VisuNetCC4Service (defaults 127.0.0.1 and 8023), metadata at .../mex.
     /// The certificate is a .pfx file path, or the subject name of a certificate with a private
     /// key in LocalMachine\My or CurrentUser\My (default "localhost"); the secure tunnel uses it too
-    /// (Tunnel). Mono's WCF cannot host it.
+    /// (Tunnel). It answers WS-Discovery probes on UDP. Mono's WCF cannot host it.
     /// </summary>
     internal static class Program
     {
@@ -57,6 +58,10 @@ namespace DeviceService
                 serviceHost.AddServiceEndpoint(typeof(ILanroLin4MaintenanceService), secure, "Maintenance");
                 serviceHost.AddServiceEndpoint(typeof(ILanroLin5UploadService), upload, "Upload");
                 serviceHost.AddServiceEndpoint(ServiceMetadataBehavior.MexContractName, mex, "mex");
+
+                // "Find devices..." finds the device by a WS-Discovery probe.
+                serviceHost.Description.Behaviors.Add(new ServiceDiscoveryBehavior());
+                serviceHost.AddServiceEndpoint(new UdpDiscoveryEndpoint());
                 var certificate = LoadCertificate(args.Length > 2 ? args[2] : "localhost", args.Length > 3 ? args[3] : null);
                 serviceHost.Credentials.ServiceCertificate.Certificate = certificate;
                 serviceHost.Credentials.UserNameAuthentication.UserNamePasswordValidationMode = UserNamePasswordValidationMode.Custom;

@@ -13,8 +13,9 @@ namespace VisuNetCC4.ProfileDialogs.Services
 
             return rmDevice.OfflineData.ShellInformationData.LicenseKeys
                 .Select(lic => LicenseInformationService.GetLicenseInformation(lic, platformVersion))
+                .Select(license => (license & LicenseInfoEnum.ErrorMask) == 0 ? license : LicenseInfoEnum.NoLicense)
                 .DefaultIfEmpty(LicenseInfoEnum.NoLicense)
-                .Any(license => (license & LicenseInfoEnum.ErrorMask) == 0 && ((uint)license & profileType.RequiredLicense) == profileType.RequiredLicense);
+                .Any(license => ((uint)license & profileType.RequiredLicense) == profileType.RequiredLicense);
         }
 
         public bool RmHasLicenseForProfileType(string profileTypeString, XmlRMDevice rmDevice)

@@ -90,8 +90,10 @@ namespace VisuNetCC4.Tests.App
         }
 
         [Fact]
-        public void DynamicGroupIsAddedAndEdited()
+        public void DynamicGroupIsAddedEditedAndDeletedAsAChangeOfTheProject()
         {
+            var dirty = 0;
+            messenger.Register<ProjectDirtyMessage>(this, m => dirty++);
             dialogs.FillIn = vm => { ((DynamicGroupDialogViewModel)vm).Name = "Offline"; ((DynamicGroupDialogViewModel)vm).ShowOffline = true; };
             devices.AddDynamicGroup();
             var node = devices.TreeItems.Single(root => root.TreeName == RmDevicesViewModel.DynamicGroups).Items.OfType<TreeViewDynamicGroup>().Single();
@@ -101,6 +103,27 @@ namespace VisuNetCC4.Tests.App
             dialogs.FillIn = vm => ((DynamicGroupDialogViewModel)vm).ShowOnline = true;
             devices.EditDynamicGroup();
             Assert.Equal(("Offline", true, true), (node.ReferencedDynamicGroup.Name, node.ReferencedDynamicGroup.ShowOnline, node.ReferencedDynamicGroup.ShowOffline));
+
+            devices.DeleteDynamicGroup();
+            Assert.Empty(projectService.DynamicGroups);
+            Assert.Equal(3, dirty);
+        }
+
+        [Fact]
+        public void SelectingTheNodeShownAgainDoesNotShowItAgain()
+        {
+            var navigation = new FakeNavigationService();
+            ((ISupportServices)devices).ServiceContainer.RegisterService("devicesNavigationService", navigation);
+            var group = new XmlGroup(projectService.GetId()) { Name = "Hall 1" };
+            projectService.AddGroup(group);
+            // The group's device list view model needs WPF, which Mono lacks.
+            var hall = RemoteMonitors.Items.OfType<TreeViewGroup>().Single();
+            hall.ViewModel = new object();
+
+            devices.SelectedTreeItemChanged(hall);
+            devices.SelectedTreeItemChanged(hall);
+
+            Assert.Equal(new[] { "DeviceManagementView" }, navigation.Shown);
         }
 
         [Fact]

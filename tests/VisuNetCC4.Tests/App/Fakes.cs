@@ -36,6 +36,16 @@ namespace VisuNetCC4.Tests.App
         }
     }
 
+    internal class FakeNavigationService : INavigationService
+    {
+        public List<string> Shown { get; } = new List<string>();
+
+        public void Navigate(string viewType, object viewModel, object param, object parentViewModel, bool saveToJournal)
+        {
+            Shown.Add(viewType);
+        }
+    }
+
     internal class FakeMessageBoxService : IMessageBoxService
     {
         public List<string> Messages { get; } = new List<string>();

@@ -84,6 +84,7 @@ namespace VisuNetCC4.Tests.App
             Assert.Equal(actions.ActionTasks, runner.ActionTasks);
             Assert.Equal(("Upload Settings", ActionTaskStatus.Queued), (actions.ActionTasks[1].ActionType, actions.ActionTasks[1].ActionTaskStatus));
             Assert.Equal(new[] { "EnterMaintenanceModeAsync", "LeaveMaintenanceModeAsync" }, channel.Calls);
+            Assert.Equal(new[] { "Upload", "Update VisuNet CC" }, task.Steps.Select(s => s.Title));
             Assert.Equal(ActionTaskStatus.Failed, task.ActionTaskStatus);
             Assert.Equal(new[] { "Upload Settings", "Upload Failed, Device has no valid CC license " + devices[0].HostName }, Lines(task.Message));
         }

@@ -65,8 +65,9 @@ namespace VisuNetCC4.Tests.ProfileDialogs
             // An invalid key (0x101) carries the basic bit, but an error code grants nothing.
             Assert.False(checker.RmHasLicenseForProfileType("BasicOnly", withInvalidKey));
 
-            // A type that requires no bit needs no key.
+            // A type that requires no bit needs no key, and an invalid key counts as none.
             Assert.True(checker.RmHasLicenseForProfileType("Free", withoutKey));
+            Assert.True(checker.RmHasLicenseForProfileType("Free", withInvalidKey));
         }
     }
 }

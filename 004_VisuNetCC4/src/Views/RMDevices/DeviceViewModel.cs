@@ -1535,10 +1535,9 @@ namespace VisuNetCC4.Views.RMDevices
 
             var taskList = await RMDeviceService.GetCleanupStatusAsync();
 
-            // A failed query is reported as a failure. A Running status in the fresh result is
-            // also given the failure text, while the percentage text is shown for the other
-            // successful statuses.
-            if (!taskList.IsSuccess || taskList.CurrentCleanupStatus == CleanupStatusOnlineDataEnum.Running)
+            // A failed query, or a fresh status other than Running, is reported as a failure;
+            // a running cleanup shows its percentage.
+            if (!taskList.IsSuccess || taskList.CurrentCleanupStatus != CleanupStatusOnlineDataEnum.Running)
             {
                 if (string.IsNullOrEmpty(taskList.ErrorMessage))
                 {

@@ -34,6 +34,7 @@ namespace VisuNetCC4.Views.RMDevices
         private readonly ProjectService _projectService;
         private readonly PrivilegeService _privilegeService;
         private readonly IMessenger _messenger;
+        private TreeViewItemBase _shownTreeItem;
 
         public static RmDevicesViewModel Create()
         {
@@ -64,7 +65,7 @@ namespace VisuNetCC4.Views.RMDevices
         /// <summary>
         /// Pastes copied profiles into the device shown.
         /// </summary>
-        public ICommand PasteProfileCommand { get; private set; }
+        public ICommand PasteProfileCommand => (_shownTreeItem?.ViewModel as DeviceViewModel)?.PasteProfileCommand;
 
         protected IDialogService DialogService => GetService<IDialogService>("dialogService");
 
@@ -76,25 +77,26 @@ namespace VisuNetCC4.Views.RMDevices
 
         /// <summary>
         /// Shows what belongs to the node: the device list of all devices, of a group or of a
-        /// dynamic group, or the device.
+        /// dynamic group, or the device. The node already shown is not shown again: a second view of
+        /// its view model would empty the list when the first one unloads.
         /// </summary>
         public void SelectedTreeItemChanged(TreeViewItemBase item)
         {
             SelectedTreeItem = item;
             var navigation = DevicesNavigationService;
-            if (navigation == null)
+            if (navigation == null || item == _shownTreeItem)
             {
-                // The devices view is not shown yet: there is no frame to show the node in.
+                // No frame to show the node in yet, or the node is shown already.
                 return;
             }
 
+            _shownTreeItem = item;
             Show(item, navigation);
         }
 
         private void Show(TreeViewItemBase item, INavigationService navigation)
         {
             item.ViewModel = item.ViewModel ?? CreateViewModel(item);
-            PasteProfileCommand = (item.ViewModel as DeviceViewModel)?.PasteProfileCommand;
             if (item.ViewModel != null)
             {
                 navigation.Navigate(item is TreeViewRMItem ? "DeviceView" : "DeviceManagementView", item.ViewModel, null, this, false);
@@ -176,6 +178,7 @@ namespace VisuNetCC4.Views.RMDevices
             if (DialogService.ShowDialog(MessageButton.OKCancel, Strings.DynamicGroup_Title, nameof(DynamicGroupDialog), vm) == MessageResult.OK)
             {
                 _projectService.AddDynamicGroup(vm.CreateXmlDynamicGroup());
+                _messenger.Send(new ProjectDirtyMessage());
             }
         }
 
@@ -197,6 +200,7 @@ namespace VisuNetCC4.Views.RMDevices
         public void DeleteDynamicGroup()
         {
             _projectService.DeleteDynamicGroup(((TreeViewDynamicGroup)SelectedTreeItem).ReferencedDynamicGroup);
+            _messenger.Send(new ProjectDirtyMessage());
         }
 
         public bool CanDeleteDynamicGroup() => CanEditDynamicGroup();

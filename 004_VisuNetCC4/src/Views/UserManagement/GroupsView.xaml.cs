@@ -30,7 +30,8 @@ namespace VisuNetCC4.Views.UserManagement {
             foreach (Privilege privilege in e.RemovedItems) {
                 ViewModel.Privileges.Remove(privilege);
             }
-            foreach (Privilege privilege in e.AddedItems) {
+            // WPF may apply the selection made above only once the list has its items.
+            foreach (var privilege in e.AddedItems.Cast<Privilege>().Except(ViewModel.Privileges).ToList()) {
                 ViewModel.Privileges.Add(privilege);
             }
         }

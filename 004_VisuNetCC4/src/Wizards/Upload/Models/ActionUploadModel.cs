@@ -6,7 +6,8 @@ using VisuNetCC4.Wizards.General.Tasks;
 namespace VisuNetCC4.Wizards.Upload.Models
 {
     /// <summary>
-    /// Writes the project's settings of each device to the device, in maintenance mode.
+    /// Writes the project's settings of each device to the device, in maintenance mode, then
+    /// copies them into the project's device of the same serial number.
     /// </summary>
     public class ActionUploadModel : ActionModelBase
     {
@@ -19,6 +20,7 @@ namespace VisuNetCC4.Wizards.Upload.Models
         internal override IEnumerable<ActionStep> CreateSteps(XmlRMDevice rmDevice)
         {
             yield return new UploadStep(rmDevice);
+            yield return new UpdateVisuNetCCStep(rmDevice);
         }
     }
 }
