@@ -3,20 +3,26 @@ using System.Windows.Input;
 
 namespace DevExpress.Mvvm
 {
+    /// <summary>
+    /// The numbers are those of WPF's MessageBoxButton.
+    /// </summary>
     public enum MessageButton
     {
-        OK,
-        OKCancel,
-        YesNoCancel,
-        YesNo,
+        OK = 0,
+        OKCancel = 1,
+        YesNoCancel = 3,
+        YesNo = 4,
     }
 
+    /// <summary>
+    /// The numbers are those of WPF's MessageBoxImage.
+    /// </summary>
     public enum MessageIcon
     {
-        Error,
-        Question,
-        Warning,
-        Information,
+        Error = 16,
+        Question = 32,
+        Warning = 48,
+        Information = 64,
     }
 
     /// <summary>

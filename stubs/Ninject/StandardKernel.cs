@@ -9,7 +9,6 @@ namespace Ninject
 {
     public interface IContext
     {
-        IKernel Kernel { get; }
     }
 
     public interface IBindingInSyntax
@@ -38,15 +37,11 @@ namespace Ninject
         IBindingToSyntax<T1, T2> Bind<T1, T2>();
 
         T Get<T>();
-
-        object Get(Type service);
     }
 
     public class StandardKernel : IKernel, IContext
     {
         private readonly Dictionary<Type, Binding> bindings = new Dictionary<Type, Binding>();
-
-        public IKernel Kernel => this;
 
         public IBindingToSyntax<T> Bind<T>() => new BindingSyntax<T>(this, new[] { typeof(T) });
 
@@ -58,7 +53,7 @@ namespace Ninject
         /// The newest binding of a type wins. An unbound concrete class is built each time from
         /// its constructor with the most parameters that can all be resolved.
         /// </summary>
-        public object Get(Type service)
+        private object Get(Type service)
         {
             Binding binding;
             lock (bindings)

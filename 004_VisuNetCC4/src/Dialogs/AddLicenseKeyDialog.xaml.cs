@@ -63,8 +63,8 @@ namespace VisuNetCC4.Dialogs
                     if (Licenses.Contains(LicenseKey))
                     {
                         LicenseInfoEnum info = LicenseInfoEnum.NameExists | LicenseInfoEnum.NameInvalid;
-                        // The resource name is built from the member's name: ToString() of this flags
-                        // enum would give "Ok, NameInvalid". A missing resource falls back to "Invalid".
+                        // The resource name is built from the member's name. A missing resource
+                        // falls back to "Invalid".
                         result = Enums.ResourceManager.GetString("LicenseInfoEnum_" + Enum.GetName(typeof(LicenseInfoEnum), info));
                         if (string.IsNullOrWhiteSpace(result))
                             result = "Invalid";

@@ -36,7 +36,7 @@ namespace VisuNetCC4.Services
 
         public bool IsInsideFactoryResetState(string hostName)
         {
-            return hostName != null && _resets.ContainsKey(hostName);
+            return _resets.ContainsKey(hostName);
         }
 
         /// <summary>

@@ -59,7 +59,8 @@ namespace VisuNetCC4.Services
             Kernel.Bind<PrivilegeService>().ToSelf().InSingletonScope();
             // These are two separate singleton bindings, so the interface and the concrete class
             // each yield their own LastProjectService instance.
-            Kernel.Bind<ILastProjectService, LastProjectService>().To<LastProjectService>().InSingletonScope();
+            Kernel.Bind<ILastProjectService>().To<LastProjectService>().InSingletonScope();
+            Kernel.Bind<LastProjectService>().ToSelf().InSingletonScope();
             Kernel.Bind<InitialProjectLoader>().ToSelf().InSingletonScope();
             Kernel.Bind<ProjectLoader>().ToSelf().InSingletonScope();
 

@@ -9,7 +9,7 @@ namespace VisuNetCC4.Infrastructure.Extensions
         /// </summary>
         public static void FireAndForget(this Task task)
         {
-            task?.ContinueWith(t => Log.Error(typeof(TaskExtensions), "Task failed.", t.Exception),
+            task.ContinueWith(t => Log.Error(typeof(TaskExtensions), "Task failed.", t.Exception),
                 TaskContinuationOptions.OnlyOnFaulted);
         }
     }

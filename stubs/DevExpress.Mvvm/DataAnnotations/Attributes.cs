@@ -12,23 +12,11 @@ namespace DevExpress.Mvvm.DataAnnotations
     }
 
     /// <summary>
-    /// [Command] marks a method that ViewModelSource makes a command for; [Command(false)] keeps a
-    /// public method from becoming one.
+    /// [Command] marks a method that ViewModelSource makes a command for.
     /// </summary>
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class CommandAttribute : Attribute
     {
-        public CommandAttribute()
-            : this(true)
-        {
-        }
-
-        public CommandAttribute(bool isCommand)
-        {
-            this.IsCommand = isCommand;
-        }
-
-        public bool IsCommand { get; }
     }
 
     public interface IMetadataProvider<T>

@@ -14,14 +14,9 @@ namespace DevExpress.Xpf.Core
     {
         public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
         {
-            var buttons = button == MessageButton.OK ? MessageBoxButton.OK
-                : button == MessageButton.OKCancel ? MessageBoxButton.OKCancel
-                : button == MessageButton.YesNo ? MessageBoxButton.YesNo
-                : MessageBoxButton.YesNoCancel;
-            var image = icon == MessageIcon.Error ? MessageBoxImage.Error
-                : icon == MessageIcon.Question ? MessageBoxImage.Question
-                : icon == MessageIcon.Warning ? MessageBoxImage.Warning
-                : MessageBoxImage.Information;
+            // MessageButton, MessageIcon and MessageResult carry the numbers of WPF's enums.
+            var buttons = (MessageBoxButton)button;
+            var image = (MessageBoxImage)icon;
             var owner = this.GetOwnerWindow();
             var result = owner != null
                 ? MessageBox.Show(owner, messageBoxText, caption, buttons, image, (MessageBoxResult)defaultResult)

@@ -10,8 +10,7 @@ namespace DevExpress.Mvvm.UI
 {
     /// <summary>
     /// Subscribes to the event named EventName of the element it is attached to, once both are
-    /// known. When the event is raised, Command runs with the event args (PassEventArgsToCommand)
-    /// or CommandParameter, if it can execute.
+    /// known. When the event is raised, Command runs with CommandParameter, if it can execute.
     /// </summary>
     public class EventToCommand : Behavior
     {
@@ -50,8 +49,6 @@ namespace DevExpress.Mvvm.UI
             set => this.SetValue(CommandParameterProperty, value);
         }
 
-        public bool PassEventArgsToCommand { get; set; }
-
         protected override void OnAttached()
         {
             this.Subscribe();
@@ -83,10 +80,9 @@ namespace DevExpress.Mvvm.UI
 
         private void OnEvent(object sender, EventArgs e)
         {
-            var parameter = this.PassEventArgsToCommand ? e : this.CommandParameter;
-            if (this.Command != null && this.Command.CanExecute(parameter))
+            if (this.Command != null && this.Command.CanExecute(this.CommandParameter))
             {
-                this.Command.Execute(parameter);
+                this.Command.Execute(this.CommandParameter);
             }
         }
     }

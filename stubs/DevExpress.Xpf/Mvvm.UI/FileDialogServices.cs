@@ -16,17 +16,9 @@ namespace DevExpress.Mvvm.UI
 
         public IFileInfo File { get; private set; }
 
-        /// <summary>
-        /// fileOK sees the chosen file before the dialog closes and can keep it open.
-        /// </summary>
         public bool ShowDialog(Action<CancelEventArgs> fileOK = null, string directoryName = null)
         {
             var dialog = new OpenFileDialog { Title = this.Title, Filter = this.Filter, InitialDirectory = directoryName };
-            if (fileOK != null)
-            {
-                dialog.FileOk += (s, e) => fileOK(e);
-            }
-
             if (dialog.ShowDialog(this.GetOwnerWindow()) != true)
             {
                 return false;

@@ -8,17 +8,8 @@ namespace DevExpress.Mvvm
     {
         public static MessageBoxResult Show(this IMessageBoxService service, string messageBoxText, string caption, MessageBoxButton button, MessageBoxImage icon)
         {
-            var buttons = button == MessageBoxButton.OKCancel ? MessageButton.OKCancel
-                : button == MessageBoxButton.YesNo ? MessageButton.YesNo
-                : button == MessageBoxButton.YesNoCancel ? MessageButton.YesNoCancel
-                : MessageButton.OK;
-            var image = icon == MessageBoxImage.Error ? MessageIcon.Error
-                : icon == MessageBoxImage.Question ? MessageIcon.Question
-                : icon == MessageBoxImage.Warning ? MessageIcon.Warning
-                : MessageIcon.Information;
-
-            // MessageResult carries the numbers of MessageBoxResult.
-            return (MessageBoxResult)service.ShowMessage(messageBoxText, caption, buttons, image);
+            // MessageButton, MessageIcon and MessageResult carry the numbers of WPF's enums.
+            return (MessageBoxResult)service.ShowMessage(messageBoxText, caption, (MessageButton)button, (MessageIcon)icon);
         }
     }
 }

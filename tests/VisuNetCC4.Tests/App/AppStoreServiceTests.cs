@@ -24,7 +24,7 @@ namespace VisuNetCC4.Tests.App
         private readonly string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly string prefix = $"http://127.0.0.1:{RmDeviceServiceTests.UnusedPort()}/";
         private readonly FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
-        private readonly MessageBox messageBox = new MessageBox();
+        private readonly FakeMessageBoxService messageBox = new FakeMessageBoxService { Answer = MessageResult.No };
         private readonly MainUpdateViewModel viewModel;
 
         public AppStoreServiceTests()
@@ -85,7 +85,7 @@ namespace VisuNetCC4.Tests.App
             if (Path.DirectorySeparatorChar == '\\')
             {
                 Assert.Null(viewModel.ErrorMessageInstallUpdate);
-                Assert.Equal(1, messageBox.Asked);
+                Assert.Single(messageBox.Messages);
             }
             else
             {
@@ -123,17 +123,6 @@ namespace VisuNetCC4.Tests.App
             public string ResultPath { get; set; }
 
             public bool ShowDialog() => true;
-        }
-
-        private class MessageBox : IMessageBoxService
-        {
-            public int Asked { get; private set; }
-
-            public MessageResult Show(string messageBoxText, string caption, MessageButton button, MessageIcon icon, MessageResult defaultResult)
-            {
-                Asked++;
-                return MessageResult.No;
-            }
         }
     }
 }

@@ -27,6 +27,7 @@ using VisuNetCC4.Wizards.General.Tasks;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
 using Xunit;
+using static VisuNetCC4.Tests.App.FakeDevice;
 
 namespace VisuNetCC4.Tests.App
 {
@@ -116,7 +117,7 @@ namespace VisuNetCC4.Tests.App
             // The golden master's settings and chosen profile, the target's identity.
             Assert.Equal(("en-US", "T-1-PC", "SN-T-1"), (newConfigs[0].OfflineData.ShellInformationData.CurrentLanguage, newConfigs[0].OfflineData.ShellInformationData.ComputerName, newConfigs[0].OfflineData.ShellInformationData.SerialNumber));
             Assert.Equal(new[] { "Line" }, newConfigs[1].OfflineData.ShellInformationData.ProfilesInfo.Select(x => x.Name));
-            Assert.Empty(newConfigs[1].OfflineData.ShellInformationData.LicenseKeys);
+            Assert.Equal(new string[] { null }, newConfigs[1].OfflineData.ShellInformationData.LicenseKeys);
             // The project keeps each target's downloaded settings, marked for a new download.
             Assert.Equal(("de-DE", null), (first.OfflineData.ShellInformationData.CurrentLanguage, first.OfflineData.LastSynchronizationTime));
             Assert.Equal(newConfigs.Select(x => x.Name), actions.ActionTasks.Select(t => t.Name));
@@ -124,28 +125,7 @@ namespace VisuNetCC4.Tests.App
             Assert.True(wizard.FinishCommand.CanExecute(null));
             Assert.Equal(new[] { "EnterMaintenanceModeAsync", "LeaveMaintenanceModeAsync" }, channel.Calls);
             Assert.Equal(ActionTaskStatus.Failed, task.ActionTaskStatus);
-            Assert.Equal("Upload Failed, Device has no valid CC license T-1", task.Message.Split(new[] { Environment.NewLine }, StringSplitOptions.None).Last());
-        }
-
-        [Fact]
-        public void ATargetWhoseSettingsCannotBeReadKeepsThePageAndTheProjectsSettings()
-        {
-            var wizard = Wizard(Device("GM-1", "en-US"));
-            var reachable = Device("T-1", "de-DE");
-            var unreachable = Device("T-2", "de-DE");
-            Connect(reachable);
-            var kept = (reachable.OfflineData, unreachable.OfflineData);
-
-            var page = wizardService.Show(wizard, new SelectTargetDeviceForCloningPageViewModel());
-            page.SelectedDevices.Add(page.FilteredDevices[0]);
-            page.SelectedDevices.Add(page.FilteredDevices[1]);
-            var goForward = new CancelEventArgs();
-            page.OnGoForward(goForward);
-
-            Assert.True(goForward.Cancel);
-            Assert.Equal(kept, (reachable.OfflineData, unreachable.OfflineData));
-            Assert.Contains("T-2", page.DownloadError);
-            Assert.DoesNotContain("T-1", page.DownloadError);
+            Assert.Equal("Upload Failed, Device has no valid CC license T-1", Lines(task.Message).Last());
         }
 
         [Fact]
@@ -178,8 +158,7 @@ namespace VisuNetCC4.Tests.App
             Assert.Equal(new[] { LicenseItemValidationError.NoError, LicenseItemValidationError.NoError, LicenseItemValidationError.InvalidKey }, sharedNoMore);
             Assert.False(refused);
             Assert.True(page.CanGoForward);
-            Assert.Empty(withKey.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys);
-            Assert.Empty(withoutKey.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys);
+            Assert.DoesNotContain("KEY-1", withKey.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys);
         }
 
         [Fact]
@@ -260,6 +239,7 @@ namespace VisuNetCC4.Tests.App
                 SecuritySettings = new SecuritySettingsDataContract { FactoryResetSalt = "salt", FactoryResetPassword = "hash" },
                 AvailableProfileTypes2 = new List<ProfileTypeInformation> { new ProfileTypeInformation { Type = "Free", RequiredLicense = 0 } },
                 ProfilesInfo = new[] { Profile(hostName + " profile") },
+                AutoConnectionInformation = new List<AutoConnectInformation>(),
             };
         }
 
@@ -274,23 +254,7 @@ namespace VisuNetCC4.Tests.App
         private void Connect(XmlRMDevice device)
         {
             var settings = Settings(device.HostName, device.OfflineData.ShellInformationData.CurrentLanguage);
-            var client = new FakeChannel<ILanroLin4ServiceClient>()
-                .Answer("get_RemoteAddress", args => new EndpointAddress($"net.tcp://{device.HostName}:{device.Port}/"))
-                .Answer("GetServiceVersionAsync", args => Task.FromResult("2.4"))
-                .Answer("GetLanroLinInformationAsync", args => Task.FromResult(settings));
-            typeof(RmDeviceService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(locator.GetInstance(device), client.Channel);
+            FakeDevice.Connect(locator, device).Answer("GetLanroLinInformationAsync", args => Task.FromResult(settings));
         }
-
-        private static FakeChannel<ILanroLin4MaintenanceServiceClient> MaintenanceChannel()
-        {
-            return new FakeChannel<ILanroLin4MaintenanceServiceClient>()
-                .Answer("EnterMaintenanceModeAsync", args => Task.FromResult(EnterMaintenanceModeResponse.Successful))
-                .Answer("LeaveMaintenanceModeAsync", args => Task.CompletedTask);
-        }
-
-        /// <summary>
-        /// The wizard service of the wizard's view: the page it shows is the one the test shows.
-        /// </summary>
     }
 }

@@ -22,6 +22,7 @@ using VisuNetCC4.Wizards.General.Models;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
 using Xunit;
+using static VisuNetCC4.Tests.App.FakeDevice;
 
 namespace VisuNetCC4.Tests.App
 {
@@ -54,7 +55,7 @@ namespace VisuNetCC4.Tests.App
         {
             var device = Device();
             device.IsDirty = true;
-            var client = Connect(device).Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
+            var client = Connect(locator, device).Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
             var unreachable = Device();
             var kept = unreachable.OfflineData;
 
@@ -81,7 +82,7 @@ namespace VisuNetCC4.Tests.App
             var device = Device();
             device.IsDirty = true;
             projectService.Devices.Add(device);
-            Connect(device);
+            Connect(locator, device);
             LanroLinInformation sent = null;
             var channel = new FakeChannel<ILanroLin4MaintenanceServiceClient>()
                 .Answer("EnterMaintenanceModeAsync", args => Task.FromResult(EnterMaintenanceModeResponse.Successful))
@@ -179,7 +180,7 @@ namespace VisuNetCC4.Tests.App
         public async Task HistoryShowsWhatTheDeviceReports()
         {
             var device = Device();
-            Connect(device).Answer("GetImageHistoryAsync", args => Task.FromResult("2024-01-02 PerformUpdate: fw-5.3.bin"));
+            Connect(locator, device).Answer("GetImageHistoryAsync", args => Task.FromResult("2024-01-02 PerformUpdate: fw-5.3.bin"));
             var unreachable = Device();
 
             var history = ViewModelSource.Create(() => new ShowHistoryViewModel(device, locator.GetInstance(device)));
@@ -189,63 +190,6 @@ namespace VisuNetCC4.Tests.App
 
             Assert.Equal("2024-01-02 PerformUpdate: fw-5.3.bin", history.History);
             Assert.Equal(Strings.ShowHistory_NoHistory, none.History);
-        }
-
-        private static XmlRMDevice Device()
-        {
-            var device = new XmlRMDevice("127.0.0.1", RmDeviceServiceTests.UnusedPort());
-            device.OnlineData.DeviceOnlineData = new DeviceOnlineData { SerialNumber = "SN-" + device.Port };
-            device.OfflineData = new XmlRMDeviceOfflineData
-            {
-                LastServiceVersion = "2.4",
-                UpdatedServiceVersion = "2.5",
-                LastSynchronizationTime = new DateTime(2024, 1, 2),
-                ShellInformationData = Settings(),
-            };
-            return device;
-        }
-
-        /// <summary>
-        /// Settings of a device running 2.4 that has no licence key.
-        /// </summary>
-        private static LanroLinInformation Settings()
-        {
-            return new LanroLinInformation
-            {
-                ShellVersion = "5.2.0",
-                LicenseKeys = new string[0],
-                AvailableProfileTypes2 = new List<ProfileTypeInformation>
-                {
-                    new ProfileTypeInformation { Type = "Free", RequiredLicense = 0 },
-                    new ProfileTypeInformation { Type = "Pro", RequiredLicense = (uint)LicenseInfoEnum.Professional },
-                },
-                ProfilesInfo = new[]
-                {
-                    new ProfileInformation { Name = "Line", Type = "Free" },
-                    new ProfileInformation { Name = "Office", Type = "Pro" },
-                    new ProfileInformation { Name = "Old", Type = "Unknown" },
-                },
-                SecuritySettings = new SecuritySettingsDataContract
-                {
-                    AdministratorPassword = Convert.ToBase64String(AesEncryption.EncryptStringToBytes("admin")),
-                    AutoLogoutAdministratorIdleMinutes = 30,
-                },
-                VisunetCCSettings = new VisunetCCSettingsDataContract { MaxClockSkewMinutes = 30 },
-                Theme = new ThemeDataContract { SelectedLogo = "logo.png" },
-            };
-        }
-
-        /// <summary>
-        /// Puts a fake regular channel, of a device running 2.4, in the device's service.
-        /// </summary>
-        private FakeChannel<ILanroLin4ServiceClient> Connect(XmlRMDevice device)
-        {
-            var client = new FakeChannel<ILanroLin4ServiceClient>()
-                .Answer("get_RemoteAddress", args => new EndpointAddress($"net.tcp://{device.HostName}:{device.Port}/"))
-                .Answer("GetServiceVersionAsync", args => Task.FromResult("2.4"));
-            typeof(RmDeviceService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(locator.GetInstance(device), client.Channel);
-            return client;
         }
     }
 }

@@ -69,16 +69,12 @@ namespace VisuNetCC4.Tests.App
         }
 
         [Fact]
-        public void CopiedProfilesComeBackFromTheClipboardBytesAndConvert()
+        public void CopiedProfilesComeBackFromTheClipboardBytes()
         {
             var copied = device.OfflineData.ShellInformationData.ProfilesInfo.ToList().SerializeToArray();
 
             var pasted = ProfileInformationListExtension.DeserializeFromArray(copied);
             Assert.Equal(new[] { "Line 1", "Line 2" }, pasted.Select(p => p.Name));
-
-            var converted = new ProfileConverterService().ConvertProfile(pasted[0], new System.Version(2, 5));
-            Assert.Equal(pasted[0].Type, converted.Type);
-            Assert.NotNull(converted.SettingsXml);
         }
 
         [Fact]

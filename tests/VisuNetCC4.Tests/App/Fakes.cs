@@ -2,10 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.ServiceModel;
+using System.Threading.Tasks;
 using DevExpress.Mvvm;
+using VisuNetCC4.CommunicationServices;
+using VisuNetCC4.Models;
+using VisuNetCC4.Shared.Helper;
+using VisuNetCC4.Tests.Communication;
+using VisuNetLanroLin4ServiceClient.Interfaces;
+using VisuNetServiceContracts;
 
 namespace VisuNetCC4.Tests.App
 {
@@ -127,5 +136,78 @@ namespace VisuNetCC4.Tests.App
             page.LoadedCommand.Execute(null);
             return page;
         }
+    }
+
+    /// <summary>
+    /// The devices and channels the app tests give the program: a device on an unused port (one
+    /// that cannot be reached) with the settings of service 2.4 and no licence key, and fake
+    /// channels in place of those Mono's WCF cannot open.
+    /// </summary>
+    internal static class FakeDevice
+    {
+        public static XmlRMDevice Device(string serviceVersion = "2.4")
+        {
+            var device = new XmlRMDevice("127.0.0.1", RmDeviceServiceTests.UnusedPort());
+            device.OnlineData.CurrentServiceVersion = serviceVersion;
+            device.OnlineData.DeviceOnlineData = new DeviceOnlineData { SerialNumber = "SN-" + device.Port, ShellVersion = "5.2.0" };
+            device.OfflineData = new XmlRMDeviceOfflineData
+            {
+                LastServiceVersion = "2.4",
+                UpdatedServiceVersion = "2.5",
+                LastSynchronizationTime = new DateTime(2024, 1, 2),
+                ShellInformationData = Settings(),
+            };
+            return device;
+        }
+
+        public static LanroLinInformation Settings()
+        {
+            return new LanroLinInformation
+            {
+                ShellVersion = "5.2.0",
+                LicenseKeys = new string[0],
+                AvailableProfileTypes2 = new List<ProfileTypeInformation>
+                {
+                    new ProfileTypeInformation { Type = "Free", RequiredLicense = 0 },
+                    new ProfileTypeInformation { Type = "Pro", RequiredLicense = (uint)LicenseInfoEnum.Professional },
+                },
+                ProfilesInfo = new[]
+                {
+                    new ProfileInformation { Name = "Line", Type = "Free", AssemblyVersion = "2.5" },
+                    new ProfileInformation { Name = "Office", Type = "Pro", AssemblyVersion = "2.5" },
+                    new ProfileInformation { Name = "Old", Type = "Unknown", AssemblyVersion = "2.5" },
+                },
+                SecuritySettings = new SecuritySettingsDataContract
+                {
+                    AdministratorPassword = Convert.ToBase64String(AesEncryption.EncryptStringToBytes("admin")),
+                    AutoLogoutAdministratorIdleMinutes = 30,
+                },
+                VisunetCCSettings = new VisunetCCSettingsDataContract { MaxClockSkewMinutes = 30 },
+                Theme = new ThemeDataContract { SelectedLogo = "logo.png", AvailableLogos = new List<string> { "logo.png" }, AvailableWallpapers = new List<string>() },
+            };
+        }
+
+        /// <summary>
+        /// Puts a fake regular channel, of a device running the service version, in the device's
+        /// service.
+        /// </summary>
+        public static FakeChannel<ILanroLin4ServiceClient> Connect(RmDeviceServiceLocator locator, XmlRMDevice device, string serviceVersion = "2.4")
+        {
+            var client = new FakeChannel<ILanroLin4ServiceClient>()
+                .Answer("get_RemoteAddress", args => new EndpointAddress($"net.tcp://{device.HostName}:{device.Port}/"))
+                .Answer("GetServiceVersionAsync", args => Task.FromResult(serviceVersion));
+            typeof(RmDeviceService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(locator.GetInstance(device), client.Channel);
+            return client;
+        }
+
+        public static FakeChannel<ILanroLin4MaintenanceServiceClient> MaintenanceChannel()
+        {
+            return new FakeChannel<ILanroLin4MaintenanceServiceClient>()
+                .Answer("EnterMaintenanceModeAsync", args => Task.FromResult(EnterMaintenanceModeResponse.Successful))
+                .Answer("LeaveMaintenanceModeAsync", args => Task.CompletedTask);
+        }
+
+        public static IEnumerable<string> Lines(string message) => message.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
     }
 }

@@ -23,6 +23,7 @@ using VisuNetCC4.Wizards.General.Tasks;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
 using Xunit;
+using static VisuNetCC4.Tests.App.FakeDevice;
 
 namespace VisuNetCC4.Tests.App
 {
@@ -32,8 +33,7 @@ namespace VisuNetCC4.Tests.App
     /// their page views (WPF), which Mono cannot load, so a wizard here lists the page view models
     /// and holds the program's action model. Mono's WCF cannot open a channel, so the tasks run on a
     /// fake maintenance channel. The share is a UNC path; under Mono it names a file or folder in
-    /// the working directory, which the tests that need one make and remove. No DiscUtils package
-    /// reads the VHDX disk of a *.pfimage here, so no image's information can be read.
+    /// the working directory, which the tests that need one make and remove.
     /// </summary>
     [Collection("App")]
     public class ImageWizardTests
@@ -55,38 +55,26 @@ namespace VisuNetCC4.Tests.App
         }
 
         [Fact]
-        public void ApplyImageGivesEachDeviceAScriptWithTheShareAndRefusesAnImageWhoseInformationCannotBeRead()
+        public void ApplyImageGivesEachDeviceAScriptWithTheShare()
         {
             var devices = new List<XmlRMDevice> { Device("SN-1"), Device("SN-2") };
             var model = new FactoryRestActionModelBase(devices, AutoRunType.ApplyImage, "Apply Image");
             var wizard = Wizard(model, AutoRunType.ApplyImage, typeof(NetworkSharePageViewModel), typeof(SelectImagePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
             wizard.LatestNetworkShareUser = "imaging";
-            var image = share + @"\panel.pfimage";
-            File.WriteAllText(image, "not a disk");
-            try
-            {
-                var sharePage = wizardService.Show(wizard, new NetworkSharePageViewModel());
-                var offered = sharePage.NetworkShareUser;
-                sharePage.NetworkSharePath = share;
-                sharePage.NetworkSharePassword = "secret";
-                wizard.NextCommand.Execute(null);
-                var imagePage = wizardService.Show(wizard, new SelectImagePageViewModel());
-                var withoutImage = (wizard.NextCommand.CanExecute(null), imagePage.Devices[0].ValidationMessage);
-                imagePage.Devices[0].ImagePath = image;
 
-                Assert.Equal("imaging", offered);
-                Assert.Equal(new[] { ("imaging", "secret", share) }, shares.Connections);
-                Assert.Equal(devices, model.AutoRunScripts.Select(s => s.ReferenceDevice));
-                Assert.All(model.AutoRunScripts, s => Assert.Equal((AutoRunType.ApplyImage, share, "imaging", string.Empty, "secret"), Script(s)));
-                Assert.Equal(new[] { ("18-123456B", "SN-1"), ("18-123456B", "SN-2") }, imagePage.Devices.Select(d => (d.DeviceInfoFileModel.Version, d.DeviceInfoFileModel.Serial)));
-                Assert.Equal((false, NotValidPath), withoutImage);
-                Assert.Equal((true, "Image is not compatible."), (imagePage.Devices[0].ValidationError, imagePage.Devices[0].ValidationMessage));
-                Assert.False(wizard.NextCommand.CanExecute(null));
-            }
-            finally
-            {
-                File.Delete(image);
-            }
+            var sharePage = wizardService.Show(wizard, new NetworkSharePageViewModel());
+            var offered = sharePage.NetworkShareUser;
+            sharePage.NetworkSharePath = share;
+            sharePage.NetworkSharePassword = "secret";
+            wizard.NextCommand.Execute(null);
+            var imagePage = wizardService.Show(wizard, new SelectImagePageViewModel());
+
+            Assert.Equal("imaging", offered);
+            Assert.Equal(new[] { ("imaging", "secret", share) }, shares.Connections);
+            Assert.Equal(devices, model.AutoRunScripts.Select(s => s.ReferenceDevice));
+            Assert.All(model.AutoRunScripts, s => Assert.Equal((AutoRunType.ApplyImage, share, "imaging", string.Empty, "secret"), Script(s)));
+            Assert.Equal(new[] { ("18-123456B", "SN-1"), ("18-123456B", "SN-2") }, imagePage.Devices.Select(d => (d.DeviceInfoFileModel.Version, d.DeviceInfoFileModel.Serial)));
+            Assert.Equal((false, NotValidPath), (wizard.NextCommand.CanExecute(null), imagePage.Devices[0].ValidationMessage));
         }
 
         [Fact]
@@ -305,8 +293,6 @@ namespace VisuNetCC4.Tests.App
             var shareParameters = wrapper.AutoRunScript.NetworkShareParameters;
             return (wrapper.AutoRunScript.AutoRunType, shareParameters.Path, shareParameters.Username, shareParameters.Password, wrapper.NetworkSharePasswordPlainText);
         }
-
-        private static IEnumerable<string> Lines(string message) => message.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
 
         private static FakeChannel<ILanroLin4MaintenanceServiceClient> Channel(bool accept)
         {

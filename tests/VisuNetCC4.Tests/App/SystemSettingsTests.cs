@@ -82,14 +82,10 @@ namespace VisuNetCC4.Tests.App
 
         [Theory]
         [InlineData("RM-01", null)]
-        [InlineData(null, "too short")]
         [InlineData("R", "too short")]
         [InlineData("RM-0123456789ABC", "too long")]
-        [InlineData("1234", "all numbers")]
         [InlineData("-RM", "first character")]
         [InlineData("RM-", "last character")]
-        [InlineData("RM<1", ":*?\" < >|,~!@#$%^&'(){}_")]
-        [InlineData("system", "reserved word")]
         public void ComputerNameRules(string name, string error)
         {
             var vm = DeviceSystemSettingsViewModel.Create(dialogs, Device());

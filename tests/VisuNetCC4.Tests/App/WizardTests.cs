@@ -36,6 +36,7 @@ using VisuNetCC4.Wizards.Upload.Models;
 using VisuNetLanroLin4ServiceClient.Interfaces;
 using VisuNetServiceContracts;
 using Xunit;
+using static VisuNetCC4.Tests.App.FakeDevice;
 
 namespace VisuNetCC4.Tests.App
 {
@@ -94,7 +95,7 @@ namespace VisuNetCC4.Tests.App
         {
             var device = Device();
             device.IsDirty = true;
-            Connect(device, "2.4").Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
+            Connect(locator, device, "2.4").Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
             var unreachable = Device();
             var kept = unreachable.OfflineData;
             var model = new ActionDownloadModel(new List<XmlRMDevice> { device, unreachable }, "Download Settings");
@@ -195,8 +196,8 @@ namespace VisuNetCC4.Tests.App
             var device = Device();
             var busy = Device();
             var older = Device("2.3");
-            Connect(device, "2.4").Answer("StartCleanup", args => Task.FromResult(string.Empty));
-            Connect(busy, "2.4").Answer("StartCleanup", args => Task.FromResult("Cleanup is already running."));
+            Connect(locator, device, "2.4").Answer("StartCleanup", args => Task.FromResult(string.Empty));
+            Connect(locator, busy, "2.4").Answer("StartCleanup", args => Task.FromResult("Cleanup is already running."));
             var model = new ActionCleanupModel(new List<XmlRMDevice> { device, older, busy }, "Cleanup");
             var wizard = Wizard(model, typeof(SelectTargetDevicePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
 
@@ -223,7 +224,7 @@ namespace VisuNetCC4.Tests.App
         {
             var device = Device("2.5");
             device.OfflineData.ShellInformationData.LicenseKeys = new[] { "KEY-1" };
-            Connect(device, "2.5").Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
+            Connect(locator, device, "2.5").Answer("GetLanroLinInformationAsync", args => Task.FromResult(Settings()));
             var model = new ActionConvertModel(new List<XmlRMDevice> { device }, "Convert Settings");
 
             var licences = model.Licenses.ToList();
@@ -318,64 +319,6 @@ namespace VisuNetCC4.Tests.App
             return wizard;
         }
 
-        private static IEnumerable<string> Lines(string message) => message.Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-
-        private static FakeChannel<ILanroLin4MaintenanceServiceClient> MaintenanceChannel()
-        {
-            return new FakeChannel<ILanroLin4MaintenanceServiceClient>()
-                .Answer("EnterMaintenanceModeAsync", args => Task.FromResult(EnterMaintenanceModeResponse.Successful))
-                .Answer("LeaveMaintenanceModeAsync", args => Task.CompletedTask);
-        }
-
-        /// <summary>
-        /// A device on an unused port, running the given service version, with settings of 2.4.
-        /// </summary>
-        private static XmlRMDevice Device(string serviceVersion = "2.4")
-        {
-            var device = new XmlRMDevice("127.0.0.1", RmDeviceServiceTests.UnusedPort());
-            device.OnlineData.CurrentServiceVersion = serviceVersion;
-            device.OnlineData.DeviceOnlineData = new DeviceOnlineData { SerialNumber = "SN-" + device.Port, ShellVersion = "5.2.0" };
-            device.OfflineData = new XmlRMDeviceOfflineData
-            {
-                LastServiceVersion = "2.4",
-                UpdatedServiceVersion = "2.5",
-                LastSynchronizationTime = new DateTime(2024, 1, 2),
-                ShellInformationData = Settings(),
-            };
-            device.OfflineData.ShellInformationData.Theme = new ThemeDataContract { SelectedLogo = "logo.png", AvailableLogos = new List<string> { "logo.png" }, AvailableWallpapers = new List<string>() };
-            return device;
-        }
-
-        /// <summary>
-        /// Settings of a device running 2.4 that has no licence key.
-        /// </summary>
-        private static LanroLinInformation Settings()
-        {
-            return new LanroLinInformation
-            {
-                ShellVersion = "5.2.0",
-                LicenseKeys = new string[0],
-                AvailableProfileTypes2 = new List<ProfileTypeInformation> { new ProfileTypeInformation { Type = "Free", RequiredLicense = 0 } },
-                ProfilesInfo = new[] { new ProfileInformation { Name = "Line", Type = "Free", AssemblyVersion = "2.5" } },
-                SecuritySettings = new SecuritySettingsDataContract { AutoLogoutAdministratorIdleMinutes = 30 },
-                VisunetCCSettings = new VisunetCCSettingsDataContract { MaxClockSkewMinutes = 30 },
-            };
-        }
-
-        /// <summary>
-        /// Puts a fake regular channel, of a device running the service version, in the device's
-        /// service.
-        /// </summary>
-        private FakeChannel<ILanroLin4ServiceClient> Connect(XmlRMDevice device, string serviceVersion)
-        {
-            var client = new FakeChannel<ILanroLin4ServiceClient>()
-                .Answer("get_RemoteAddress", args => new EndpointAddress($"net.tcp://{device.HostName}:{device.Port}/"))
-                .Answer("GetServiceVersionAsync", args => Task.FromResult(serviceVersion));
-            typeof(RmDeviceService).GetField("_client", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(locator.GetInstance(device), client.Channel);
-            return client;
-        }
-
         private class TestWizard : WizardViewModel
         {
             public TestWizard(ActionModelBase model)
@@ -384,10 +327,6 @@ namespace VisuNetCC4.Tests.App
                 ActionModel = model;
             }
         }
-
-        /// <summary>
-        /// The wizard service of the wizard's view: it records the pages it is asked to show.
-        /// </summary>
 
         private class Page : ISupportWizardNextCommand, ISupportWizardBackCommand
         {

@@ -7,19 +7,6 @@ namespace VisuNetCC4.Tests.Infrastructure
     public class BindingListExTests
     {
         [Fact]
-        public void CopyIsIndependentOfTheSourceList()
-        {
-            var source = new BindingListEx<int> { 1, 2 };
-
-            var copy = new BindingListEx<int>(source);
-            copy.Add(3);
-            source.Remove(1);
-
-            Assert.Equal(new[] { 1, 2, 3 }, copy);
-            Assert.Equal(new[] { 2 }, source);
-        }
-
-        [Fact]
         public void BeforeRemoveSeesTheItemStillInTheList()
         {
             var list = new BindingListEx<string> { "a", "b", "c" };

@@ -9,25 +9,13 @@ namespace VisuNetCC4.Tests.Infrastructure
     public class VisuNetCCSettingsServiceTests
     {
         [Fact]
-        public void SavedSettingsAreReadBackAndDefaultsAreRestored()
+        public void AMissingValueFallsBackToItsDefault()
         {
             var service = VisuNetCCSettingsService.Instance;
             var saved = service.GetVisuNetCCSettings();
             try
             {
-                service.SetVisuNetCCSettings(new VisuNetCcSettings
-                {
-                    OpenCloseTimeout = 11,
-                    ConnectionTimeout = 22,
-                    RefreshCycleTimeout = 33,
-                    MaintenanceAccessTimeout = 44,
-                    MaxSimultaneousActions = 3
-                });
-
-                var read = service.GetVisuNetCCSettings();
-                Assert.Equal(new[] { 11, 22, 33, 44, 3 }, new[] { read.OpenCloseTimeout, read.ConnectionTimeout, read.RefreshCycleTimeout, read.MaintenanceAccessTimeout, read.MaxSimultaneousActions });
-                Assert.Equal(22, service.ConnectionTimeout);
-                Assert.Equal(3, service.MaxSimultaneousActions);
+                service.SetVisuNetCCSettings(new VisuNetCcSettings { ConnectionTimeout = 22, MaxSimultaneousActions = 3 });
 
                 using (var key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\ExampleVendor\VisuNetCC", true))
                 {

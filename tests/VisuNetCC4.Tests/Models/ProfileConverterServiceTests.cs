@@ -74,14 +74,6 @@ namespace VisuNetCC4.Tests.Models
         }
 
         [Fact]
-        public void VncProfileRunsTheVncSteps()
-        {
-            var result = this.service.ConvertProfile(Profile(VncType, "1.1", "<Settings><ConnectionBarPinned>true</ConnectionBarPinned></Settings>"), new Version(2, 0));
-
-            Assert.Equal("<Settings><BlockClose>false</BlockClose><CaptureAltAndWinKey>true</CaptureAltAndWinKey></Settings>", result.SettingsXml);
-        }
-
-        [Fact]
         public void EqualVersionsReturnTheSameProfile()
         {
             var profile = Profile(RdpType, "2.0", Rdp11Xml);

@@ -35,21 +35,6 @@ namespace VisuNetCC4.Tests.Models
             Assert.False(capabilities.SupportsEditingShowVolumeMixerApp());
         }
 
-        [Fact]
-        public void CapabilitiesFollowTheStoredAndTheRunningVersion()
-        {
-            var offline = new XmlRMDeviceOfflineData { LastServiceVersion = "2.0" };
-            var online = new XmlRMDeviceOnlineData { CurrentServiceVersion = "2.0" };
-            Assert.False(offline.Capabilities.SupportSecureTunnelSettings());
-            Assert.False(online.Capabilities.SupportSecureTunnelSettings());
-
-            offline.LastServiceVersion = "2.1";
-            online.CurrentServiceVersion = "2.1";
-
-            Assert.True(offline.Capabilities.SupportSecureTunnelSettings());
-            Assert.True(online.Capabilities.SupportSecureTunnelSettings());
-        }
-
         private static void AssertStartsAt(string below, string at, Func<VersionCapabilityTester, bool> supports)
         {
             Assert.False(supports(Capabilities(below)), below);

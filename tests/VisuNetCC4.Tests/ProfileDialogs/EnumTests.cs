@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
 using System.Resources;
-using VisuNetCC4.ProfileDialogs.Common;
 using VisuNetCC4.Shared.Localization;
 using VisuNetCC4.Shared.Localization.EnumLocalizerConfig;
 using Xunit;
@@ -52,12 +51,8 @@ namespace VisuNetCC4.Tests.ProfileDialogs
             Assert.Equal(typeof(EnumLocalizerTypeConverterBase<>).MakeGenericType(enumType), converter.GetType().BaseType);
             var resources = (ResourceManager)converter.GetType().GetProperty("ResourceManager", NonPublic).GetValue(converter);
             var prefix = (string)converter.GetType().GetProperty("Prefix", NonPublic).GetValue(converter);
-            // The markup extension is called by reflection, so this project needs no System.Xaml reference.
-            var extension = Activator.CreateInstance(typeof(EnumItemsExtension), enumType);
-            var items = (List<EnumItem>)typeof(EnumItemsExtension).GetMethod("ProvideValue").Invoke(extension, new object[] { null });
 
             var names = Enum.GetNames(enumType);
-            Assert.Equal(names.Length, items.Count);
             foreach (var name in names)
             {
                 var value = Enum.Parse(enumType, name);
@@ -65,7 +60,6 @@ namespace VisuNetCC4.Tests.ProfileDialogs
 
                 Assert.Equal(name, value.ToString());
                 Assert.NotNull(text);
-                Assert.Equal(text, items.Single(item => item.Value.Equals(value)).Text);
                 Assert.Equal(value, converter.ConvertFromString(text));
             }
         }

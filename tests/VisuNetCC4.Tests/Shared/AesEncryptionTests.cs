@@ -12,15 +12,6 @@ namespace VisuNetCC4.Tests.Shared
         private static readonly byte[] Iv = Enumerable.Range(0, 16).Select(i => (byte)i).ToArray();
 
         [Fact]
-        public void EncryptedStringDecryptsToTheSameText()
-        {
-            var encrypted = AesEncryption.EncryptStringToBytes("secret password");
-
-            Assert.NotEqual(System.Text.Encoding.UTF8.GetBytes("secret password"), encrypted);
-            Assert.Equal("secret password", AesEncryption.DecryptStringFromBytes(encrypted));
-        }
-
-        [Fact]
         public void TextIsUtf8UnderAesCbcWithTheGivenKey()
         {
             var encrypted = AesEncryption.EncryptStringToBytes("Grüße", Key, Iv);

@@ -10,7 +10,6 @@ namespace VisuNetCC4.Tests.Shared
         {
             Assert.Equal("http://example.com/a", UriValidation.GetValidUrl(" example.com/a/ "));
             Assert.Equal("https://example.com/", UriValidation.GetValidUrl("https://example.com"));
-            // "host:port/path" would parse with the host as its scheme.
             Assert.Equal("http://portal.plant.local:8443/hmi", UriValidation.GetValidUrl("portal.plant.local:8443/hmi"));
         }
 

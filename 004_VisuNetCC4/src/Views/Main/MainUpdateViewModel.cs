@@ -74,14 +74,14 @@ namespace VisuNetCC4.Views.Main
 
             VisuNetCCUpdate latestUpdate = NewestUpdate;
             string resultPath = "";
-            string url = latestUpdate?.Url;
+            string url = latestUpdate.Url;
             FolderBrowserDialogServiceDescription = "Select the download folder.";
             if (FolderBrowserDialogService.ShowDialog())
             {
                 resultPath = FolderBrowserDialogService.ResultPath;
             }
 
-            if (string.IsNullOrEmpty(resultPath) || url == null)
+            if (string.IsNullOrEmpty(resultPath) || latestUpdate.Url == null)
                 return;
             
             CancellationToken cancellationToken = this.GetAsyncCommand(x => x.InstallUpdateAsync()).CancellationTokenSource.Token;

@@ -835,7 +835,7 @@ namespace VisuNetCC4.Views.RMDevices
         private bool CanEditProfile(ProfileItem profile)
         {
             // Editing needs shell information from a previous download, shown by a non-empty shell
-            // version. It uses the ContextMenuDelete privilege, as the other profile commands do.
+            // version. It uses the CAN_EDIT_PROFILES privilege, as the other profile commands do.
             return profile != null &&
                     !string.IsNullOrWhiteSpace(RMDevice.OfflineData.ShellInformationData?.ShellVersion) &&
                    _privilegeService.HasPrivilege(Privilege.CAN_EDIT_PROFILES);

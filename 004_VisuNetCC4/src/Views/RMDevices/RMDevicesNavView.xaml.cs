@@ -42,7 +42,7 @@ namespace VisuNetCC4.Views.RMDevices
 
         private bool CanDragAndDrop
         {
-            // Without EditDevicesInfos no drag is ever set up, so devices cannot be moved between
+            // Without CAN_MANAGE_DEVICES no drag is ever set up, so devices cannot be moved between
             // groups.
             get { return PrivilegeService.HasPrivilege(Privilege.CAN_MANAGE_DEVICES); } 
         }

@@ -141,7 +141,7 @@ namespace VisuNetCC4.Views.RMDevices
         /// Adds a device for each host name that is not blank and not yet in the project, in the
         /// selected group.
         /// </summary>
-        public void AddDevices(IEnumerable<RMDeviceCommunicationItem> items)
+        private void AddDevices(IEnumerable<RMDeviceCommunicationItem> items)
         {
             foreach (var item in items.Where(i => !string.IsNullOrWhiteSpace(i.HostName)))
             {

@@ -167,9 +167,8 @@ namespace VisuNetCC4.Views.Shadowing
             Messenger.Default.Send(new SessionShadowingMessage() { MessageType = SessionShadowingMessage.SessionShadowingMessageType.SessionShadowingStart }, HostName);
             bool success;
 
-            // The device's online data decides between the tunnel path and the direct path. Without
-            // online data (the device went offline) the direct path fails and disconnects.
-            if (this.RMDevice.OnlineData.DeviceOnlineData?.SecureTunnelServiceEnabled == true)
+            // The device's online data decides between the tunnel path and the direct path.
+            if (this.RMDevice.OnlineData.DeviceOnlineData.SecureTunnelServiceEnabled)
             {
                 success = await EstablishSecureVncConnectionAsync();
             }
@@ -454,7 +453,6 @@ namespace VisuNetCC4.Views.Shadowing
             if (e.Error == SecureTunnelError.SocketNotAvailable)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
-                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorSocketNotAvailable);
             }
@@ -462,7 +460,6 @@ namespace VisuNetCC4.Views.Shadowing
             if (e.Error == SecureTunnelError.ListenerNotConnected)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
-                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorListenerNotConnected);
             }
@@ -470,7 +467,6 @@ namespace VisuNetCC4.Views.Shadowing
             if (e.Error == SecureTunnelError.CouldNotStop)
             {
                 Log.Debug(this, Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
-                // Disconnect hides the bar, so the message is shown after it.
                 this.Disconnect();
                 this.ShowNotificationBar(Strings.SessionShadowingViewModel_SecureTunnelErrorCouldNotStop);
             }

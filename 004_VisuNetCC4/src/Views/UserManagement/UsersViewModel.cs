@@ -123,7 +123,7 @@ namespace VisuNetCC4.Views.UserManagement
     }
 
     /// <summary>
-    /// Editing needs the UsersEdit privilege; FieldsAreReadOnly is its inverse for bindings.
+    /// Editing needs the CAN_EDIT_USERS privilege; FieldsAreReadOnly is its inverse for bindings.
     /// </summary>
     public bool CanEdit
     {
@@ -139,7 +139,7 @@ namespace VisuNetCC4.Views.UserManagement
     {
       get
       {
-        // Besides UsersEdit, deletion requires that the user is neither the one logged in nor an
+        // Besides CAN_EDIT_USERS, deletion requires that the user is neither the one logged in nor an
         // admin.
         return _privilegeService.HasPrivilege(Privilege.CAN_EDIT_USERS) && ReferencedUser.Id != _privilegeService.CurrentUser.Id && !ReferencedUser.IsAdminUser;
       }

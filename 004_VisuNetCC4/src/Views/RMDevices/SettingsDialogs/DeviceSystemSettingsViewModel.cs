@@ -843,7 +843,7 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
             {
                 errorMessage = "Computer Name cannot contain the following characters or a space: .\\/:*?\" < >|,~!@#$%^&'(){}_";
             }
-            else if (ComputerName == null || ComputerName.Length < 2)
+            else if (ComputerName.Length < 2)
             {
                 errorMessage = "Computer Name is too short (minimum of 2 characters).";
             }

@@ -494,21 +494,10 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
         private void SearchAndValidateImages()
         {
             IsSelectEnabled = false;
-            try
-            {
-                SearchCompatibleImages();
-                ValidateAllDevices();
-                UpdateTableProperties();
-            }
-            catch (Exception ex)
-            {
-                // E.g. a share that cannot be listed: the devices keep the images they have.
-                Log.Error(this, "Could not search the compatible images.", ex);
-            }
-            finally
-            {
-                IsSelectEnabled = true;
-            }
+            SearchCompatibleImages();
+            ValidateAllDevices();
+            UpdateTableProperties();
+            IsSelectEnabled = true;
         }
 
         /// <summary>
@@ -578,23 +567,13 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
 
         private bool ValidateImageIsCompatible(RMDeviceImageItem item)
         {
-            try
-            {
-                // As a side effect, the image info is stored on the item for the comparison table.
-                ImageInfoFileModel imageInfoModel = GetImageInfoModel(item);
-                UpdateImageInfoModel(item, imageInfoModel);
+            // As a side effect, the image info is stored on the item for the comparison table.
+            ImageInfoFileModel imageInfoModel = GetImageInfoModel(item);
+            UpdateImageInfoModel(item, imageInfoModel);
 
-                ImageInfoFileModel deviceInfoModel = GetDeviceInfoModel(item);
+            ImageInfoFileModel deviceInfoModel = GetDeviceInfoModel(item);
 
-                return ImageCompatibilityService.IsBackupFromDevice(deviceInfoModel, imageInfoModel) ? true : ImageCompatibilityService.IsCompatible(deviceInfoModel, imageInfoModel);
-            }
-            catch (Exception ex)
-            {
-                // An image whose information cannot be read (or a device without it) is not
-                // compatible.
-                Log.Error(this, "Could not check the image " + item.ImagePath, ex);
-                return false;
-            }
+            return ImageCompatibilityService.IsBackupFromDevice(deviceInfoModel, imageInfoModel) ? true : ImageCompatibilityService.IsCompatible(deviceInfoModel, imageInfoModel);
         }
 
         ///// <summary>

@@ -86,14 +86,14 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                                         .ShellVersion,
                                 RequiredLicense = neededLicense
                             };
-                            foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys ?? new string[0])
+                            foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys)
                             {
                                 var licType = this.GetLicenseTypeFormKey(licKey, currentDevice.ReferencedDevice.OfflineData.ShellInformationData.ShellVersion);
                                 // HasFlag is true only when every bit of neededLicense is set in
                                 // licType; a key whose information carries an error code fills no
-                                // row (the error codes have license bits too). The break keeps the
-                                // first matching key. If no key matches, LicenseKey is left unset
-                                // for the user to enter. One key may fill several needed rows.
+                                // row. The break keeps the first matching key. If no key matches,
+                                // LicenseKey is left unset for the user to enter. One key may fill
+                                // several needed rows.
                                 if ((licType & LicenseInfoEnum.ErrorMask) == 0 && licType.HasFlag(neededLicense))
                                 {
                                     Log.Debug(this, string.Format("Found compatible License for {0} => {1}", neededLicense, licType));
@@ -108,7 +108,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                         });
                 }
 
-                foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys ?? new string[0])
+                foreach (string licKey in currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys)
                 {
                     // Needed rows may have no key.
                     if (!this.AllLicenses.Any(item => string.Equals(item.DeviceName, currentDevice.ReferencedDevice.HostName, StringComparison.CurrentCultureIgnoreCase)
@@ -184,8 +184,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
         /// <summary>
         /// Replaces each target's LicenseKeys with the keys of the rows whose serial number
         /// matches, in list order: needed licenses first, then extra keys. Rows are matched by
-        /// serial only, not host name. Rows left without a key give none, and a key that fills
-        /// several rows is written once.
+        /// serial only, not host name.
         /// </summary>
         private void SetNewLicenses()
         {
@@ -194,7 +193,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
                 currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = null;
                 List<LicenseItem> newLicenseList = new List<LicenseItem>();
                 this.AllLicenses.Where(x => string.Equals(currentDevice.ReferencedDevice.OfflineData.ShellInformationData.SerialNumber, x.SerialNumber, StringComparison.OrdinalIgnoreCase)).ForEach(x => newLicenseList.Add(x));
-                currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = newLicenseList.Where(x => !string.IsNullOrWhiteSpace(x.LicenseKey)).Select(x => x.LicenseKey.Trim()).Distinct(StringComparer.OrdinalIgnoreCase).ToArray();
+                currentDevice.ReferencedDevice.OfflineData.ShellInformationData.LicenseKeys = newLicenseList.Select(x => x.LicenseKey).ToArray();
             }
         }
 

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using VisuNetCC4.CommunicationServices;
 using VisuNetCC4.Infrastructure;
 using VisuNetCC4.Models;
-using VisuNetCC4.Properties;
 using VisuNetCC4.Services;
 using VisuNetCC4.Views.RMDevices.DataTypes;
 using VisuNetCC4.Wizards.CloneDevice.Model;
@@ -25,7 +24,6 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
         private CloneDeviceModel model;
         private ProjectService projectService;
         private DelegateCommand refreshCommand;
-        private string downloadError = string.Empty;
         public ObservableCollection<CloneDeviceItem> FilteredDevices { get; } = new ObservableCollection<CloneDeviceItem>();
         public ObservableCollection<CloneDeviceItem> SelectedDevices { get; } = new ObservableCollection<CloneDeviceItem>();
 
@@ -40,28 +38,21 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         public DelegateCommand RefreshCommand => refreshCommand;
 
-        /// <summary>
-        /// Names the chosen devices whose settings could not be read when the user went on.
-        /// </summary>
-        public string DownloadError
-        {
-            get => downloadError;
-            set => SetProperty(ref downloadError, value, nameof(DownloadError));
-        }
-
         public override void OnInternalBack(object sender, EventArgs eventArgs)
         {
             RefreshSelectedItems();
         }
 
         /// <summary>
-        /// Order matters. Fresh data has been downloaded into the selected devices (OnGoForward),
-        /// which are stored as the old configs. The clones are then built from those old configs,
-        /// and the upload is set to the new configs. Old sync times are cleared only after cloning
-        /// has copied them.
+        /// Order matters. Fresh data is downloaded into the selected devices, which are stored as
+        /// the old configs. The clones are then built from those old configs, and the upload is set
+        /// to the new configs. Old sync times are cleared only after cloning has copied them.
         /// </summary>
         public override void OnInternalNext(object sender, EventArgs eventArgs)
         {
+            // Running on the thread pool lets the awaited continuations finish without the UI
+            // thread, which Wait blocks until every device has answered.
+            Task.Run(() => DownloadOfflineData()).Wait();
             RefreshSelectedItems();
             CloneProcess();
             SetProfilesToEdit();
@@ -102,10 +93,9 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         /// <summary>
         /// All devices are queried in parallel. Results are matched to devices by array index, so
-        /// both arrays must keep the same order. A device that does not answer gives no settings:
-        /// then no device is changed and false is returned.
+        /// both arrays must keep the same order.
         /// </summary>
-        private async Task<bool> DownloadOfflineData()
+        private async Task DownloadOfflineData()
         {
             var rmDeviceServiceLocator = IoC.Instance.Get<RmDeviceServiceLocator>();
             var selectedDevicesArray = SelectedDevices.ToArray();
@@ -120,20 +110,10 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
             await Task.WhenAll(offlineDataTasks);
 
-            var failed = selectedDevicesArray.Where((x, i) => offlineDataTasks[i].Result.ShellInformationData == null || string.IsNullOrEmpty(offlineDataTasks[i].Result.LastServiceVersion)).ToList();
-            if (failed.Count > 0)
-            {
-                DownloadError = string.Format(Strings.Wizard_CloneDevice_SelectTargetDeviceForCloningPageView_DownloadFailed, string.Join(", ", failed.Select(x => x.ReferencedDevice.HostName)));
-                return false;
-            }
-
             for (int i = 0; i < offlineDataTasks.Length; i++)
             {
                 selectedDevicesArray[i].ReferencedDevice.OfflineData = offlineDataTasks[i].Result;
             }
-
-            DownloadError = string.Empty;
-            return true;
         }
 
         /// <summary>
@@ -257,7 +237,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
             foreach (var selectedProfile in selectedProfiles)
             {
-                foreach (var profileItem in goldenMaster.ReferencedDevice.OfflineData.ShellInformationData.AutoConnectionInformation ?? new System.Collections.Generic.List<AutoConnectInformation>())
+                foreach (var profileItem in goldenMaster.ReferencedDevice.OfflineData.ShellInformationData.AutoConnectionInformation)
                 {
                     bool hasPrimaryConnectionInSelectedProfiles = false;
                     bool hasSecondaryConnectionInSelectedProfiles = false;
@@ -308,14 +288,8 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
 
         public bool CanGoForward => SelectedDevices.Count > 0 && model != null;
 
-        /// <summary>
-        /// The clones need the targets' current settings; without them the page stays.
-        /// </summary>
         public void OnGoForward(CancelEventArgs e)
         {
-            // Running on the thread pool lets the awaited continuations finish without the UI
-            // thread, which Result blocks until every device has answered.
-            e.Cancel = !Task.Run(() => DownloadOfflineData()).Result;
         }
 
         public bool CanGoBack => model != null;

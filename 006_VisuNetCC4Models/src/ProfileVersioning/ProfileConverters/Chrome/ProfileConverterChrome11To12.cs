@@ -1,5 +1,4 @@
 using System;
-using VisuNetServiceContracts;
 
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.Chrome;
 
@@ -7,25 +6,9 @@ namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.Chrome;
 /// Steps Chrome profiles between 1.1 and 1.2. Neither the 1.0 nor the 1.2 Chrome editor is in this
 /// code, so no setting is known to differ and only the version moves.
 /// </summary>
-internal class ProfileConverterChrome11To12 : ProfileConverterBase
+internal class ProfileConverterChrome11To12 : ProfileConverterVersionOnlyBase
 {
-    public override Version ConvertsFromVersion
+    public ProfileConverterChrome11To12() : base(new Version(1, 1), new Version(1, 2))
     {
-        get { return new Version(1, 1); }
-    }
-
-    public override Version ConvertsToVersion
-    {
-        get { return new Version(1, 2); }
-    }
-
-    public override ProfileInformation Upgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
-    }
-
-    public override ProfileInformation Downgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
     }
 }

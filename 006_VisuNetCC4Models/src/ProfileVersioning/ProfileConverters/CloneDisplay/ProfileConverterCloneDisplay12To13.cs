@@ -1,5 +1,4 @@
 using System;
-using VisuNetServiceContracts;
 
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.CloneDisplay;
 
@@ -7,25 +6,9 @@ namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.CloneDisplay;
 /// Steps clone-display profiles between 1.2 and 1.3. The 1.2 editor is not in this code, so no
 /// setting is known to differ and only the version moves.
 /// </summary>
-internal class ProfileConverterCloneDisplay12To13 : ProfileConverterBase
+internal class ProfileConverterCloneDisplay12To13 : ProfileConverterVersionOnlyBase
 {
-    public override Version ConvertsFromVersion
+    public ProfileConverterCloneDisplay12To13() : base(new Version(1, 2), new Version(1, 3))
     {
-        get { return new Version(1, 2); }
-    }
-
-    public override Version ConvertsToVersion
-    {
-        get { return new Version(1, 3); }
-    }
-
-    public override ProfileInformation Upgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
-    }
-
-    public override ProfileInformation Downgrade(ProfileInformation profileInformation)
-    {
-        return profileInformation;
     }
 }

@@ -1,9 +1,14 @@
+using System;
+
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.DRDC;
 
 /// <summary>
 /// Steps DRDC profiles between 1.3 and 2.0. The 1.2 editor serves both versions, so only the
 /// version moves.
 /// </summary>
-internal class ProfileConverterDrdc13To20 : ProfileConverter13To20Base
+internal class ProfileConverterDrdc13To20 : ProfileConverterVersionOnlyBase
 {
+    public ProfileConverterDrdc13To20() : base(new Version(1, 3), new Version(2, 0))
+    {
+    }
 }

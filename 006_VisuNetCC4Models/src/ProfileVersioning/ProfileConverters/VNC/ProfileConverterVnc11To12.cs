@@ -1,38 +1,12 @@
-using System;
-using VisuNetServiceContracts;
-
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.VNC;
 
 /// <summary>
 /// Steps VNC profiles between 1.1 and 1.2, which replaces ConnectionBarPinned with BlockClose.
 /// </summary>
-internal class ProfileConverterVnc11To12 : ProfileConverterBase
+internal class ProfileConverterVnc11To12 : ProfileConverter11To12Base
 {
-    public override Version ConvertsFromVersion
+    public ProfileConverterVnc11To12()
+        : base(new[] { "ConnectionBarPinned" }, ("BlockClose", "false"))
     {
-        get { return new Version(1, 1); }
-    }
-
-    public override Version ConvertsToVersion
-    {
-        get { return new Version(1, 2); }
-    }
-
-    public override ProfileInformation Upgrade(ProfileInformation profileInformation)
-    {
-        RemoveXElement("ConnectionBarPinned");
-
-        AddMissingXElement("BlockClose", false);
-
-        return profileInformation;
-    }
-
-    public override ProfileInformation Downgrade(ProfileInformation profileInformation)
-    {
-        RemoveXElement("BlockClose");
-
-        AddMissingXElement("ConnectionBarPinned", false);
-
-        return profileInformation;
     }
 }
