@@ -161,7 +161,7 @@ namespace VisuNetCC4.CommunicationServices
 
         public async Task ShowNotificationAsync(string title, string text)
         {
-            Log.Debug(this, "Showing notification: " + title + " \"text\"");
+            Log.Debug(this, "Showing notification: " + title + " \"" + text + "\"");
             await UsingServiceClient(async client => { await client.ShowNotificationAsync(title, text); });
         }
 

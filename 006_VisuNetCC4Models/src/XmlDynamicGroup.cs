@@ -96,6 +96,9 @@ namespace VisuNetCC4.Models
 				this.ShowOnline = bool.Parse(reader["ShowOnline"]);
 				this.ShowOffline = bool.Parse(reader["ShowOffline"]);
 				this.ShowOther = bool.Parse(reader["ShowOther"]);
+
+				// Read the next tag.
+				reader.Read();
 			}
 		}
 

@@ -183,6 +183,9 @@ namespace VisuNetCC4.Models
 				this.hashedPassword = reader["HashedPassword"];
 				this.HasPassword = bool.Parse(reader["HasPassword"]);
 				this.UserGroupId = int.Parse(reader["UserGroupId"], System.Globalization.CultureInfo.InvariantCulture);
+
+				// Read the next tag.
+				reader.Read();
 			}
 		}
 

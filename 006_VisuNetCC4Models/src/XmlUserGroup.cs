@@ -115,6 +115,9 @@ namespace VisuNetCC4.Models
                         this.Privileges.Add((Privilege)int.Parse(privilege));
                     }
                 }
+
+                // Read the next tag.
+                reader.Read();
             }
         }
 

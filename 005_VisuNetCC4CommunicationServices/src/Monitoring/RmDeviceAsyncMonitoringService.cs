@@ -140,12 +140,11 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
         {
             // Immediate requests and queue consumers can reach the same device. A second caller
             // returns at once without waiting for the running refresh.
-            if (inProgress.Contains(rm))
+            if (!inProgress.Add(rm))
             {
                 return;
             }
 
-            inProgress.Add(rm);
             try
             {
                 // Device properties are only ever written through the dispatcher.

@@ -54,9 +54,9 @@ namespace VisuNetCC4.CommunicationServices.Services
         //methods
         public async Task<EndpointAddress[]> FindServicesAsync(Type serviceType, TimeSpan timeout, Action<EndpointAddress> foundDevices, CancellationToken cancelToken)
         {
-            // Task.Run unwraps the returned result.Task, so callers await the end of discovery,
-            // not just its start.
-            return await Task.Run(() => {
+            // Task.Run unwraps the returned task, so callers await the end of discovery, not just
+            // its start.
+            return await Task.Run(async () => {
                 var result = new TaskCompletionSource<EndpointAddress[]>();
 
                 using (var discoveryClient = new DiscoveryClient(new UdpDiscoveryEndpoint()))
@@ -65,7 +65,7 @@ namespace VisuNetCC4.CommunicationServices.Services
                     // Cancelling the token aborts the search, and FindCompleted then ends the task
                     // as canceled. Errors from CancelAsync are logged, not thrown to whoever
                     // cancelled.
-                    cancelToken.Register(() => 
+                    using var registration = cancelToken.Register(() => 
                     {
                         try
                         {
@@ -123,9 +123,11 @@ namespace VisuNetCC4.CommunicationServices.Services
                         // task.
                         result.SetException(ex);
                     }
-                }
 
-                return result.Task;
+                    // The client and the token registration are released only once the search
+                    // has ended.
+                    return await result.Task;
+                }
             }, cancelToken);
         }
 
