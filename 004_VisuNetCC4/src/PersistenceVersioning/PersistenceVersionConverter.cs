@@ -54,11 +54,12 @@ namespace VisuNetCC4.PersistenceVersioning
                     {
                         var shellInformationData = device.Element("ShellInformationData");
                         // RemoveAll clears the content and attributes but keeps the element.
-                        // LastSynchronizationTime below is removed entirely.
-                        shellInformationData.RemoveAll();
+                        // LastSynchronizationTime below is removed entirely. A device never
+                        // synchronized has neither.
+                        shellInformationData?.RemoveAll();
 
                         var lastSyncDateTime = device.Element("LastSynchronizationTime");
-                        lastSyncDateTime.Remove();
+                        lastSyncDateTime?.Remove();
                     });
                 // The warning is shown once per load, even when the project has no devices.
                 messageBoxService.ShowMessage("The project you are trying to load is not compatible with your current VisuNet Control Center version.  All device configurations will be reset and have to be downloaded from your devices again.  Your Project Structure and User Management settings in VisuNet Control Center will not be affected.", "Compatibility Warning", MessageButton.OK, MessageIcon.Warning);

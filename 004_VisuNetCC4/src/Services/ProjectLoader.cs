@@ -33,8 +33,9 @@ namespace VisuNetCC4.Services
             {
                 return LoadFromFile(file, true);
             }
-            catch (Exception)
+            catch (Exception encryptedError)
             {
+                Log.Debug(this, "LoadProjectFromFile: not read as an encrypted project", encryptedError);
                 try
                 {
                     return LoadFromFile(file, false);

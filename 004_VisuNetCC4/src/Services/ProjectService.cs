@@ -77,6 +77,7 @@ namespace VisuNetCC4.Services
         public void ClearAll()
         {
             CurrentProject.Id = 0;
+            CurrentProject.Guid = System.Guid.NewGuid();
             this.DynamicGroups.Clear();
             this.Devices.Clear();
             this.Groups.Clear();
@@ -148,14 +149,18 @@ namespace VisuNetCC4.Services
         public void DeleteGroup(XmlGroup group)
         {
             Log.Debug(this, "DeleteGroup: " + group.Name);
-            // Devices in the deleted group are moved to the root, id 0, so none is left pointing
-            // at a missing group.
+            // Devices and subgroups in the deleted group are moved to the root, id 0, so none is
+            // left pointing at a missing group.
             foreach (var device in Devices)
             {
                 if (device.ParentGroupId == group.Id)
                 {
                     device.ParentGroupId = 0;
                 }
+            }
+            foreach (var subgroup in Groups.Where(g => g.ParentGroupId == group.Id).ToList())
+            {
+                subgroup.ParentGroupId = 0;
             }
             group.ParentGroupId = 0;
             Groups.Remove(group);

@@ -86,6 +86,7 @@ namespace VisuNetCC4.Tests.App
             devices.SelectedTreeItemChanged(hall);
             devices.DeleteGroup();
             Assert.Equal(0, device.ParentGroupId);
+            Assert.Equal(0, projectService.Groups.Single().ParentGroupId);
             Assert.Contains(RemoteMonitors.Items, i => (i as TreeViewRMItem)?.ReferencedDevice == device);
         }
 

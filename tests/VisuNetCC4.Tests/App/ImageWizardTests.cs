@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using DevExpress.Mvvm;
@@ -75,6 +76,11 @@ namespace VisuNetCC4.Tests.App
             Assert.All(model.AutoRunScripts, s => Assert.Equal((AutoRunType.ApplyImage, share, "imaging", string.Empty, "secret"), Script(s)));
             Assert.Equal(new[] { ("18-123456B", "SN-1"), ("18-123456B", "SN-2") }, imagePage.Devices.Select(d => (d.DeviceInfoFileModel.Version, d.DeviceInfoFileModel.Serial)));
             Assert.Equal((false, NotValidPath), (wizard.NextCommand.CanExecute(null), imagePage.Devices[0].ValidationMessage));
+
+            // The automatic search cannot list the share; manual selection is offered again.
+            var search = typeof(SelectImagePageViewModel).GetMethod("SearchAndValidateImages", BindingFlags.Instance | BindingFlags.NonPublic);
+            Assert.Throws<TargetInvocationException>(() => search.Invoke(imagePage, null));
+            Assert.True(imagePage.IsSelectEnabled);
         }
 
         [Fact]

@@ -96,9 +96,11 @@ namespace VisuNetCC4.Tests.App
             projectService.Devices.Add(new XmlRMDevice("panel-01", 8080));
             projectService.Users.Add(new XmlUser(1) { UserName = "op", UserGroupId = 1 });
             projectService.ChangeCurrentUser(projectService.Users.Single(u => u.Id == 1));
+            var guid = projectService.CurrentProjectGuid;
 
             projectService.StartNewProject();
 
+            Assert.NotEqual(guid, projectService.CurrentProjectGuid);
             Assert.Empty(projectService.Devices);
             Assert.Equal(new[] { 0, 1 }, projectService.UserGroups.Select(g => g.Id));
             Assert.True(Assert.Single(projectService.Users).IsAdminUser);
@@ -126,12 +128,14 @@ namespace VisuNetCC4.Tests.App
         public void OlderProjectFileIsUpgradedWhenOpened()
         {
             File.WriteAllText(file,
-                "<DataService Version=\"4.2\" GlobalId=\"1\"><Groups /><DynamicGroups />" +
+                "<DataService Version=\"4.0\" GlobalId=\"1\"><Groups /><DynamicGroups />" +
                 "<Devices><XmlRMDevice><HostName>PANEL-02</HostName><Port>9000</Port></XmlRMDevice></Devices></DataService>",
                 Encoding.UTF8);
 
             loadProject.LoadProject(new FileInfo(file));
 
+            // A device never synchronized has no shell information to reset.
+            Assert.Contains("not compatible", Assert.Single(messages.Messages));
             Assert.Equal("PANEL-02", Assert.Single(projectService.Devices).Name);
             Assert.Equal(new[] { 0, 1 }, projectService.UserGroups.Select(g => g.Id).OrderBy(id => id));
             Assert.True(projectService.CurrentUser.IsAdminUser);

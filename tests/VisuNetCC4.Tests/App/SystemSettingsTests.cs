@@ -65,19 +65,31 @@ namespace VisuNetCC4.Tests.App
             var command = new EditSystemSettingsCommand(dialogs, device, null);
             var executed = 0;
             command.Executed += () => executed++;
+            DeviceSystemSettingsViewModel vm = null;
             dialogs.FillIn = o =>
             {
-                var vm = (DeviceSystemSettingsViewModel)o;
+                vm = (DeviceSystemSettingsViewModel)o;
                 vm.PrevisPin = "4711";
                 vm.ComputerName = "RM_02";
             };
 
             command.Execute(null);
 
+            // The valid PIN, checked after the name, leaves the dialog in error.
+            Assert.True(vm.IsError);
             var shell = device.OfflineData.ShellInformationData;
             Assert.Equal(("RM-01", PasswordHashingService.HashPassword("0000")), (shell.ComputerName, shell.GlobalSettings.PrevisPinHash));
             Assert.False(device.IsDirty);
             Assert.Equal(0, executed);
+        }
+
+        [Fact]
+        public void DeviceThatReportsNoDisplaysOffersToShareAllOfThem()
+        {
+            var vm = DeviceSystemSettingsViewModel.Create(dialogs, Device());
+
+            Assert.Empty(vm.AvailableDisplaysInternal);
+            Assert.Equal("Share all displays", vm.DesktopSharingShareDisplayInternal.DisplayName);
         }
 
         [Theory]

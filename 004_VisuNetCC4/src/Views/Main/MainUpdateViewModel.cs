@@ -204,7 +204,7 @@ namespace VisuNetCC4.Views.Main
                     MessageButton.YesNoCancel, MessageIcon.Question);
             if (result == MessageResult.Yes)
             {
-                Process process = new Process
+                using (Process process = new Process
                 {
                     StartInfo =
                     {
@@ -212,8 +212,10 @@ namespace VisuNetCC4.Views.Main
                         WorkingDirectory = extractedPath,
                         Arguments = " /i \"" + installerFile[0] + "\""
                     }
-                };
-                process.Start();
+                })
+                {
+                    process.Start();
+                }
             }
         }
         #endregion

@@ -37,11 +37,16 @@ namespace VisuNetCC4.Views.RMDevices
 			var registrySubKey = "HKEY_CURRENT_USER\\SOFTWARE\\Dordevel+Quadalio\\VisuNetCC";
 			// Each load reapplies whatever layout Unloaded or shutdown last saved.
 			this.tableRMDevices.RestoreLayoutFromRegistry(registrySubKey, REGISTRY_VALUE_LAYOUT_RMDEVICES);
+			// The shutdown save is held only while the view is loaded, so the dispatcher keeps no
+			// unloaded view alive.
+			this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
+			this.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
 		}
 		private void UserControl_Unloaded(object sender, RoutedEventArgs e)
 		{
 			// save layout
 			this.tableRMDevices.SaveLayoutToRegistry("HKEY_CURRENT_USER\\SOFTWARE\\Dordevel+Quadalio\\VisuNetCC", REGISTRY_VALUE_LAYOUT_RMDEVICES);
+			this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
 		}
 		#endregion Events
 	}

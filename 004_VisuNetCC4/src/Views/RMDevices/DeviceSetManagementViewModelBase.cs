@@ -237,9 +237,8 @@ namespace VisuNetCC4.Views.RMDevices
         private void CreateRmDevices()
         {
 	        Log.Debug(this, "CreateRMDevices");
-            // Clear drops the old items without unsubscribing them from their devices, unlike
-            // RemoveAllDevices.
-            _allRmDevices.Clear();
+            // The old items are unsubscribed from their devices before they are dropped.
+            RemoveAllDevices();
 
             foreach (var device in _projectService.Devices)
             {
@@ -286,7 +285,7 @@ namespace VisuNetCC4.Views.RMDevices
         private void OnRmDeviceRemoved(RmDeviceRemovedMessage message)
         {
 			//After Rmdevice removed selectedDevices list should be cleared
-			SelectedDevices.Clear();
+			SelectedDevicesInTable.Clear();
         }
 
 	    /// <summary>

@@ -38,6 +38,7 @@ namespace VisuNetCC4.Views.RMDevices
         private void gridProfiles_Unloaded(object sender, RoutedEventArgs e)
         {
             gridProfiles.SaveLayoutToRegistry(REGISTRY_KEY_COMPANY, REGISTRY_VALUE_LAYOUT_PROFILES);
+            Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
         }
 
         private void Dispatcher_ShutdownStarted(object sender, EventArgs e)
@@ -48,6 +49,10 @@ namespace VisuNetCC4.Views.RMDevices
         private void gridProfiles_Loaded(object sender, RoutedEventArgs e)
         {
             gridProfiles.RestoreLayoutFromRegistry(REGISTRY_KEY_COMPANY, REGISTRY_VALUE_LAYOUT_PROFILES);
+            // The shutdown save is held only while the grid is loaded, so the dispatcher keeps no
+            // unloaded view alive.
+            Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
+            Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
         }
 	}
 }

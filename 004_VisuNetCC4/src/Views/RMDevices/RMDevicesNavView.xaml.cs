@@ -50,7 +50,7 @@ namespace VisuNetCC4.Views.RMDevices
         /// <summary>
         /// Holds keys currently down so KeyUp can detect the Ctrl+V combination.
         /// </summary>
-        private List<Key> _pressedKeys = new List<Key>();
+        private HashSet<Key> _pressedKeys = new HashSet<Key>();
 
         public RMDevicesNavView()
         {

@@ -270,6 +270,14 @@ namespace VisuNetCC4.Views.Shadowing
                 throw new Exception("Exit ConnectUsingSecuredConnection with error. Secure Tunnel Client was null.");
             }
 
+            // A tunnel left running by a session the remote side ended is stopped before it is
+            // replaced.
+            if (this.secureTunnelClient != null)
+            {
+                this.secureTunnelClient.OnError -= this.secureTunnelOnErrorEventHandler;
+                this.secureTunnelClient.Stop();
+            }
+
             this.secureTunnelClient = secureTunnelClient;
             // The delegate is kept in a field so that Disconnect removes exactly this instance.
             this.secureTunnelOnErrorEventHandler = this.OnSecureTunnelError;

@@ -195,7 +195,10 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
                 if (_availableDisplaysInternal == null || (AvailableDisplays != null && _availableDisplaysInternal.Count == 0))
                 {
                     _availableDisplaysInternal = new ObservableCollection<Display>();
-                    this.RefreshInternalDisplays();
+                    if (AvailableDisplays != null)
+                    {
+                        this.RefreshInternalDisplays();
+                    }
                 }
 
                 return _availableDisplaysInternal;
@@ -584,11 +587,11 @@ namespace VisuNetCC4.Views.RMDevices.SettingsDialogs
                     }
                 }
 
-                // Each column's result is kept separately in _isInvalid. IsError below is
-                // overwritten by whichever column was validated last.
+                // Each column's result is kept separately in _isInvalid. IsError holds while any
+                // column is invalid.
                 _isInvalid[columnName] = (errorMessages != null);
 
-                IsError = (errorMessages != null);
+                IsError = _isInvalid.Values.Any(invalid => invalid);
                 return errorMessages;
             }
         }

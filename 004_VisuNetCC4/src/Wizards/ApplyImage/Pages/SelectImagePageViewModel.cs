@@ -494,10 +494,16 @@ namespace VisuNetCC4.Wizards.ApplyImage.Pages
         private void SearchAndValidateImages()
         {
             IsSelectEnabled = false;
-            SearchCompatibleImages();
-            ValidateAllDevices();
-            UpdateTableProperties();
-            IsSelectEnabled = true;
+            try
+            {
+                SearchCompatibleImages();
+                ValidateAllDevices();
+                UpdateTableProperties();
+            }
+            finally
+            {
+                IsSelectEnabled = true;
+            }
         }
 
         /// <summary>

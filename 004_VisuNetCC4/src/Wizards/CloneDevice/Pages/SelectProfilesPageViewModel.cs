@@ -55,6 +55,7 @@ namespace VisuNetCC4.Wizards.CloneDevice.Pages
             }
 
             // Restores the selection kept in the model from an earlier visit.
+            this.SelectedProfiles.Clear();
             if (this.model.SelectedProfiles.Count > 0)
             {
                 this.model.SelectedProfiles.ForEach(x => this.SelectedProfiles.Add(x));
