@@ -63,10 +63,11 @@ namespace VisuNetCC4.Shared.Extentions
             finally
             {
                 process.Exited -= processExited;
-                // unsubscribe from timer completed event
+                // unsubscribe from timer completed event and stop the timer
                 if (timeout != null)
                 {
                     timer.Tick -= timerTick;
+                    timer.Stop();
                 }
             }
             return isSuccess;

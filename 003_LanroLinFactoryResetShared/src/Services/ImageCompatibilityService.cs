@@ -311,7 +311,7 @@ namespace LanroLin.FactoryReset.Shared.Services
             var imageConfigFileContentLinesList = iniFileContent.Split(new string[] { "\r\n" }, StringSplitOptions.None).ToList();
             foreach (var imageConfigLine in imageConfigFileContentLinesList)
             {
-                var lineValue = imageConfigLine.Split('=');
+                var lineValue = imageConfigLine.Split(new[] { '=' }, 2);
                 if (lineValue.Length == 2 && string.Equals(lineValue[0], key, StringComparison.OrdinalIgnoreCase))
                 {
                     return lineValue[1];

@@ -65,7 +65,7 @@ namespace LanroLin.FactoryReset.Shared.Services
             var commandChars = new List<char>();
 
             // Add Control Chars
-            for (int i = 0; i < 0x1F; ++i)
+            for (int i = 0; i <= 0x1F; ++i)
             {
                 commandChars.Add((char)i);
             }

@@ -31,11 +31,13 @@ namespace LanroLin.FactoryReset.Shared.Services
                         {
                             if (fileSystem.Exists(filePath))
                             {
-                                SparseStream mapFile = fileSystem.OpenFile(
-                                    filePath, FileMode.Open);
-                                byte[] content = new byte[mapFile.Length];
-                                mapFile.Read(content, 0, (int)mapFile.Length);
-                                result = Encoding.ASCII.GetString(content);
+                                using (SparseStream mapFile = fileSystem.OpenFile(
+                                    filePath, FileMode.Open))
+                                {
+                                    byte[] content = new byte[mapFile.Length];
+                                    mapFile.Read(content, 0, (int)mapFile.Length);
+                                    result = Encoding.ASCII.GetString(content);
+                                }
                             }
                         }
                     }

@@ -36,8 +36,10 @@ namespace LanroLin.FactoryReset.Shared.Services
                 }
 
 
-                this.ClientStatus = ClientStatus.Starting;
+                // The flag is reset before the status shows Starting, so a stop made while starting
+                // is kept.
                 this.isCanceled = false;
+                this.ClientStatus = ClientStatus.Starting;
 
                 IPAddress parsedIpAdress;
                 if (!IPAddress.TryParse(ipAddress, out parsedIpAdress))
