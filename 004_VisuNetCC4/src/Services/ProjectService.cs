@@ -158,9 +158,12 @@ namespace VisuNetCC4.Services
                     device.ParentGroupId = 0;
                 }
             }
-            foreach (var subgroup in Groups.Where(g => g.ParentGroupId == group.Id).ToList())
+            foreach (var subgroup in Groups)
             {
-                subgroup.ParentGroupId = 0;
+                if (subgroup.ParentGroupId == group.Id)
+                {
+                    subgroup.ParentGroupId = 0;
+                }
             }
             group.ParentGroupId = 0;
             Groups.Remove(group);

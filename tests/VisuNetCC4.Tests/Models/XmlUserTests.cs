@@ -59,13 +59,14 @@ namespace VisuNetCC4.Tests.Models
         [Fact]
         public void ListsOfUsersUserGroupsAndDynamicGroupsAreReadEntryByEntry()
         {
-            var read = Task.Run(() => (
-                ReadList<XmlUser>("<XmlUser Id=\"1\" UserName=\"a\" HasPassword=\"false\" UserGroupId=\"1\" /><XmlUser Id=\"2\" UserName=\"b\" HasPassword=\"false\" UserGroupId=\"1\" />").Select(u => u.UserName),
-                ReadList<XmlUserGroup>("<XmlUserGroup Id=\"1\" Name=\"a\" /><XmlUserGroup Id=\"2\" Name=\"b\" />").Select(g => g.Name),
-                ReadList<XmlDynamicGroup>("<XmlDynamicGroup Name=\"a\" ShowOnline=\"true\" ShowOffline=\"true\" ShowOther=\"true\" /><XmlDynamicGroup Name=\"b\" ShowOnline=\"true\" ShowOffline=\"true\" ShowOther=\"true\" />").Select(g => g.Name)));
+            var read = Task.Run(() =>
+                ReadList<XmlUser>("<XmlUser Id=\"1\" UserName=\"a\" HasPassword=\"false\" UserGroupId=\"1\" /><XmlUser Id=\"2\" UserName=\"b\" HasPassword=\"false\" UserGroupId=\"1\" />").Select(u => u.UserName)
+                    .Concat(ReadList<XmlUserGroup>("<XmlUserGroup Id=\"1\" Name=\"a\" /><XmlUserGroup Id=\"2\" Name=\"b\" />").Select(g => g.Name))
+                    .Concat(ReadList<XmlDynamicGroup>("<XmlDynamicGroup Name=\"a\" ShowOnline=\"true\" ShowOffline=\"true\" ShowOther=\"true\" /><XmlDynamicGroup Name=\"b\" ShowOnline=\"true\" ShowOffline=\"true\" ShowOther=\"true\" />").Select(g => g.Name))
+                    .ToArray());
 
             Assert.True(read.Wait(TimeSpan.FromSeconds(10)));
-            Assert.Equal(new[] { "a", "b", "a", "b", "a", "b" }, read.Result.Item1.Concat(read.Result.Item2).Concat(read.Result.Item3));
+            Assert.Equal(new[] { "a", "b", "a", "b", "a", "b" }, read.Result);
         }
 
         private static List<T> ReadList<T>(string elements) =>
