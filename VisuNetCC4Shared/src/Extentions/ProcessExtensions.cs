@@ -135,27 +135,27 @@ namespace VisuNetCC4.Shared.Extentions
         {
             var processName = Process.GetProcessById(pid).ProcessName;
             var processesByName = Process.GetProcessesByName(processName);
-            string processIndexdName = null;
+            string processIndexedName = null;
 
             for (var index = 0; index < processesByName.Length; index++)
             {
-                processIndexdName = index == 0 ? processName : processName + "#" + index;
-                using (var processId = new PerformanceCounter("Process", "ID Process", processIndexdName))
+                processIndexedName = index == 0 ? processName : processName + "#" + index;
+                using (var processIdCounter = new PerformanceCounter("Process", "ID Process", processIndexedName))
                 {
-                    if ((int) processId.NextValue() == pid)
+                    if ((int) processIdCounter.NextValue() == pid)
                     {
-                        return processIndexdName;
+                        return processIndexedName;
                     }
                 }
             }
 
-            return processIndexdName;
+            return processIndexedName;
         }
 
         private static Process FindPidFromIndexedProcessName(string indexedProcessName)
         {
-            using var processId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName);
-            return Process.GetProcessById((int)processId.NextValue());
+            using var parentIdCounter = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName);
+            return Process.GetProcessById((int)parentIdCounter.NextValue());
         }
         
         public static async Task<IntPtr> WaitForMainWindowAsync(this Process process,
