@@ -102,13 +102,13 @@ namespace LanroLin.FactoryReset.Shared.Services
 
         private static bool IsCompatible(AutoRunScript autoRunScriptToVerify)
         {
-            if(!Version.TryParse(autoRunScriptToVerify.Version, out Version autoRunVersionToVerift))
+            if(!Version.TryParse(autoRunScriptToVerify.Version, out Version autoRunVersionToVerify))
             {
                 // Cannot parse AutoRunScriptVersion.
                 return false;
             }
 
-            if(autoRunVersionToVerift > Version.Parse(FactoryResetSharedConstants.AUTO_RUN_SCRIPT_VERSION))
+            if(autoRunVersionToVerify > Version.Parse(FactoryResetSharedConstants.AUTO_RUN_SCRIPT_VERSION))
             {
                 // AutoRunScriptVersion is higher than supported.
                 return false;

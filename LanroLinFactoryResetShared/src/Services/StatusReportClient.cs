@@ -41,8 +41,8 @@ namespace LanroLin.FactoryReset.Shared.Services
                 this.isCanceled = false;
                 this.ClientStatus = ClientStatus.Starting;
 
-                IPAddress parsedIpAdress;
-                if (!IPAddress.TryParse(ipAddress, out parsedIpAdress))
+                IPAddress parsedIpAddress;
+                if (!IPAddress.TryParse(ipAddress, out parsedIpAddress))
                 {
                     throw new StatusReportClientParseIPException("Could not parse the IP of " + ipAddress);
                 }
@@ -54,7 +54,7 @@ namespace LanroLin.FactoryReset.Shared.Services
                 // Enable TCP keepalive, which is responsible for closing nonexistant/unreachable connections
                 tcpClient.Client.SetKeepAlive(2000, 2000);
 
-                tcpClient.Connect(parsedIpAdress, port);
+                tcpClient.Connect(parsedIpAddress, port);
 
                 var stream = tcpClient.GetStream();
                 int cycle = 0;
@@ -65,27 +65,27 @@ namespace LanroLin.FactoryReset.Shared.Services
                         ClientStatus = ClientStatus.Running;
                         if (stream.DataAvailable)
                         {
-                            int intEmtpyBytesLength = 1024;
+                            int readBufferSize = 1024;
                             List<byte> receivedBytes = new List<byte>();
-                            int numberOfByteWrittenTotal = 0;
+                            int totalBytesRead = 0;
                             bool isMessageTooBig = false;
 
                             while (stream.DataAvailable && !isMessageTooBig)
                             {
                                 // Read in the new packages
-                                byte[] emptyBytesArray = new byte[intEmtpyBytesLength];
-                                int numberOfBytesWritten = stream.Read(emptyBytesArray, 0, emptyBytesArray.Length);
-                                numberOfByteWrittenTotal += numberOfBytesWritten;
+                                byte[] readBuffer = new byte[readBufferSize];
+                                int numberOfBytesRead = stream.Read(readBuffer, 0, readBuffer.Length);
+                                totalBytesRead += numberOfBytesRead;
 
-                                if (numberOfByteWrittenTotal < 0)
+                                if (totalBytesRead < 0)
                                 {
                                     break;
                                 }
 
-                                receivedBytes.AddRange(emptyBytesArray.Take(numberOfBytesWritten));
+                                receivedBytes.AddRange(readBuffer.Take(numberOfBytesRead));
 
                                 // If message is longer than 10 KB it would overload the device and will never finish
-                                if (numberOfByteWrittenTotal > 10 * 1024)
+                                if (totalBytesRead > 10 * 1024)
                                 {
                                     isMessageTooBig = true;
                                 }
@@ -180,8 +180,8 @@ namespace LanroLin.FactoryReset.Shared.Services
                     return false;
                 }
 
-                int packetSentCounter = 0;
-                while (packetSentCounter < 3)
+                int closedPollCount = 0;
+                while (closedPollCount < 3)
                 {
                     if (!(socket.Poll(1000, SelectMode.SelectRead) && (socket.Available == 0)))
                     {
@@ -189,11 +189,11 @@ namespace LanroLin.FactoryReset.Shared.Services
                     }
                     else
                     {
-                        packetSentCounter++;
+                        closedPollCount++;
                     }
                 }
 
-                if (packetSentCounter >= 3)
+                if (closedPollCount >= 3)
                 {
                     return false;
                 }

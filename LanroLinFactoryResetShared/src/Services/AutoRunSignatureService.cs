@@ -28,7 +28,7 @@ namespace LanroLin.FactoryReset.Shared.Services
                 throw new AutoRunScriptServiceSignatureException("Could not parse Autorunscript Version.");
             }
 
-            string signaturFilePath = GetSignatureFilePath(autoRunScriptFilePath);
+            string signatureFilePath = GetSignatureFilePath(autoRunScriptFilePath);
 
             string signatureValue = string.Empty;
             if(autoRunScriptVersionAsVersion <= new Version(1, 0, 0))
@@ -44,12 +44,12 @@ namespace LanroLin.FactoryReset.Shared.Services
                 throw new AutoRunScriptServiceSignatureException("Could not find a compatible calculation.");
             }
 
-            if(File.Exists(signaturFilePath))
+            if(File.Exists(signatureFilePath))
             {
-                File.Delete(signaturFilePath);
+                File.Delete(signatureFilePath);
             }
 
-            using (StreamWriter signatureFileWriter = File.CreateText(signaturFilePath))
+            using (StreamWriter signatureFileWriter = File.CreateText(signatureFilePath))
             {
                 signatureFileWriter.Write(signatureValue);
             }
@@ -80,14 +80,14 @@ namespace LanroLin.FactoryReset.Shared.Services
                 throw new AutoRunSignatureMissingFileException("Could not find the AutoRunScript: " + autoRunScriptFilePath);
             }
 
-            AutoRunScript autuRunScript = AutoRunScriptService.DeserializeAutoRunScript(autoRunScriptFilePath);
+            AutoRunScript autoRunScript = AutoRunScriptService.DeserializeAutoRunScript(autoRunScriptFilePath);
 
-            if (autuRunScript == null || autuRunScript.Version == null)
+            if (autoRunScript == null || autoRunScript.Version == null)
             {
                 throw new AutoRunSignatureMissingFileException("Could not deserialize AutoRunScript: " + autoRunScriptFilePath);
             }
 
-            if (!Version.TryParse(autuRunScript.Version, out Version autoRunScriptVersion))
+            if (!Version.TryParse(autoRunScript.Version, out Version autoRunScriptVersion))
             {
                 throw new AutoRunSignatureMissingFileException("Could not parse AutoRunScript version: " + autoRunScriptFilePath);
             }

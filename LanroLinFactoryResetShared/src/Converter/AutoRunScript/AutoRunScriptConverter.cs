@@ -23,7 +23,7 @@ namespace LanroLin.FactoryReset.Shared.Converter.AutoRunScript
             // returned with no error, and its Version field is not changed to the target.
             autoRunScriptVersionConverters = new List<IConverterForAutoRunScriptVersion>
             {
-                new ForConverterForAutoRunScriptVersion100To110()
+                new ConverterForAutoRunScriptVersion100To110()
             };
         }
 

@@ -124,10 +124,10 @@ namespace LanroLin.FactoryReset.Shared.Services
             if (string.IsNullOrEmpty(imageInfoFileModel.Serial) && File.Exists(shellConfigFilePath))
             {
                 var shellConfigContent = File.ReadAllText(shellConfigFilePath);
-                var serialFromCellConfig = ExtractSerialFromShellConfig(shellConfigContent);
-                if (!string.IsNullOrEmpty(serialFromCellConfig))
+                var serialFromShellConfig = ExtractSerialFromShellConfig(shellConfigContent);
+                if (!string.IsNullOrEmpty(serialFromShellConfig))
                 {
-                    imageInfoFileModel.Serial = serialFromCellConfig;
+                    imageInfoFileModel.Serial = serialFromShellConfig;
                 }
             }
             
@@ -308,13 +308,13 @@ namespace LanroLin.FactoryReset.Shared.Services
                 return null;
             }
 
-            var imageConfigFileContentLinesList = iniFileContent.Split(new string[] { "\r\n" }, StringSplitOptions.None).ToList();
-            foreach (var imageConfigLine in imageConfigFileContentLinesList)
+            var lines = iniFileContent.Split(new string[] { "\r\n" }, StringSplitOptions.None).ToList();
+            foreach (var line in lines)
             {
-                var lineValue = imageConfigLine.Split(new[] { '=' }, 2);
-                if (lineValue.Length == 2 && string.Equals(lineValue[0], key, StringComparison.OrdinalIgnoreCase))
+                var keyAndValue = line.Split(new[] { '=' }, 2);
+                if (keyAndValue.Length == 2 && string.Equals(keyAndValue[0], key, StringComparison.OrdinalIgnoreCase))
                 {
-                    return lineValue[1];
+                    return keyAndValue[1];
                 }
             }
             return null;

@@ -5,7 +5,7 @@ namespace LanroLin.FactoryReset.Shared.Models.AutoRunScript
     [Serializable]
     public class AutoRunScript : ICloneable
     {
-        public string Version { get; set; } = "1.1.0";
+        public string Version { get; set; } = FactoryResetSharedConstants.AUTO_RUN_SCRIPT_VERSION;
 
         public AutoRunType AutoRunType { get; set; }
 

@@ -12,8 +12,7 @@ namespace LanroLin.FactoryReset.Shared.Extentions
         {
             try
             {
-                // result
-                byte[] result = new byte[bytesperlong * 3];
+                byte[] optionInValue = new byte[bytesperlong * 3];
                 const ulong onOff = 1UL;
 
                 ulong[] input = new ulong[3];
@@ -29,16 +28,15 @@ namespace LanroLin.FactoryReset.Shared.Extentions
                 // pack
                 for (int i = 0; i < input.Length; i++)
                 {
-                    result[i * bytesperlong + 3] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 1)) & 0xff);
-                    result[i * bytesperlong + 2] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 2)) & 0xff);
-                    result[i * bytesperlong + 1] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 3)) & 0xff);
-                    result[i * bytesperlong + 0] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 4)) & 0xff);
+                    optionInValue[i * bytesperlong + 3] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 1)) & 0xff);
+                    optionInValue[i * bytesperlong + 2] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 2)) & 0xff);
+                    optionInValue[i * bytesperlong + 1] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 3)) & 0xff);
+                    optionInValue[i * bytesperlong + 0] = (byte)(input[i] >> (bitsperbyte * (bytesperlong - 4)) & 0xff);
                 }
 
-                // unpacked
-                var unpacked = BitConverter.GetBytes(0);
+                var optionOutValue = BitConverter.GetBytes(0);
 
-                sock.IOControl(IOControlCode.KeepAliveValues, result, unpacked);
+                sock.IOControl(IOControlCode.KeepAliveValues, optionInValue, optionOutValue);
 
                 sock.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
             }

@@ -39,13 +39,13 @@ namespace LanroLin.FactoryReset.Shared.Helper
 
         public static Version FromShellVersionToAutoRunScriptVersion(string shellVersion)
         {
-            Version parsedFactoryResetVersion;
-            if (!Version.TryParse(shellVersion, out parsedFactoryResetVersion))
+            Version parsedShellVersion;
+            if (!Version.TryParse(shellVersion, out parsedShellVersion))
             {
                 throw new AutoRunScriptVersionMapperParseVersionException("Could not parse Shell Version.");
             }
 
-            return FromShellVersionToAutoRunScriptVersion(parsedFactoryResetVersion);
+            return FromShellVersionToAutoRunScriptVersion(parsedShellVersion);
         }
 
         public static Version FromShellVersionToAutoRunScriptVersion(Version shellVersion)

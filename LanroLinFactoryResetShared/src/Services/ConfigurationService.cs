@@ -64,34 +64,34 @@ namespace LanroLin.FactoryReset.Shared.Services
                 return CreateNewConfig();
             }
 
-            FactoryResetConfiguration tmpConig = null;
+            FactoryResetConfiguration loadedConfig = null;
 
             try
             {
-                tmpConig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
+                loadedConfig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
 
-                if(!IsConfigurationValid(tmpConig))
+                if(!IsConfigurationValid(loadedConfig))
                 {
                     RestoreConfig();
-                    tmpConig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
-                    if(!IsConfigurationValid(tmpConig))
+                    loadedConfig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
+                    if(!IsConfigurationValid(loadedConfig))
                     {
-                        tmpConig = CreateNewConfig();
+                        loadedConfig = CreateNewConfig();
                     }
                 }
             }
             catch (Exception)
             {
                 RestoreConfig();
-                tmpConig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
+                loadedConfig = (FactoryResetConfiguration)DeserializeXML(configurationFilePath);
 
-                if (!IsConfigurationValid(tmpConig))
+                if (!IsConfigurationValid(loadedConfig))
                 {
-                    tmpConig = CreateNewConfig();
+                    loadedConfig = CreateNewConfig();
                 }
             }
 
-            return tmpConig;
+            return loadedConfig;
         }
 
         private static string GetConfigurationFilePath()
@@ -120,7 +120,7 @@ namespace LanroLin.FactoryReset.Shared.Services
 
         private static object DeserializeXML(string xmlFilePath)
         {
-            object tmpConfig = null;
+            object config = null;
 
             if (!File.Exists(xmlFilePath))
             {
@@ -130,15 +130,15 @@ namespace LanroLin.FactoryReset.Shared.Services
             using (TextReader textReader = new StreamReader(xmlFilePath))
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(FactoryResetConfiguration));
-                tmpConfig = (FactoryResetConfiguration)serializer.Deserialize(textReader);
+                config = (FactoryResetConfiguration)serializer.Deserialize(textReader);
 
-                if (tmpConfig == null)
+                if (config == null)
                 {
                     throw new NullReferenceException("Could not deserialize the configuration");
                 }
             }
 
-            return tmpConfig;
+            return config;
         }
 
         private static void BackupConfig()
@@ -159,17 +159,17 @@ namespace LanroLin.FactoryReset.Shared.Services
 
         private static void RestoreConfig()
         {
-            string configFileToBackup = GetConfigurationFilePath();
+            string configFileToRestore = GetConfigurationFilePath();
             string backupConfigFile = GetConfigurationBakFilePath();
 
             if (File.Exists(backupConfigFile))
             {
-                if (File.Exists(configFileToBackup))
+                if (File.Exists(configFileToRestore))
                 {
-                    File.Delete(configFileToBackup);
+                    File.Delete(configFileToRestore);
                 }
 
-                File.Copy(backupConfigFile, configFileToBackup);
+                File.Copy(backupConfigFile, configFileToRestore);
 
                 return;
             }
@@ -179,9 +179,7 @@ namespace LanroLin.FactoryReset.Shared.Services
 
         private static FactoryResetConfiguration CreateNewConfig()
         {
-            FactoryResetConfiguration tmpConfig = new FactoryResetConfiguration();
-
-            return tmpConfig;
+            return new FactoryResetConfiguration();
         }
 
         private static bool IsConfigurationValid(FactoryResetConfiguration factoryResetConfiguration)

@@ -10,7 +10,7 @@ namespace LanroLin.FactoryReset.Shared.Converter.AutoRunScript
     /// Converts between 1.0.0 and 1.1.0 by re-encrypting the share password with the other
     /// version's scheme.
     /// </summary>
-    internal class ForConverterForAutoRunScriptVersion100To110 : IConverterForAutoRunScriptVersion
+    internal class ConverterForAutoRunScriptVersion100To110 : IConverterForAutoRunScriptVersion
     {
         /// <summary>
         /// Upgrade from 1.0.0 to 1.1.0.

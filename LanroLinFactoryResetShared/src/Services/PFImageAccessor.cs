@@ -31,11 +31,11 @@ namespace LanroLin.FactoryReset.Shared.Services
                         {
                             if (fileSystem.Exists(filePath))
                             {
-                                using (SparseStream mapFile = fileSystem.OpenFile(
+                                using (SparseStream fileStream = fileSystem.OpenFile(
                                     filePath, FileMode.Open))
                                 {
-                                    byte[] content = new byte[mapFile.Length];
-                                    mapFile.Read(content, 0, (int)mapFile.Length);
+                                    byte[] content = new byte[fileStream.Length];
+                                    fileStream.Read(content, 0, (int)fileStream.Length);
                                     result = Encoding.ASCII.GetString(content);
                                 }
                             }

@@ -24,9 +24,9 @@ namespace LanroLin.FactoryReset.Shared.Services
         /// <returns></returns>
         public static char GetEDMVersion(string edmNumber)
         {
-            string ptrnNumber = @"[a-zA-Z]$";
+            string ptrnVersion = @"[a-zA-Z]$";
 
-            Match regMatch = Regex.Match(edmNumber, ptrnNumber);
+            Match regMatch = Regex.Match(edmNumber, ptrnVersion);
 
             if(string.IsNullOrEmpty(regMatch.Value))
             {

@@ -52,7 +52,7 @@ namespace LanroLin.FactoryReset.Shared.Models
             if (step == null)
             {
                 // Returning unknown if no step was found
-                step = List().Single(r => r.Value == 0);
+                step = Unknown;
             }
             return step;
         }
