@@ -59,7 +59,7 @@ namespace VisuNetCC4.Tests.App
         public void ApplyImageGivesEachDeviceAScriptWithTheShare()
         {
             var devices = new List<XmlRMDevice> { Device("SN-1"), Device("SN-2") };
-            var model = new FactoryRestActionModelBase(devices, AutoRunType.ApplyImage, "Apply Image");
+            var model = new FactoryResetActionModel(devices, AutoRunType.ApplyImage, "Apply Image");
             var wizard = Wizard(model, AutoRunType.ApplyImage, typeof(NetworkSharePageViewModel), typeof(SelectImagePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
             wizard.LatestNetworkShareUser = "imaging";
 
@@ -87,7 +87,7 @@ namespace VisuNetCC4.Tests.App
         public async Task CaptureImageTurnsTheTypeAndTheNamePatternIntoOneScriptPerDeviceThatItsTaskSends()
         {
             var devices = new List<XmlRMDevice> { Device("SN-1"), Device("SN-2") };
-            var model = new FactoryRestActionModelBase(devices, AutoRunType.Unknown, "Capture Image");
+            var model = new FactoryResetActionModel(devices, AutoRunType.Unknown, "Capture Image");
             var wizard = Wizard(model, AutoRunType.Unknown, typeof(NetworkSharePageViewModel), typeof(SelectImageTypePageViewModel), typeof(ImageNamePageViewModel), typeof(SummaryPageViewModel), typeof(TaskRunnerPageViewModel));
             var sent = new List<(AutoRunScript, string)>();
             var channel = new FakeChannel<ILanroLin4MaintenanceServiceClient>()
@@ -140,7 +140,7 @@ namespace VisuNetCC4.Tests.App
         public async Task TheFactoryResetIsFollowedOnlyAfterTheDeviceAcceptedItsScript()
         {
             var device = Device("SN-1");
-            var model = new FactoryRestActionModelBase(new List<XmlRMDevice> { device }, AutoRunType.ApplyImage, "Apply Image");
+            var model = new FactoryResetActionModel(new List<XmlRMDevice> { device }, AutoRunType.ApplyImage, "Apply Image");
             model.AutoRunScripts[0].AutoRunScript.ImageFilePath = share + @"\panel.pfimage";
             var refused = (ActionTask)model.CreateActionTasks().Single();
             var failed = (ActionTask)model.CreateActionTasks().Single();
@@ -164,7 +164,7 @@ namespace VisuNetCC4.Tests.App
         [Fact]
         public void TheSharePageNeedsAUncPathAUserAndAPasswordThatConnect()
         {
-            var model = new FactoryRestActionModelBase(new List<XmlRMDevice> { Device("SN-1") }, AutoRunType.ApplyImage, "Apply Image");
+            var model = new FactoryResetActionModel(new List<XmlRMDevice> { Device("SN-1") }, AutoRunType.ApplyImage, "Apply Image");
             var wizard = Wizard(model, AutoRunType.ApplyImage, typeof(NetworkSharePageViewModel), typeof(SelectImagePageViewModel));
             var shareParameters = model.AutoRunScripts[0].AutoRunScript.NetworkShareParameters;
 
@@ -192,7 +192,7 @@ namespace VisuNetCC4.Tests.App
         [Fact]
         public void AnImageIsAnExistingPfimageFileOnAShareWithoutAHashInItsPath()
         {
-            var model = new FactoryRestActionModelBase(new List<XmlRMDevice> { Device("SN-1") }, AutoRunType.ApplyImage, "Apply Image");
+            var model = new FactoryResetActionModel(new List<XmlRMDevice> { Device("SN-1") }, AutoRunType.ApplyImage, "Apply Image");
             var wizard = Wizard(model, AutoRunType.ApplyImage, typeof(SelectImagePageViewModel), typeof(SummaryPageViewModel));
             var local = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".pfimage");
             var hashed = share + @"\panel#2.pfimage";
@@ -229,7 +229,7 @@ namespace VisuNetCC4.Tests.App
             var first = Device("SN-1", "6.0.0.100");
             var second = Device("SN-2");
             second.OfflineData.ShellInformationData.ShellVersion = "5.4.1";
-            var model = new FactoryRestActionModelBase(new List<XmlRMDevice> { first, second }, AutoRunType.CaptureCloneImage, "Capture Image");
+            var model = new FactoryResetActionModel(new List<XmlRMDevice> { first, second }, AutoRunType.CaptureCloneImage, "Capture Image");
             var wizard = Wizard(model, AutoRunType.CaptureCloneImage, typeof(ImageNamePageViewModel), typeof(SummaryPageViewModel));
             wizard.AutoRunScripts.ForEach(s => s.AutoRunScript.NetworkShareParameters.Path = share);
             var folder = share + @"\";
@@ -274,9 +274,9 @@ namespace VisuNetCC4.Tests.App
         [Fact]
         public void TheImageTypeIsBackupOrCloneAndOlderFactoryResetsCannotKeepTheWindowsPassword()
         {
-            var model = new FactoryRestActionModelBase(new List<XmlRMDevice> { Device("SN-1"), Device("SN-2", "6.0.0.218") }, AutoRunType.Unknown, "Capture Image");
+            var model = new FactoryResetActionModel(new List<XmlRMDevice> { Device("SN-1"), Device("SN-2", "6.0.0.218") }, AutoRunType.Unknown, "Capture Image");
             var wizard = Wizard(model, AutoRunType.CaptureBackupImage, typeof(SelectImageTypePageViewModel), typeof(ImageNamePageViewModel));
-            var newer = Wizard(new FactoryRestActionModelBase(new List<XmlRMDevice> { Device("SN-3") }, AutoRunType.Unknown, "Capture Image"), AutoRunType.Unknown, typeof(SelectImageTypePageViewModel));
+            var newer = Wizard(new FactoryResetActionModel(new List<XmlRMDevice> { Device("SN-3") }, AutoRunType.Unknown, "Capture Image"), AutoRunType.Unknown, typeof(SelectImageTypePageViewModel));
 
             var page = wizardService.Show(wizard, new SelectImageTypePageViewModel());
             var shown = (page.IsBackupImageEnabled, page.IsCloneImageEnabled, page.IsWindowsPasswordCompatible);
@@ -333,7 +333,7 @@ namespace VisuNetCC4.Tests.App
         /// An image wizard of the given pages, holding the action model as the program's wizards
         /// do, with the wizard service its view gives it.
         /// </summary>
-        private ImageWizard Wizard(FactoryRestActionModelBase model, AutoRunType autoRunType, params Type[] pages)
+        private ImageWizard Wizard(FactoryResetActionModel model, AutoRunType autoRunType, params Type[] pages)
         {
             var wizard = new ImageWizard(model) { AutoRunType = autoRunType };
             wizard.WizardPageList.AddRange(pages.Select(page => new WizardPageItem { PageType = page }));
@@ -343,19 +343,19 @@ namespace VisuNetCC4.Tests.App
 
         private class ImageWizard : WizardViewModel, IAutoRunScriptWizardViewModel
         {
-            public ImageWizard(FactoryRestActionModelBase model)
+            public ImageWizard(FactoryResetActionModel model)
                 : base(model.Devices)
             {
                 ActionModel = model;
             }
 
-            public List<AutoRunScriptWrapper> AutoRunScripts => ((FactoryRestActionModelBase)ActionModel).AutoRunScripts;
+            public List<AutoRunScriptWrapper> AutoRunScripts => ((FactoryResetActionModel)ActionModel).AutoRunScripts;
 
             public AutoRunType AutoRunType { get; set; }
 
-            FactoryRestActionModelBase IAutoRunScriptWizardViewModel.ActionModel
+            FactoryResetActionModel IAutoRunScriptWizardViewModel.ActionModel
             {
-                get => (FactoryRestActionModelBase)ActionModel;
+                get => (FactoryResetActionModel)ActionModel;
                 set => ActionModel = value;
             }
 
