@@ -98,7 +98,7 @@ namespace VisuNetCC4.Services
 
             _lastProjectService.SetLastProject(fileName);
             _lastProjectService.SetLastUser(user.UserName);
-            _messenger.Send(new ProjectedLoadedMessage() { FullName = fileName });
+            _messenger.Send(new ProjectLoadedMessage() { FullName = fileName });
 
             ProjectPath = fileName;
         }

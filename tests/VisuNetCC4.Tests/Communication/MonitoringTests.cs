@@ -47,7 +47,7 @@ namespace VisuNetCC4.Tests.Communication
             var service = locator.GetInstance(first);
             var other = locator.GetInstance(second);
             devices.Remove(first);
-            messenger.Send(new ProjectedLoadedMessage());
+            messenger.Send(new ProjectLoadedMessage());
 
             Assert.NotSame(service, other);
             Assert.Same(other, locator.GetInstance(second));

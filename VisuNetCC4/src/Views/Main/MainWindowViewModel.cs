@@ -127,7 +127,7 @@ namespace VisuNetCC4.Views.Main
             ClearActionHistoryCommand = new DelegateCommand(ClearActionHistoryCommandExecute);
 
             messenger.Register<ProjectDirtyMessage>(this, OnIsProjectDirtyReceived);
-            messenger.Register<ProjectedLoadedMessage>(this, OnProjectLoaded);
+            messenger.Register<ProjectLoadedMessage>(this, OnProjectLoaded);
             messenger.Register<UserChangedMessage>(this, OnUserChanged);
         }
 
@@ -596,7 +596,7 @@ namespace VisuNetCC4.Views.Main
             IsProjectDirty = true;
         }
 
-        private void OnProjectLoaded(ProjectedLoadedMessage message)
+        private void OnProjectLoaded(ProjectLoadedMessage message)
         {
             // Loading is done by the load command; the path and clean state only come back through
             // this message.

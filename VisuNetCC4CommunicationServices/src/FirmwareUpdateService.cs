@@ -109,14 +109,14 @@ namespace VisuNetCC4.CommunicationServices
             ILanroLin4MaintenanceServiceClient channel,
             InstanceContext context,
             XmlRMDevice rmDevice,
-            Action<object, UpdateStatusChangedEventArgs> UpdateStatusChangedFunc,
+            Action<object, UpdateStatusChangedEventArgs> onUpdateStatusChanged,
             IFileInfo file)
         {
             Log.Debug(this, $"Performing update on {rmDevice.HostName}:{rmDevice.Port}");
             // The context is opened and the status handler attached before PerformUpdateAsync, so
             // events raised during the update reach the caller.
             context.Open();
-            ((LanroLin4MaintenanceServiceCallback)context.GetServiceInstance()).UpdateStatusChanged += (sender, args) => UpdateStatusChangedFunc.Invoke(sender, args);
+            ((LanroLin4MaintenanceServiceCallback)context.GetServiceInstance()).UpdateStatusChanged += (sender, args) => onUpdateStatusChanged.Invoke(sender, args);
             // strip path from file
             string filename = @"C:\update" + file.GetFullName().Substring(file.GetFullName().LastIndexOf('\\'));
             // perform update

@@ -39,7 +39,7 @@ namespace VisuNetCC4.CommunicationServices.Services
                 VisuNetCCClient.AnnouncementService.OnlineAnnouncementReceived -= value;
             }
         }
-        public event EventHandler<AnnouncementEventArgs> OffineAnnouncementReceived
+        public event EventHandler<AnnouncementEventArgs> OfflineAnnouncementReceived
         {
             add
             {

@@ -32,7 +32,7 @@ namespace VisuNetCC4.CommunicationServices
             {
                 ClearUnnecessaryServices();
             });
-            _messenger.Register<ProjectedLoadedMessage>(this, msg =>
+            _messenger.Register<ProjectLoadedMessage>(this, msg =>
             {
                 ClearUnnecessaryServices();
             });

@@ -1,6 +1,6 @@
 namespace VisuNetCC4.Infrastructure.Messages
 {
-    public class ProjectedLoadedMessage
+    public class ProjectLoadedMessage
     {
         public string FullName { get; set; }
     }

@@ -40,10 +40,10 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
         private readonly ConcurrentHashSet<XmlRMDevice> inBuffer = new ConcurrentHashSet<XmlRMDevice>();
 
         private readonly BufferBlock<XmlRMDevice> highPrioBuffer = new BufferBlock<XmlRMDevice>();
-        private readonly BufferBlock<XmlRMDevice> buffer = new BufferBlock<XmlRMDevice>();
+        private readonly BufferBlock<XmlRMDevice> onlineBuffer = new BufferBlock<XmlRMDevice>();
         private readonly BufferBlock<XmlRMDevice> offlineBuffer = new BufferBlock<XmlRMDevice>();
 
-        private TimeSpan MininumUpdateInterval => TimeSpan.FromSeconds(settingsProvider.RefreshCycleTimeout);
+        private TimeSpan MinimumUpdateInterval => TimeSpan.FromSeconds(settingsProvider.RefreshCycleTimeout);
 
         protected RmDeviceAsyncMonitoringService(RmDeviceServiceLocator rmDeviceServiceLocator, IRmDeviceLister rmDeviceLister, IRmDeviceMonitoringServiceSettingProvider settingsProvider, IDispatcher dispatcher, IMessenger messenger)
         {
@@ -70,7 +70,7 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
                     // The pause comes before the device leaves inBuffer, which throttles it. With
                     // RefreshCycleTimeout 10, a device is refreshed at most once per 10 s plus
                     // refresh time. The consumer also stays idle for that pause.
-                    await Task.Delay(MininumUpdateInterval, cancelToken);
+                    await Task.Delay(MinimumUpdateInterval, cancelToken);
                     inBuffer.Remove(device);
                 }
             }
@@ -113,7 +113,7 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
                     }
                     else if (rm.Status == ConnectionStatus.Online)
                     {
-                        buffer.Post(rm);
+                        onlineBuffer.Post(rm);
                     }
                     else
                     {
@@ -130,7 +130,7 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
             {
                 ClearAllAndRestartTasks();
             });
-            messenger.Register<ProjectedLoadedMessage>(this, msg =>
+            messenger.Register<ProjectLoadedMessage>(this, msg =>
             {
                 ClearAllAndRestartTasks();
             });
@@ -191,11 +191,10 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
                 // everything again.
                 cancelSource.Cancel();
                 inBuffer.Clear();
-                IList<XmlRMDevice> outList;
 
-                buffer.TryReceiveAll(out outList);
-                offlineBuffer.TryReceiveAll(out outList);
-                highPrioBuffer.TryReceiveAll(out outList);
+                onlineBuffer.TryReceiveAll(out _);
+                offlineBuffer.TryReceiveAll(out _);
+                highPrioBuffer.TryReceiveAll(out _);
             }
             // A cancelled source cannot be reset, so each restart gets a new one.
             cancelSource = new CancellationTokenSource();
@@ -207,10 +206,10 @@ namespace VisuNetCC4.CommunicationServices.Monitoring
                 Task.Run(() => Consumer(highPrioBuffer, cancelSource.Token), cancelSource.Token);
                 Task.Run(() => Consumer(highPrioBuffer, cancelSource.Token), cancelSource.Token);
 
-                Task.Run(() => Consumer(buffer, cancelSource.Token), cancelSource.Token);
-                Task.Run(() => Consumer(buffer, cancelSource.Token), cancelSource.Token);
-                Task.Run(() => Consumer(buffer, cancelSource.Token), cancelSource.Token);
-                Task.Run(() => Consumer(buffer, cancelSource.Token), cancelSource.Token);
+                Task.Run(() => Consumer(onlineBuffer, cancelSource.Token), cancelSource.Token);
+                Task.Run(() => Consumer(onlineBuffer, cancelSource.Token), cancelSource.Token);
+                Task.Run(() => Consumer(onlineBuffer, cancelSource.Token), cancelSource.Token);
+                Task.Run(() => Consumer(onlineBuffer, cancelSource.Token), cancelSource.Token);
 
                 Task.Run(() => Consumer(offlineBuffer, cancelSource.Token), cancelSource.Token);
                 Task.Run(() => Consumer(offlineBuffer, cancelSource.Token), cancelSource.Token);

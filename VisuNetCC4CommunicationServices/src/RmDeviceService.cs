@@ -85,7 +85,7 @@ namespace VisuNetCC4.CommunicationServices
             var metadata = await GetMetadataAsync();
 
             await UsingMaintenanceServiceClient(metadata, this._rmDevice,
-            async (channel, context, _rmDevice) =>
+            async (channel, context, device) =>
             {
                 await channel.LeaveMaintenanceModeAsync();
             });
@@ -255,7 +255,7 @@ namespace VisuNetCC4.CommunicationServices
                         var metadata = await GetMetadataAsync();
 
                         await UsingMaintenanceServiceClient(metadata, this._rmDevice,
-                            async (channel, context, _rmDevice) =>
+                            async (channel, context, device) =>
                             {
                                 await channel.MaintenanceModeKeepAliveAsync();
                             });
@@ -336,7 +336,7 @@ namespace VisuNetCC4.CommunicationServices
             {
                 // A new client is built when none is cached or the device's host name differs from
                 // the one the client points at.
-                if (_client == null || !string.Equals((_client as IClientChannel).RemoteAddress.Uri.Host, _rmDevice.HostName, StringComparison.OrdinalIgnoreCase))
+                if (_client == null || !string.Equals(_client.RemoteAddress.Uri.Host, _rmDevice.HostName, StringComparison.OrdinalIgnoreCase))
                 {
                     _client = await VisuNetCCClient.CreateServiceClient(_rmDevice.HostName, _rmDevice.Port, _rmDevice.PasswordHash);
                 }
@@ -409,7 +409,7 @@ namespace VisuNetCC4.CommunicationServices
                     client.Close();
                 }
             }
-            catch (Exception _)
+            catch (Exception)
             {
                 client.Abort();
             }
@@ -431,11 +431,11 @@ namespace VisuNetCC4.CommunicationServices
                metadata,
                rmDevice.PasswordHash,
                rmDevice,
-               async (client, callback, device) =>
+               async (client, context, device) =>
                {
                    try
                    {
-                       await action(client, callback, device);
+                       await action(client, context, device);
                    }
                    catch (System.ServiceModel.FaultException ex)
                    {
