@@ -76,17 +76,17 @@ namespace VisuNetCC4.Models.ServiceVersioning
         /// Converts each key and value pair into one ProfileTypeInformation record and then empties
         /// the old list.
         /// </summary>
-        private void Patch_AvailableProfileTypes_to_AvailableProfileTypes2(LanroLinInformation rmInfo)
+        private void Patch_AvailableProfileTypes_to_AvailableProfileTypes2(LanroLinInformation shellInformation)
         {
-            rmInfo.AvailableProfileTypes2 = new List<ProfileTypeInformation>();
+            shellInformation.AvailableProfileTypes2 = new List<ProfileTypeInformation>();
             // A missing old list becomes an empty list, leaving both lists non-null.
-            if (rmInfo.AvailableProfileTypes == null)
+            if (shellInformation.AvailableProfileTypes == null)
             {
-                rmInfo.AvailableProfileTypes = new List<System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>>();
+                shellInformation.AvailableProfileTypes = new List<System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>>();
                 return;
             }
 
-            foreach (var type in rmInfo.AvailableProfileTypes)
+            foreach (var type in shellInformation.AvailableProfileTypes)
             {
                 ProfileInformation information = type.Key;
                 LicenseInfoEnum requiredLicense = type.Value;
@@ -98,25 +98,25 @@ namespace VisuNetCC4.Models.ServiceVersioning
                     RequiredLicense = (uint)requiredLicense,
                     SettingsXml = information.SettingsXml,
                 };
-                rmInfo.AvailableProfileTypes2.Add(profileTypeInfo);
+                shellInformation.AvailableProfileTypes2.Add(profileTypeInfo);
             }
 
-            rmInfo.AvailableProfileTypes.Clear();
+            shellInformation.AvailableProfileTypes.Clear();
         }
 
         /// <summary>
         /// Reverses the profile conversion and always leaves AvailableProfileTypes non-null.
         /// </summary>
-        private void Patch_AvailableProfileTypes2_to_AvailableProfileTypes(LanroLinInformation rmInfo)
+        private void Patch_AvailableProfileTypes2_to_AvailableProfileTypes(LanroLinInformation shellInformation)
         {
-            rmInfo.AvailableProfileTypes = new List<System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>>();
+            shellInformation.AvailableProfileTypes = new List<System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>>();
 
-            if (rmInfo.AvailableProfileTypes2 == null)
+            if (shellInformation.AvailableProfileTypes2 == null)
             {
                 return;
             }
 
-            foreach (var type in rmInfo.AvailableProfileTypes2)
+            foreach (var type in shellInformation.AvailableProfileTypes2)
             {
                 ProfileInformation profileInfo = new ProfileInformation
                 {
@@ -127,15 +127,15 @@ namespace VisuNetCC4.Models.ServiceVersioning
                     SettingsXml = type.SettingsXml,
                 };
 
-                rmInfo.AvailableProfileTypes.Add(new System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>(profileInfo, (LicenseInfoEnum)type.RequiredLicense));
+                shellInformation.AvailableProfileTypes.Add(new System.Collections.Generic.KeyValuePair<ProfileInformation, LicenseInfoEnum>(profileInfo, (LicenseInfoEnum)type.RequiredLicense));
             }
 
-            rmInfo.AvailableProfileTypes2.Clear();
+            shellInformation.AvailableProfileTypes2.Clear();
         }
 
-        private void Patch_AvailableTouchTypes_to_SelectedTouchScreenView(LanroLinInformation rmInfo, bool isGxp)
+        private void Patch_AvailableTouchTypes_to_SelectedTouchScreenView(LanroLinInformation shellInformation, bool isGxp)
         {
-            rmInfo.GlobalSettings.AvailableTouchTypes = isGxp ? GetTouchScreensForGxp() : GetTouchScreensForNonGxps();
+            shellInformation.GlobalSettings.AvailableTouchTypes = isGxp ? GetTouchScreensForGxp() : GetTouchScreensForNonGxps();
         }
 
         /// <summary>

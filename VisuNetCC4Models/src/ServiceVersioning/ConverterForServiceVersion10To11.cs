@@ -44,22 +44,22 @@ namespace VisuNetCC4.Models.ServiceVersioning
             rmInfo.ShellInformationData.GlobalSettings.SelectedTouchScreenView = null;
         }
 
-        private void Patch_TouchTypeEnum_to_SelectedTouchScreenView(LanroLinInformation rmInfo)
+        private void Patch_TouchTypeEnum_to_SelectedTouchScreenView(LanroLinInformation shellInformation)
         {
             // The enum values map to the same view name strings that Downgrade reads back, so a
             // round trip keeps ELO and TSHARC.
-            switch (rmInfo.GlobalSettings.SelectedTouchScreen)
+            switch (shellInformation.GlobalSettings.SelectedTouchScreen)
             {
                 case TouchTypeEnum.ELO:
-                    rmInfo.GlobalSettings.SelectedTouchScreenView = "ELOTouchSettings";
+                    shellInformation.GlobalSettings.SelectedTouchScreenView = "ELOTouchSettings";
                     break;
                 case TouchTypeEnum.TSHARC:
-                    rmInfo.GlobalSettings.SelectedTouchScreenView = "TSHARCTouchSettings";
+                    shellInformation.GlobalSettings.SelectedTouchScreenView = "TSHARCTouchSettings";
                     break;
                 default:
                     // Every enum value other than ELO and TSHARC is stored as the literal "None",
                     // which Downgrade maps back to TouchTypeEnum.None.
-                    rmInfo.GlobalSettings.SelectedTouchScreenView = "None";
+                    shellInformation.GlobalSettings.SelectedTouchScreenView = "None";
                     break;
             }
         }

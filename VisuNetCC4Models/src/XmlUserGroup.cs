@@ -104,11 +104,11 @@ namespace VisuNetCC4.Models
                 // Throws if the Id attribute is missing or is not an integer.
                 Id = int.Parse(reader["Id"], CultureInfo.InvariantCulture);
                 Name = reader["Name"];
-                string p = reader["Privileges"];
+                string privilegeList = reader["Privileges"];
                 // An empty or missing attribute yields no privileges.
-                if (!string.IsNullOrEmpty(p))
+                if (!string.IsNullOrEmpty(privilegeList))
                 {
-                    foreach (string privilege in p.Split(','))
+                    foreach (string privilege in privilegeList.Split(','))
                     {
                         // Privileges are added to the existing list, so reading twice duplicates
                         // entries; values not defined in the enum are still accepted.

@@ -155,13 +155,13 @@ public class ProfileConverterService
     {
         // Only four- or five-part type names are matched. The three parts after the first one or
         // two build the pattern, e.g. a.b.c.d uses b.c.d.
-        var temp = profileInformation.Type.Split('.');
+        var typeNameParts = profileInformation.Type.Split('.');
         int commonAppFolderLength = 0;
-        if (temp.Length == 4)
+        if (typeNameParts.Length == 4)
         {
             commonAppFolderLength = 1;
         }
-        else if (temp.Length == 5)
+        else if (typeNameParts.Length == 5)
         {
             commonAppFolderLength = 2;
         }
@@ -172,7 +172,7 @@ public class ProfileConverterService
 
         // The dots are unescaped, so they match any character; the first matching entry decides,
         // and a null or unparsable version there returns null without checking the rest.
-        var searchFor = new Regex("LanroLin.+" + temp[commonAppFolderLength] + "." + temp[commonAppFolderLength + 1] + "." + temp[commonAppFolderLength + 2]);
+        var searchFor = new Regex("LanroLin.+" + typeNameParts[commonAppFolderLength] + "." + typeNameParts[commonAppFolderLength + 1] + "." + typeNameParts[commonAppFolderLength + 2]);
         foreach (var type in availableProfileTypes2)
         {
             if (searchFor.Match(type.Type).Success)
@@ -203,13 +203,13 @@ public class ProfileConverterService
         }
 
         // Newest first, so a profile walks down one step at a time.
-        var preSortresult = profileConverters[profileType]
+        var sortedConverters = profileConverters[profileType]
             .OrderByDescending(converter => converter.ConvertsFromVersion)
             .ToList();
 
         var result = new List<IProfileConverter>();
 
-        foreach (var item in preSortresult)
+        foreach (var item in sortedConverters)
         {
             // Only converters wholly inside target..source are taken, e.g. 5.2 to 1.2 runs
             // Rdp51To52, Rdp20To51 and Rdp13To20.
@@ -228,13 +228,13 @@ public class ProfileConverterService
             return new List<IProfileConverter>();
         }
 
-        var preSortresult = profileConverters[profileType]
+        var sortedConverters = profileConverters[profileType]
             .OrderBy(converter => converter.ConvertsFromVersion)
             .ToList();
 
         var result = new List<IProfileConverter>();
 
-        foreach (var item in preSortresult)
+        foreach (var item in sortedConverters)
         {
             // Same range rule ascending; an upgrade to a version between two converter bounds
             // stops at the last whole step.

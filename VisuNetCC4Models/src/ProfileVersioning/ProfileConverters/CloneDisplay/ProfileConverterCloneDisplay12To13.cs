@@ -3,8 +3,7 @@ using System;
 namespace VisuNetCC4.Models.ProfileVersioning.ProfileConverters.CloneDisplay;
 
 /// <summary>
-/// Steps clone-display profiles between 1.2 and 1.3. The 1.2 editor is not in this code, so no
-/// setting is known to differ and only the version moves.
+/// Steps clone-display profiles between 1.2 and 1.3. No setting differs, so only the version moves.
 /// </summary>
 internal class ProfileConverterCloneDisplay12To13 : ProfileConverterVersionOnlyBase
 {

@@ -65,9 +65,9 @@ public class ServiceVersionConverter
 
         // Picks converters lying between the two versions, newest first, e.g. 2.2 down to 2.0 runs
         // 21To22 and then 20To21.
-        foreach (var downgradedVersion in GetDowngradeConverters(downgradedRmInfo.LastServiceVersion, newServiceVersion))
+        foreach (var converter in GetDowngradeConverters(downgradedRmInfo.LastServiceVersion, newServiceVersion))
         {
-            downgradedVersion.DowngradeWithDefaults(ref returnRmInfo, currentRMInfo);
+            converter.DowngradeWithDefaults(ref returnRmInfo, currentRMInfo);
         }
 
         returnRmInfo.LastServiceVersion = newServiceVersion;
@@ -95,14 +95,14 @@ public class ServiceVersionConverter
         var converters = GetDowngradeConverters(expectedServiceVersion);
         Log.Debug(this, $"Dowgrading LanroLinInformation with {converters.Count} converters.");
         var returnRmInfo = DataContractCopier.GetDeepCopy(rmInfo);
-        foreach (var updatedVersion in converters)
+        foreach (var converter in converters)
         {
-            updatedVersion.DowngradeLanroLinInformationForUpload(ref returnRmInfo);
+            converter.DowngradeLanroLinInformationForUpload(ref returnRmInfo);
         }
         // Both adjustments run after the converter chain, so they apply whatever converters were
         // selected.
         RemoveNetworkAdapterInformation(ref returnRmInfo, expectedServiceVersion);
-        EnsureMaxClockSkewIsAtLeastFiveSeconds(ref returnRmInfo);
+        EnsureMaxClockSkewIsAtLeastFiveMinutes(ref returnRmInfo);
 
         return returnRmInfo;
     }
@@ -120,16 +120,16 @@ public class ServiceVersionConverter
         // back empty.
         if (new Version(fromVersion) <= new Version(toVersion))
         {
-            foreach (var upgradedVersion in GetUpgradeConverters(fromVersion, toVersion))
+            foreach (var converter in GetUpgradeConverters(fromVersion, toVersion))
             {
-                upgradedVersion.GetUpgradeChangeLog(ref changeLogItems);
+                converter.GetUpgradeChangeLog(ref changeLogItems);
             }
         }
         else
         {
-            foreach (var downgradedVersion in GetDowngradeConverters(fromVersion, toVersion))
+            foreach (var converter in GetDowngradeConverters(fromVersion, toVersion))
             {
-                downgradedVersion.GetDowngradeChangeLog(ref changeLogItems);
+                converter.GetDowngradeChangeLog(ref changeLogItems);
             }
         }
 
@@ -158,9 +158,9 @@ public class ServiceVersionConverter
 
         var returnRmInfo = DataContractCopier.GetDeepCopy(downgradedRmInfo);
 
-        foreach (var upgradedVersion in GetUpgradeConverters(downgradedRmInfo.LastServiceVersion, newServiceVersion))
+        foreach (var converter in GetUpgradeConverters(downgradedRmInfo.LastServiceVersion, newServiceVersion))
         {
-            upgradedVersion.UpgradeWithDefaults(ref returnRmInfo, currentRMInfo);
+            converter.UpgradeWithDefaults(ref returnRmInfo, currentRMInfo);
         }
 
         returnRmInfo.LastServiceVersion = newServiceVersion;
@@ -185,9 +185,9 @@ public class ServiceVersionConverter
         var converters = GetUpgradeConverters(rmInfo.UpdatedServiceVersion);
         Log.Debug(this, $"Updating LanroLinInformation of {rmInfo.ShellInformationData.ComputerName} with {converters.Count()} converters.");
         var returnRmInfo = DataContractCopier.GetDeepCopy(rmInfo);
-        foreach (var updatedVersion in converters)
+        foreach (var converter in converters)
         {
-            updatedVersion.UpdateLanroLinInformationForProject(ref returnRmInfo);
+            converter.UpdateLanroLinInformationForProject(ref returnRmInfo);
         }
 
         return returnRmInfo;
@@ -267,12 +267,12 @@ public class ServiceVersionConverter
     /// <summary>
     /// VisunetCCSettings must be non-null here or this throws.
     /// </summary>
-    void EnsureMaxClockSkewIsAtLeastFiveSeconds(ref XmlRMDeviceOfflineData rmInfo)
+    void EnsureMaxClockSkewIsAtLeastFiveMinutes(ref XmlRMDeviceOfflineData rmInfo)
     {
         // Clock Skew has at least be five. Otherwise the integration will NOT work.
-        if (rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes < 5)
+        if (rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes < VisunetCCDefaults.MAX_CLOCK_SKEW_MIN)
         {
-            rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes = 5;
+            rmInfo.ShellInformationData.VisunetCCSettings.MaxClockSkewMinutes = VisunetCCDefaults.MAX_CLOCK_SKEW_MIN;
         }
     }
 
@@ -294,13 +294,13 @@ public class ServiceVersionConverter
     /// </summary>
     IList<ConverterForServiceVersionBase> GetDowngradeConverters(string beginningVersion, string endVersion)
     {
-        var preSortresult = _serviceVersionConverters
+        var sortedConverters = _serviceVersionConverters
             .OrderByDescending(converter => converter.ConvertsToVersion)
             .ToList();
 
         var result = new List<ConverterForServiceVersionBase>();
 
-        foreach (var item in preSortresult)
+        foreach (var item in sortedConverters)
         {
             if (item.ConvertsToVersion <= new Version(beginningVersion) && item.ConvertsFromVersion >= new Version(endVersion))
                 result.Add(item);
@@ -323,13 +323,13 @@ public class ServiceVersionConverter
 
     IList<ConverterForServiceVersionBase> GetUpgradeConverters(string beginningVersion, string endVersion)
     {
-        var preSortresult = _serviceVersionConverters
+        var sortedConverters = _serviceVersionConverters
             .OrderBy(converter => converter.ConvertsFromVersion)
             .ToList();
 
         var result = new List<ConverterForServiceVersionBase>();
 
-        foreach (var item in preSortresult)
+        foreach (var item in sortedConverters)
         {
             if (item.ConvertsFromVersion >= new Version(beginningVersion) && item.ConvertsToVersion <= new Version(endVersion))
                 result.Add(item);

@@ -38,16 +38,14 @@ namespace VisuNetCC4.Models.ServiceVersioning
                     if (string.Equals(app.Type, "LanroLin.Apps.ProcessExplorerConnection", StringComparison.OrdinalIgnoreCase))
                     {
                         // The entry itself is changed and reused, not a new object.
-                        AppInformation temp = app;
-                        temp.Type = "ProcessExplorerApp";
-                        appsToKeep.Add(temp);
+                        app.Type = "ProcessExplorerApp";
+                        appsToKeep.Add(app);
                     }
 
                     if (string.Equals(app.Type, "LanroLin.Apps.GenericApp.GenericAppConnection", StringComparison.OrdinalIgnoreCase))
                     {
-                        AppInformation temp = app;
-                        temp.Type = "GenericApp";
-                        appsToKeep.Add(temp);
+                        app.Type = "GenericApp";
+                        appsToKeep.Add(app);
                     }
                 }
 
@@ -63,9 +61,8 @@ namespace VisuNetCC4.Models.ServiceVersioning
                 {
                     if (string.Equals(appType.Type, "LanroLin.Apps.GenericApp.GenericAppConnection", StringComparison.OrdinalIgnoreCase))
                     {
-                        AppTemplate temp = appType;
-                        temp.Type = "GenericApp";
-                        appTypesToKeep.Add(temp);
+                        appType.Type = "GenericApp";
+                        appTypesToKeep.Add(appType);
                     }
                 }
 
@@ -84,8 +81,7 @@ namespace VisuNetCC4.Models.ServiceVersioning
             {
                 // ToList copies the references, so the profiles in ProfilesInfo are the ones that
                 // get updated.
-                var profileList = profiles.ToList();
-                profileList.ForEach(profile => profile.AssemblyVersion = rmInfoServiceVersion);
+                profiles.ToList().ForEach(profile => profile.AssemblyVersion = rmInfoServiceVersion);
             }
 
             ///cheap constructor to patch save file
@@ -110,16 +106,14 @@ namespace VisuNetCC4.Models.ServiceVersioning
                 {
                     if (string.Equals(app.Type, "ProcessExplorerApp", StringComparison.OrdinalIgnoreCase))
                     {
-                        AppInformation temp = app;
-                        temp.Type = "LanroLin.Apps.ProcessExplorerConnection";
-                        appsToKeep.Add(temp);
+                        app.Type = "LanroLin.Apps.ProcessExplorerConnection";
+                        appsToKeep.Add(app);
                     }
 
                     if (string.Equals(app.Type, "GenericApp", StringComparison.OrdinalIgnoreCase))
                     {
-                        AppInformation temp = app;
-                        temp.Type = "LanroLin.Apps.GenericApp.GenericAppConnection";
-                        appsToKeep.Add(temp);
+                        app.Type = "LanroLin.Apps.GenericApp.GenericAppConnection";
+                        appsToKeep.Add(app);
                     }
                 }
 
@@ -135,9 +129,8 @@ namespace VisuNetCC4.Models.ServiceVersioning
                 {
                     if (string.Equals(appType.Type, "GenericApp", StringComparison.OrdinalIgnoreCase))
                     {
-                        AppTemplate temp = appType;
-                        temp.Type = "LanroLin.Apps.GenericApp.GenericAppConnection";
-                        appTypesToKeep.Add(temp);
+                        appType.Type = "LanroLin.Apps.GenericApp.GenericAppConnection";
+                        appTypesToKeep.Add(appType);
                     }
                 }
 
