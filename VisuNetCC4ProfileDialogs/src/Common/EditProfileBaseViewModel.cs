@@ -112,7 +112,6 @@ namespace VisuNetCC4.ProfileDialogs.Common
             {
                 AutoSaveProperty(prop);
             }
-            var notSaved = ElementsInXml.Except(_propertiesSaved).ToList();
         }
 
         /// <summary>
@@ -131,8 +130,7 @@ namespace VisuNetCC4.ProfileDialogs.Common
             var save = GetSaveTransform(prop);
             var isEncrypted = GetXmlSettingsAttribute(prop).IsEncrypted;
 
-            var value = prop.GetValue(this);
-            xelement.Value = save(value);
+            xelement.Value = save(prop.GetValue(this));
 
             if (isEncrypted && !string.IsNullOrWhiteSpace(xelement.Value))
                 xelement.Value = Encrypt(xelement.Value);
@@ -182,12 +180,7 @@ namespace VisuNetCC4.ProfileDialogs.Common
             {
                 AutoLoadProperty(prop);
             }
-
-            var notLoaded = ElementsInXml.Except(_propertiesLoaded).ToList();
         }
-
-        private IList<string> ElementsInXml =>
-            Doc.Elements().Select(e => e.Name.ToString()).ToList();
 
         /// <summary>
         /// Assumes the attribute is present, which GetXmlSettingsProperties guarantees.
@@ -206,9 +199,8 @@ namespace VisuNetCC4.ProfileDialogs.Common
         protected virtual void AutoLoadProperty(PropertyInfo prop)
         {
             var attribute = GetXmlSettingsAttribute(prop);
-            var elementName = prop.Name;
 
-            var xelement = Doc.Element(elementName);
+            var xelement = Doc.Element(prop.Name);
             var load = GetLoadTransform(prop);
 
             if (xelement == null && attribute.HasDefault)

@@ -40,7 +40,7 @@ namespace VisuNetCC4.ProfileDialogs.Common
         {
             // ViewModelSource builds the DevExpress POCO view model from the constructor call
             // expression.
-            return (EditProfileBaseViewModel)ViewModelSource.Create(GetConstructorExpression<TViewModel>(profile, device));
+            return ViewModelSource.Create(GetConstructorExpression<TViewModel>(profile, device));
         }
 
         private Expression<Func<TViewModel>> GetConstructorExpression<TViewModel>(ProfileItem profile, XmlRMDevice device)

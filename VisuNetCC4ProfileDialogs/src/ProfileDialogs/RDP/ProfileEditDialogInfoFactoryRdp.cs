@@ -12,7 +12,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.RDP
     /// Picks the RDP editor for each profile version. 1.0 and 1.1 share the 1.0 editor, 1.2 through
     /// 5.0 share the 1.2 editor, and 5.1 and 5.2 each have their own.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryRdp : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryRdp : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {

@@ -7,7 +7,7 @@ namespace VisuNetCC4.ProfileDialogs
     /// <summary>
     /// A factory that chooses the dialog depending on the profile type
     /// </summary>
-    internal abstract class ProfileEditDialogInfoInfoFactoryBase : IProfileEditDialogInfoFactory
+    internal abstract class ProfileEditDialogInfoFactoryBase : IProfileEditDialogInfoFactory
     {
         /// <summary>
         /// Gets the dictionary mapping formatted assembly versions to the dialog info associated with the profile type

@@ -10,7 +10,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.Chrome
     /// Picks the Chrome editor for each profile version. 1.0 and 1.1 use the 1.0 pair, and 1.2
     /// through 5.0 all use the 1.2 pair.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryChrome : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryChrome : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {

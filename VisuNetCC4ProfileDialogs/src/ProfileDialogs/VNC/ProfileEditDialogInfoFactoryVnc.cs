@@ -11,7 +11,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.VNC
     /// Picks the VNC editor for each profile version. 1.0 and 1.1 use the 1.0 pair and 1.2 has its
     /// own. 1.3, 2.0 and 5.0 share the 1.3 pair.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryVnc : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryVnc : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {

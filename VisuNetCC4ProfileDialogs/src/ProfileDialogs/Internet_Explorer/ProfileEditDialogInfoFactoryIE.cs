@@ -11,7 +11,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.Internet_Explorer
     /// Picks the Internet Explorer editor for each profile version. 1.0 and 1.1 use the 1.0 pair,
     /// 1.2 and 1.3 use the 1.2 pair, and 2.0 and 5.0 use the 2.0 pair.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryIE : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryIE : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {

@@ -12,7 +12,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.CloneDisplay
     /// Picks the clone-display editor for each profile version. 1.0 and 1.1 use the 1.0 pair and
     /// 1.2 has its own. 1.3, 2.0 and 5.0 share the 1.3 pair, and 5.1 has its own.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryCloneDisplay : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryCloneDisplay : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {

@@ -35,7 +35,7 @@ namespace VisuNetCC4.ProfileDialogs.CloneDisplay.v51.Enum
         Live = 0,
 
         ///<summary>
-        ///Off. Its own value, so that it and ScrollBars stay apart.
+        ///Off.
         ///</summary>
         Off = 6,
 

@@ -10,7 +10,7 @@ namespace VisuNetCC4.ProfileDialogs.ProfileDialogs.Raritan
     /// Picks the Raritan editor for each profile version. There are only two editors: 1.0 and 1.1
     /// use the 1.0 pair, and every later version up to 5.1 uses the 1.2 pair.
     /// </summary>
-    internal class ProfileEditDialogInfoFactoryRaritan : ProfileEditDialogInfoInfoFactoryBase
+    internal class ProfileEditDialogInfoFactoryRaritan : ProfileEditDialogInfoFactoryBase
     {
         protected override IDictionary<Version, EditProfileDialogInfo> Map
         {
