@@ -24,11 +24,9 @@ namespace VisuNetCC4.ServiceClient
 
         public static Uri GetServiceAddress(string hostname, int port = 8023)
         {
-            var address = string.IsNullOrEmpty(hostname)
+            return string.IsNullOrEmpty(hostname)
                 ? null
                 : new Uri($"net.tcp://{hostname}:{port}/VisuNetCC4Service");
-
-            return address;
         }
 
         public static EndpointAddress[] FindServices(Type interfaceType)
@@ -47,7 +45,7 @@ namespace VisuNetCC4.ServiceClient
         {
             var serviceEndpoint = GetEndpointForServiceInterface(GetEndpointsFromMetadata(metadata), typeof(T));
 
-            var channelFactory = new ChannelFactory<T>(binding: serviceEndpoint.Binding,
+            return new ChannelFactory<T>(binding: serviceEndpoint.Binding,
                 remoteAddress: serviceEndpoint.Address)
             {
                 Credentials =
@@ -62,15 +60,13 @@ namespace VisuNetCC4.ServiceClient
                     }
                 }
             };
-
-            return channelFactory;
         }
 
         public static DuplexChannelFactory<T> CreateDuplexChannelFactory<T>(InstanceContext context, MetadataSet metadata)
         {
             var serviceEndpoint = GetEndpointForServiceInterface(GetEndpointsFromMetadata(metadata), typeof(T));
 
-            var channelFactory = new DuplexChannelFactory<T>(callbackInstance: context, binding: serviceEndpoint.Binding,
+            return new DuplexChannelFactory<T>(callbackInstance: context, binding: serviceEndpoint.Binding,
                 remoteAddress: serviceEndpoint.Address)
             {
                 Credentials =
@@ -85,8 +81,6 @@ namespace VisuNetCC4.ServiceClient
                     }
                 }
             };
-
-            return channelFactory;
         }
 
         public static Task<MetadataSet> GetMetadataFromHostAsync(string hostName, int port)
@@ -118,9 +112,7 @@ namespace VisuNetCC4.ServiceClient
             // Convert metadata to Endpoints       
             var importer = new WsdlImporter(metadataSet);
 
-            var endpoints = importer.ImportAllEndpoints();
-
-            return endpoints;
+            return importer.ImportAllEndpoints();
         }
 
         public static bool IsInterfaceSupported(ServiceEndpointCollection metadataEndpoints, Type interfaceType)
@@ -151,9 +143,9 @@ namespace VisuNetCC4.ServiceClient
                     netTcpBinding.MaxBufferSize = 10000000;
                     netTcpBinding.ReaderQuotas.MaxArrayLength = 10000000;
 
-                    var elements = new CustomBinding(serviceEndpoint.Binding);
+                    var customBinding = new CustomBinding(serviceEndpoint.Binding);
 
-                    var symmetricSecurity = elements.Elements.Find<SymmetricSecurityBindingElement>();
+                    var symmetricSecurity = customBinding.Elements.Find<SymmetricSecurityBindingElement>();
                     symmetricSecurity.LocalClientSettings.MaxClockSkew = TimeSpan.FromDays(12);
                     symmetricSecurity.LocalServiceSettings.MaxClockSkew = TimeSpan.FromDays(12);
 
@@ -163,7 +155,7 @@ namespace VisuNetCC4.ServiceClient
                     securityBindingElement.LocalServiceSettings.MaxClockSkew = TimeSpan.FromDays(12);
 
 
-                    serviceEndpoint.Binding = elements;
+                    serviceEndpoint.Binding = customBinding;
                 }
 
                 serviceEndpoint.Binding.SendTimeout = TimeSpan.FromMinutes(5);
@@ -253,7 +245,7 @@ namespace VisuNetCC4.ServiceClient
             }
             catch (Exception)
             {
-                var serviceClient = (IClientChannel)client;
+                IClientChannel serviceClient = client;
 
                 if (serviceClient.State == CommunicationState.Faulted)
                 {
@@ -311,14 +303,14 @@ namespace VisuNetCC4.ServiceClient
                 Log.Warn(channelFactory, "Unable to set MaxStringContentLength", ex);
             }
             var client = channelFactory.CreateChannel();
-            if (((ICommunicationObject) client).State != CommunicationState.Opened)
+            if (client.State != CommunicationState.Opened)
             {
-                Log.Debug(typeof(VisuNetCCClient), $"client not open! It is {((ICommunicationObject) client).State}");
+                Log.Debug(typeof(VisuNetCCClient), $"client not open! It is {client.State}");
             }
             try
             {
                 await action(client, context, rmDevice);
-                ((IClientChannel) client).Close();
+                client.Close();
                 channelFactory.Close();
 
             }
@@ -326,7 +318,7 @@ namespace VisuNetCC4.ServiceClient
             {
                 Log.Error(channelFactory, "Error during execute a action with the maintenance service.", ex);
 
-                var serviceClient = (IClientChannel)client;
+                IClientChannel serviceClient = client;
 
                 if (serviceClient.State == CommunicationState.Faulted)
                 {
@@ -359,13 +351,13 @@ namespace VisuNetCC4.ServiceClient
             {
                 await action(client);
 
-                ((IClientChannel) client).Close();
+                client.Close();
                 channelFactory.Close();
 
             }
             catch (Exception)
             {
-                var serviceClient = (IClientChannel)client;
+                IClientChannel serviceClient = client;
 
                 if (serviceClient.State == CommunicationState.Faulted)
                 {
