@@ -8,9 +8,9 @@ namespace VisuNetServiceContracts
         /// Only idle or failed states can be started. A null value, like every other state, gives
         /// false.
         /// </summary>
-        public static bool CanProfileBeStarted(this ProfileStateEnum? profile)
+        public static bool CanProfileBeStarted(this ProfileStateEnum? state)
         {
-            switch (profile)
+            switch (state)
             {
                 case ProfileStateEnum.NotConnected:
                 case ProfileStateEnum.Disconnected:
@@ -26,9 +26,9 @@ namespace VisuNetServiceContracts
         /// Only a profile that is in progress or connected can be stopped. A null value gives
         /// false.
         /// </summary>
-        public static bool CanProfileBeStopped(this ProfileStateEnum? connection)
+        public static bool CanProfileBeStopped(this ProfileStateEnum? state)
         {
-            switch (connection)
+            switch (state)
             {
                 case ProfileStateEnum.Connecting:
                 case ProfileStateEnum.Connected:

@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 namespace VisuNetServiceContracts {
 
     /// <summary>
-    /// Limits for VisunetCCSettingsDataContract; the shown code does not enforce them, so callers
+    /// Limits for VisunetCCSettingsDataContract; nothing here enforces them, so callers
     /// must clamp values. For the send, MEX and clock-skew settings the default equals the maximum.
     /// </summary>
     public static class VisunetCCDefaults {
