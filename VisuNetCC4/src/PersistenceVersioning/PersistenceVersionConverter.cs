@@ -109,10 +109,10 @@ namespace VisuNetCC4.PersistenceVersioning
                     shellInformationData?.Remove();
 
                     var discardOfflineData = true;
-                    // discardOfflineData stays true unless both versions parse. Example: updated "1.3" and
-                    // last "1.4" gives true, so the data is discarded. Updated "1.4" and last
-                    // "1.3", or equal values, keep it. Empty strings written for 4.0.0-4.0.3 never
-                    // parse.
+                    // discardOfflineData stays true unless both versions parse. Example: updated
+                    // "1.3" and last "1.4" gives true, so the data is discarded. Updated "1.4" and
+                    // last "1.3", or equal values, keep it. Empty strings written for 4.0.0-4.0.3
+                    // never parse.
                     if (Version.TryParse(updatedServiceVersion?.Value, out var updatedSemanticVersion)
                         && Version.TryParse(lastServiceVersion?.Value, out var lastSemanticVersion))
                     {
